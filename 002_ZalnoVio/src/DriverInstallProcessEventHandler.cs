@@ -1,0 +1,6 @@
+using System;
+
+namespace ZalnoVio
+{
+    public delegate void DriverInstallProcessEventHandler(object sender, EventArgs e);
+}
