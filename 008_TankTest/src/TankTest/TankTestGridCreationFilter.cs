@@ -49,7 +49,7 @@ namespace TankTest
                                 sensorPictureBox.BackColor = System.Drawing.Color.Transparent;
                                 // Channel2 gets the red icon and every other channel gets the
                                 // black one.
-                                if (dynamicMeasurement.SensorChannel == Enums.SensorChannel.Channel2)
+                                if (dynamicMeasurement.SensorChannel == Common.Enums.SensorChannel.Channel2)
                                 {
                                     sensorPictureBox.Image = Resources.icoSensorRedWave;
                                 }

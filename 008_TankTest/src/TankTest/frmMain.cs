@@ -1,22 +1,32 @@
 using System;
 using System.IO;
 using System.Windows.Forms;
+using Infragistics.Win.UltraWinGrid;
+using TankTest.BAL;
+using TankTest.Common;
 using TankTest.Common.Interfaces;
+using TreeNode = TankTest.Common.TreeNode;
+using TankTest.Forms;
 using TankTest.License;
 using Logger = SingletonLogger.Logger;
 
 namespace TankTest
 {
     /// <summary>
-    /// The main window: a menu that opens each job of the program.
+    /// The main window: a menu that opens each job of the program, and a grid with the open
+    /// download's tests and measurements.
     /// </summary>
     public class frmMain : Form
     {
         private readonly IUserConfig m_UserConfig;
         internal readonly MenuStrip mnuMain = new MenuStrip();
         internal readonly ToolStripMenuItem mnuFile = new ToolStripMenuItem("File");
+        internal readonly ToolStripMenuItem mnuOpenPreviousDownload = new ToolStripMenuItem("Open previous download");
         internal readonly ToolStripMenuItem mnuLicence = new ToolStripMenuItem("Licence");
         internal readonly ToolStripMenuItem mnuExit = new ToolStripMenuItem("Exit");
+        internal readonly UltraGrid grdMeasurements = new UltraGrid { Dock = DockStyle.Fill };
+        private IDownload m_Download;
+        private TreeNodeList m_TreeNodes;
 
         /// <summary>
         /// Creates every folder the program writes to. It runs before the log and the local
@@ -42,6 +52,9 @@ namespace TankTest
             Height = 600;
             StartPosition = FormStartPosition.CenterScreen;
 
+            mnuOpenPreviousDownload.Image = Properties.Resources.icoBrowseDownloads;
+            mnuOpenPreviousDownload.Click += mnuOpenPreviousDownload_Click;
+            mnuFile.DropDownItems.Add(mnuOpenPreviousDownload);
             mnuLicence.Image = Properties.Resources.icoInfo;
             mnuExit.Image = Properties.Resources.icoExit;
             mnuLicence.Click += mnuLicence_Click;
@@ -51,9 +64,73 @@ namespace TankTest
             mnuFile.DropDownItems.Add(mnuExit);
             mnuMain.Items.Add(mnuFile);
             MainMenuStrip = mnuMain;
+            grdMeasurements.CreationFilter = new TankTestGridCreationFilter();
+            grdMeasurements.DrawFilter = new TankTestGridImageAndURLDrawFilter();
+            Controls.Add(grdMeasurements);
             Controls.Add(mnuMain);
 
             FormClosed += (s, e) => Logger.Log.Instance.Terminate();
+        }
+
+        /// <summary>The download shown, or null.</summary>
+        public IDownload Download
+        {
+            get { return m_Download; }
+        }
+
+        /// <summary>The shown download's test tree, with the measurements of each test.</summary>
+        public TreeNodeList TreeNodes
+        {
+            get { return m_TreeNodes; }
+        }
+
+        private void mnuOpenPreviousDownload_Click(object sender, EventArgs e)
+        {
+            using (frmOpenPreviousDownload form = new frmOpenPreviousDownload())
+            {
+                // OK can come back without a choice; then nothing changes.
+                if (form.ShowDialog(this) == DialogResult.OK && form.SelectedDownload != null)
+                {
+                    ShowDownload(form.SelectedDownload);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Loads the download's device database and shows its tests (sorted by test number) with
+        /// their measurements; only a measurement's Selected box can be changed.
+        /// </summary>
+        public void ShowDownload(IDownload download)
+        {
+            string dbFile = Path.Combine(Settings.DataFolder, download.FolderName, download.DbFile);
+            m_TreeNodes = MeasurementController.GetData(dbFile, true);
+            m_Download = download;
+            Text = Application.ProductName + " - " + download.FolderName;
+
+            grdMeasurements.SetDataBinding(m_TreeNodes, "");
+            foreach (UltraGridBand band in grdMeasurements.DisplayLayout.Bands)
+            {
+                bool isTestBand = band.Columns.Exists(nameof(TreeNode.Name));
+                bool isMeasurementBand = band.Key == nameof(TreeNode.Measurements);
+                foreach (UltraGridColumn column in band.Columns)
+                {
+                    column.Hidden = isTestBand ? column.Key != nameof(TreeNode.Name)
+                        : !isMeasurementBand || column.Key == nameof(IMeasurementBase.Id) || column.Key == nameof(IMeasurementBase.TreeNodeId);
+                    column.CellActivation = column.Key == nameof(IMeasurementBase.Selected) ? Activation.AllowEdit : Activation.NoEdit;
+                    column.CellClickAction = column.Key == nameof(IMeasurementBase.Selected) ? CellClickAction.Edit : CellClickAction.RowSelect;
+                    if (column.DataType == typeof(DateTime)) frmOpenPreviousDownload.FormatColAsDateTime(column);
+                }
+                if (isTestBand)
+                {
+                    band.Columns[nameof(TreeNode.Name)].SortComparer = new TankTestGridTestNameComparer();
+                    band.SortedColumns.Add(nameof(TreeNode.Name), false);
+                }
+            }
+            foreach (UltraGridRow row in grdMeasurements.Rows)
+            {
+                row.ExpandAll();
+            }
+            grdMeasurements.DisplayLayout.PerformAutoResizeColumns(false, PerformAutoSizeType.VisibleRows, true);
         }
 
         private void mnuLicence_Click(object sender, EventArgs e)

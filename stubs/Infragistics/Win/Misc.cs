@@ -1,6 +1,9 @@
-// Stand-in for the commercial WinForms control suite (Infragistics.Win.Misc): its group box on a
-// standard GroupBox.
+// Stand-in for the commercial WinForms control suite (Infragistics.Win.Misc, UltraWinEditors,
+// UltraWinListView, FormattedLinkLabel): its simple controls on the standard WinForms ones.
+using System;
+using System.Collections.ObjectModel;
 using System.ComponentModel;
+using System.Drawing;
 using System.Windows.Forms;
 
 namespace Infragistics.Win.Misc
@@ -19,5 +22,140 @@ namespace Infragistics.Win.Misc
             if (!HeaderAppearance.ForeColor.IsEmpty) ForeColor = HeaderAppearance.ForeColor;
             Font = HeaderAppearance.FontData.ApplyTo(Font);
         }
+    }
+
+    /// <summary>A panel whose content goes into its client area.</summary>
+    public class UltraPanel : Panel
+    {
+        public UltraPanel()
+        {
+            ClientArea = new Panel { Dock = DockStyle.Fill };
+            Controls.Add(ClientArea);
+        }
+
+        public Panel ClientArea { get; private set; }
+    }
+
+    /// <summary>A button showing the image, colour and font of its appearance.</summary>
+    public class UltraButton : Button
+    {
+        private Appearance m_appearance = new Appearance();
+
+        public UltraButton()
+        {
+            Appearances = new AppearancesCollection(this);
+            TextImageRelation = TextImageRelation.ImageBeforeText;
+        }
+
+        public AppearancesCollection Appearances { get; private set; }
+        public Size ImageSize { get; set; }
+
+        public Appearance Appearance
+        {
+            get { return m_appearance; }
+            set
+            {
+                m_appearance = value;
+                ApplyAppearance();
+            }
+        }
+
+        internal void ApplyAppearance()
+        {
+            Appearance appearance = m_appearance;
+            if (appearance is LinkedAppearance)
+            {
+                foreach (Appearance named in Appearances)
+                {
+                    if (named.Hash == appearance.Hash) appearance = named;
+                }
+            }
+            if (appearance.Image != null) Image = appearance.Image;
+            if (!appearance.ForeColor.IsEmpty) ForeColor = appearance.ForeColor;
+            Font = appearance.FontData.ApplyTo(Font);
+        }
+
+        public class AppearancesCollection : Collection<Appearance>
+        {
+            private readonly UltraButton m_owner;
+
+            internal AppearancesCollection(UltraButton owner)
+            {
+                m_owner = owner;
+            }
+
+            protected override void InsertItem(int index, Appearance item)
+            {
+                base.InsertItem(index, item);
+                m_owner.ApplyAppearance();
+            }
+        }
+    }
+}
+
+namespace Infragistics.Win.UltraWinEditors
+{
+    public class UltraPictureBox : PictureBox
+    {
+        public UltraPictureBox()
+        {
+            SizeMode = PictureBoxSizeMode.AutoSize;
+        }
+    }
+
+    /// <summary>The element that draws a picture box's image inside another element.</summary>
+    public class UltraPictureBoxControlUIElement : UIElement
+    {
+        public UltraPictureBoxControlUIElement(UltraPictureBox pictureBox)
+            : base(null)
+        {
+            PictureBox = pictureBox;
+        }
+
+        public UltraPictureBox PictureBox { get; private set; }
+    }
+}
+
+namespace Infragistics.Win.UltraWinListView
+{
+    public enum UltraListViewStyle { Details, List, Icons }
+
+    public class UltraListViewItemSettings
+    {
+        public DefaultableBoolean AllowEdit { get; set; }
+    }
+
+    public class UltraListView : ListView, ISupportInitialize
+    {
+        public UltraListViewItemSettings ItemSettings { get; } = new UltraListViewItemSettings();
+
+        public new UltraListViewStyle View
+        {
+            get { return base.View == System.Windows.Forms.View.List ? UltraListViewStyle.List : base.View == System.Windows.Forms.View.Details ? UltraListViewStyle.Details : UltraListViewStyle.Icons; }
+            set { base.View = value == UltraListViewStyle.List ? System.Windows.Forms.View.List : value == UltraListViewStyle.Details ? System.Windows.Forms.View.Details : System.Windows.Forms.View.LargeIcon; }
+        }
+
+        public void BeginInit()
+        {
+        }
+
+        public void EndInit()
+        {
+            LabelEdit = ItemSettings.AllowEdit == DefaultableBoolean.True;
+        }
+    }
+}
+
+namespace Infragistics.Win.FormattedLinkLabel
+{
+    public class LinkClickedEventArgs : EventArgs
+    {
+    }
+
+    public delegate void LinkClickedEventHandler(object sender, LinkClickedEventArgs e);
+
+    public class FormattedLinkEditor
+    {
+        public event LinkClickedEventHandler LinkClicked;
     }
 }
