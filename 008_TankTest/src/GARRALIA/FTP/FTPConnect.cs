@@ -2,6 +2,7 @@ using System;
 using Starksoft.Net.Ftp;
 using System.IO;
 using SingletonLogger.Logger;
+using Logger = SingletonLogger.Logger;
 
 namespace GARRALIA.FTP
 {

@@ -14,4 +14,21 @@ namespace GARRALIA.SharedClasses.Enums
         Live,
         Press
     }
+
+    /// <summary>
+    /// The image kinds an update response names by code (update_image_type/@code); SETUP is the
+    /// PC software package.
+    /// </summary>
+    public enum UpdateImageType
+    {
+        CustomerMessage,
+        DB,
+        FPGA,
+        KERNEL,
+        WEBSERVICE,
+        PROG,
+        FIRMWARE,
+        TAR,
+        SETUP
+    }
 }
