@@ -79,6 +79,9 @@ namespace GARRALIA.SharedClasses
         public string ftpUserName;
         public string ftpPassword;
 
+        /// <summary>
+        /// The image of an answer to the request; its device paths follow from imageType alone.
+        /// </summary>
         public UpdateImage(UpdateRequest _request)
         {
         }
