@@ -222,7 +222,7 @@ namespace TankTest.Document
                 placeholderTag == TagChkConclusionNoLeakSignal)
             {
                 if (reportDocument.DetermineIfTight())
-                    ToggleCheckboxContentControl(openXmlElementDataContext.Element as GarraliaElement, true);         
+                    ToggleCheckboxContentControl(openXmlElementDataContext.Element as SdtElement, true);         
             }
         }
 
@@ -239,7 +239,7 @@ namespace TankTest.Document
 
             // The switch below runs on the tag read from the element itself, not on
             // placeholderTag.
-            GetTagValue(openXmlElementDataContext.Element as GarraliaElement, out tagValue, out fullTagValue);
+            GetTagValue(openXmlElementDataContext.Element as SdtElement, out tagValue, out fullTagValue);
 
             string textValue = String.Empty;
             string title = string.Empty;
@@ -341,9 +341,9 @@ namespace TankTest.Document
             }
 
             if (!string.IsNullOrEmpty(title))
-                SetTagValue(openXmlElementDataContext.Element as GarraliaElement, GetFullTagValue(tagValue, title));
+                SetTagValue(openXmlElementDataContext.Element as SdtElement, GetFullTagValue(tagValue, title));
 
-            SetContentOfContentControl(openXmlElementDataContext.Element as GarraliaElement, textValue);
+            SetContentOfContentControl(openXmlElementDataContext.Element as SdtElement, textValue);
         }
 
         protected override void RecursivePlaceholderFound(string placeholderTag, OpenXmlElementDataContext openXmlElementDataContext)

@@ -1,0 +1,7 @@
+namespace TankTest.Common.Interfaces
+{
+    public interface IReportDocument
+    {
+        string TemplateFilePath { get; }
+    }
+}

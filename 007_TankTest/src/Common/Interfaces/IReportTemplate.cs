@@ -1,0 +1,8 @@
+namespace TankTest.Common.Interfaces
+{
+    public interface IReportTemplate
+    {
+        string Name { get; }
+        string FilePath { get; }
+    }
+}

@@ -1,0 +1,173 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using DocumentFormat.OpenXml;
+using DocumentFormat.OpenXml.CustomProperties;
+using DocumentFormat.OpenXml.Packaging;
+using DocumentFormat.OpenXml.Validation;
+using DocumentFormat.OpenXml.Wordprocessing;
+using TankTest.BAL.ReportGenerator;
+using TankTest.BAL.Shared;
+using TankTest.Common;
+using TankTest.Common.Interfaces;
+using TankTest.Document;
+using Xunit;
+using C = DocumentFormat.OpenXml.Drawing.Charts;
+using W14 = DocumentFormat.OpenXml.Office2010.Word;
+
+namespace TankTest.Tests
+{
+    public class ReportTests
+    {
+        public ReportTests()
+        {
+            TestEnvironment.Init();
+        }
+
+        private static List<IMeasurementBase> Measurements(int count, double rms)
+        {
+            return Enumerable.Range(0, count).Select(i => (IMeasurementBase)new MeasurementBase { Rms = rms, RecordedOn = new DateTime(2024, 5, 6, 7, 8, i % 60) }).ToList();
+        }
+
+        [Fact]
+        public void Templates_AreExtractedWithARescueCopy_UpgradedWithABackup_AndListed()
+        {
+            string folder = Path.Combine(Settings.TemplateFolder, "TestResult");
+            string file = Path.Combine(folder, "TestResult - EN.docx");
+            string rescue = Path.Combine(folder, Settings.TemplateRescueFolderName, "TestResult - EN.docx");
+
+            IList<IReportTemplate> templates = TemplateRepository.Get();
+            Assert.Equal(new[] { "TestResult - EN" }, templates.Select(t => t.Name));
+            Assert.Equal(file, templates[0].FilePath);
+            Assert.True(new FileInfo(rescue).IsReadOnly);
+            Assert.Equal("1", FileProperties.GetCustomProperty(file, Constants.FILEATTRKEY_VERSION));
+            Assert.Equal("en", FileProperties.GetCustomProperty(file, Constants.FILEATTRKEY_LANG));
+
+            // An older copy on disk is moved to a backup and replaced.
+            using (WordprocessingDocument document = WordprocessingDocument.Open(file, true))
+            {
+                document.CustomFilePropertiesPart.Properties.Elements<CustomDocumentProperty>().First(p => p.Name == Constants.FILEATTRKEY_VERSION).VTLPWSTR.Text = "0";
+            }
+            MethodInfo init = typeof(TemplateRepository).GetMethod("Init", BindingFlags.NonPublic | BindingFlags.Static);
+            Assert.Equal(new[] { "Templates updated" }, ModalHelper.Run(() => init.Invoke(null, null)));
+
+            Assert.Equal("1", FileProperties.GetCustomProperty(file, Constants.FILEATTRKEY_VERSION));
+            string backup = Directory.GetFiles(folder, "TestResult - EN (backup *).docx").Single();
+            Assert.Equal("0", FileProperties.GetCustomProperty(backup, Constants.FILEATTRKEY_VERSION));
+            Assert.Equal(2, TemplateRepository.Get().Count);
+        }
+
+        [Fact]
+        public void ChartData_IsPaddedTo61Rows_KeepsMore_AndTheSafetyLimitIsReferencePlusTolerance()
+        {
+            var reference = new MeasurementBase { Rms = 2.5 };
+            List<List<string>> columns = ReportGenerator.GetDataForGARRALIALineChart(Measurements(45, 3), reference).columnNameToSeries.Values.ToList();
+            Assert.All(columns, c => Assert.Equal(61, c.Count));
+            Assert.Equal("60", columns[0][60]);
+            Assert.Equal(new[] { "3", "" }, new[] { columns[1][44], columns[1][45] });
+            Assert.All(columns[2], v => Assert.Equal(2.5.ToString(), v));
+            Assert.All(columns[3], v => Assert.Equal(3.5.ToString(), v));
+
+            columns = ReportGenerator.GetDataForGARRALIALineChart(Measurements(70, 3), null).columnNameToSeries.Values.ToList();
+            Assert.Equal(70, columns[1].Count(v => v == "3"));
+            Assert.All(columns[3], v => Assert.Equal("", v));
+
+            columns = ReportGenerator.GetDataForGARRALIALineChart(null, reference).columnNameToSeries.Values.ToList();
+            Assert.Equal(61, columns[1].Count(v => v == ""));
+            Assert.Equal(61, columns[3].Count(v => v == 3.5.ToString()));
+        }
+
+        [Fact]
+        public void DetermineIfTight_AtOrBelowTheLimitOnEveryCheckedChannel()
+        {
+            var reference = new MeasurementBase { Rms = 2.5 };
+            Assert.True(new ReportDocument { MeasurementsRed = Measurements(3, 3.5), ReferenceRed = reference, MeasurementsBlack = Measurements(3, 9) }.DetermineIfTight());
+            Assert.False(new ReportDocument { MeasurementsRed = Measurements(3, 3.5), ReferenceRed = reference, MeasurementsBlack = Measurements(3, 3.6), ReferenceBlack = reference }.DetermineIfTight());
+            Assert.False(new ReportDocument { MeasurementsRed = Measurements(3, 1) }.DetermineIfTight());
+        }
+
+        private static WordprocessingDocument Generate(double blackRms)
+        {
+            string template = Path.Combine(Settings.RootFolder, "template-" + Guid.NewGuid().ToString("N") + ".docx");
+            File.WriteAllBytes(template, TestResultTemplates.TestResult_EN);
+            var report = new ReportDocument
+            {
+                TemplateFilePath = template,
+                GeneratedOn = new DateTime(2024, 5, 6, 14, 30, 0),
+                Report = new Report { DocumentNumBase = "123456-00042", SiteName = "Site A", SiteAddress = "Street 1\n1000 Town", Operator = "Op" },
+                SummaryRecordRed = new MeasurementBase { DeviceSerialNr = 2701, SensorSerialNr = "R-7", RecordedOn = new DateTime(2024, 5, 6, 9, 15, 0) },
+                MeasurementsRed = Measurements(45, 2.75),
+                ReferenceRed = new MeasurementBase { DeviceSerialNr = 2701, SensorSerialNr = "R-7", RecordedOn = new DateTime(2024, 5, 5, 8, 5, 0), Rms = 2.5 },
+                MeasurementsBlack = Measurements(61, blackRms),
+                ReferenceBlack = new MeasurementBase { DeviceSerialNr = 2702, SensorSerialNr = "B-3", RecordedOn = new DateTime(2024, 5, 5, 8, 6, 0), Rms = 2.5 },
+            };
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("nl-NL");
+            try
+            {
+                return WordprocessingDocument.Open(new MemoryStream(new ReportGenerator(report).GenerateDocument()), false);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        private static IEnumerable<SdtElement> Controls(WordprocessingDocument document)
+        {
+            return document.MainDocumentPart.HeaderParts.SelectMany(h => h.Header.Descendants<SdtElement>()).Concat(document.MainDocumentPart.Document.Descendants<SdtElement>());
+        }
+
+        private static C.LineChart Chart(WordprocessingDocument document, string title)
+        {
+            var drawing = document.MainDocumentPart.Document.Descendants<Drawing>().First(d => d.Descendants<DocumentFormat.OpenXml.Drawing.Wordprocessing.DocProperties>().First().Title == title);
+            var part = (ChartPart)document.MainDocumentPart.GetPartById(drawing.Descendants<C.ChartReference>().First().Id);
+            return part.ChartSpace.Descendants<C.LineChart>().First();
+        }
+
+        [Fact]
+        public void GeneratedReport_HoldsTheValuesChartsAndTickedBoxes_WhenTight()
+        {
+            using (WordprocessingDocument document = Generate(3.5))
+            {
+                Assert.Empty(new OpenXmlValidator(FileFormatVersions.Office2010).Validate(document));
+                Dictionary<string, string> values = Controls(document).Where(c => c.SdtProperties.GetFirstChild<Tag>().Val.Value.StartsWith("txt"))
+                    .ToDictionary(c => c.SdtProperties.GetFirstChild<Tag>().Val.Value, c => string.Join("|", c.Descendants<Text>().Select(t => t.Text)));
+                Assert.Equal(17, values.Count);
+                Assert.Equal("123456-00042", values["txtReportId"]);
+                Assert.Equal("2024-05-06 14:30", values["txtVerificationDate"]);
+                Assert.Equal("Site A", values["txtSiteName:Site A"]);
+                Assert.Equal("Street 1|1000 Town", values["txtSiteAddress"]);
+                Assert.Equal("2701 2702 R-7 B-3 Op", string.Join(" ", values["txtRedDeviceId"], values["txtBlackDeviceId"], values["txtRedSensorId"], values["txtBlackSensorId"], values["txtOperator"]));
+                Assert.Equal("2024-05-05 08:05 2024-05-06 09:15 / ", string.Join(" ", values["txtRedRefOnDate"], values["txtRedRefOnTime"], values["txtRedMeasuredOnDate"], values["txtRedMeasuredOnTime"], values["txtBlackMeasuredOnDate"], values["txtBlackMeasuredOnTime"]));
+                Assert.DoesNotContain(Controls(document), c => c.SdtProperties.GetFirstChild<ShowingPlaceholder>() != null);
+
+                var boxes = Controls(document).Where(c => c.SdtProperties.GetFirstChild<W14.SdtContentCheckBox>() != null).ToList();
+                Assert.Equal(2, boxes.Count);
+                Assert.All(boxes, b => Assert.Equal("\u2612", b.Descendants<Text>().Single().Text));
+                Assert.All(boxes, b => Assert.Equal(W14.OnOffValues.One, b.Descendants<W14.Checked>().Single().Val.Value));
+
+                C.LineChartSeries[] red = Chart(document, "chrtRed").Elements<C.LineChartSeries>().ToArray();
+                Assert.Equal(new[] { "Measurements", "References", "Safety limit" }, red.Select(s => s.SeriesText.Descendants<C.NumericValue>().Single().Text));
+                Assert.Equal(61, red.Select(s => s.GetFirstChild<C.CategoryAxisData>().Descendants<C.StringPoint>().Count()).Distinct().Single());
+                Assert.Equal(Enumerable.Repeat("2.75", 45), red[0].GetFirstChild<C.Values>().Descendants<C.NumericPoint>().Select(p => p.InnerText));
+                Assert.Equal(61U, red[0].GetFirstChild<C.Values>().Descendants<C.PointCount>().Single().Val.Value);
+                Assert.Equal(Enumerable.Repeat("3.5", 61), red[2].GetFirstChild<C.Values>().Descendants<C.NumericPoint>().Select(p => p.InnerText));
+                Assert.Equal(61, Chart(document, "chrtBlack").Elements<C.LineChartSeries>().First().GetFirstChild<C.Values>().Descendants<C.NumericPoint>().Count(p => p.InnerText == "3.5"));
+            }
+        }
+
+        [Fact]
+        public void GeneratedReport_LeavesTheBoxesUnticked_WhenAValueExceedsTheLimit()
+        {
+            using (WordprocessingDocument document = Generate(3.51))
+            {
+                Assert.All(Controls(document).Where(c => c.SdtProperties.GetFirstChild<W14.SdtContentCheckBox>() != null), b => Assert.Equal("\u2610", b.Descendants<Text>().Single().Text));
+            }
+        }
+    }
+}
