@@ -10,11 +10,13 @@ using DocumentFormat.OpenXml.CustomProperties;
 using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Validation;
 using DocumentFormat.OpenXml.Wordprocessing;
+using TankTest.BAL;
 using TankTest.BAL.ReportGenerator;
 using TankTest.BAL.Shared;
 using TankTest.Common;
 using TankTest.Common.Interfaces;
 using TankTest.Document;
+using TankTest.Forms;
 using Xunit;
 using C = DocumentFormat.OpenXml.Drawing.Charts;
 using W14 = DocumentFormat.OpenXml.Office2010.Word;
@@ -167,6 +169,55 @@ namespace TankTest.Tests
             using (WordprocessingDocument document = Generate(3.51))
             {
                 Assert.All(Controls(document).Where(c => c.SdtProperties.GetFirstChild<W14.SdtContentCheckBox>() != null), b => Assert.Equal("\u2610", b.Descendants<Text>().Single().Text));
+            }
+        }
+
+        [Fact]
+        public void CreateReport_FromTheMainWindow_WritesTheNumberedReport_AndTheNextGetsTheNextNumber()
+        {
+            File.Delete(Settings.DatabasePath);
+            Download download = TestData.AddDownload("report", new DateTime(2026, 3, 6));
+            TestData.Execute(Path.Combine(Settings.DataFolder, "report", Settings.DeviceDatabaseName),
+                "INSERT INTO Measurement VALUES (5, 3, '2026-03-04 08:00:00', 2, 4711, 'S-RED', 1, 2.4, '2.4');" +
+                "INSERT INTO Measurement VALUES (6, 3, '2026-03-04 13:00:00', 1, 4711, 'S-BLACK', 0, 2.2, '2.2;2.3;2.5');");
+            using (frmMain main = new frmMain(UserConfigController.GetData()))
+            {
+                main.Show();
+                Assert.False(main.mnuCreateReport.Enabled);
+                main.ShowDownload(download);
+                foreach (IMeasurementBase measurement in main.TreeNodes[0].Children.SelectMany(t => t.Measurements).Where(m => m.Id != 3))
+                {
+                    measurement.Selected = true;
+                }
+                Func<List<string>> create = () => ModalHelper.Run(() => main.mnuCreateReport.PerformClick(), dialog =>
+                {
+                    if (dialog is frmCreateReport form)
+                    {
+                        form.txtSiteName.Text = "Harbour";
+                        form.txtSiteAddress.Text = "Quay 1";
+                        form.txtOperator.Text = "Ann";
+                        form.btnCreate.PerformClick();
+                    }
+                });
+                Assert.Equal(new[] { "Create report", "Report created" }, create());
+                Assert.Equal(new[] { "Create report", "Report created" }, create());
+            }
+
+            Assert.Equal(new[] { "0-00001", "0-00002" }, ReportController.GetData().Select(r => r.DocumentNumBase));
+            Assert.Contains("0-00002 Harbour", DownloadController.GetData().Single().GetReportSummary);
+            using (WordprocessingDocument document = WordprocessingDocument.Open(Path.Combine(Settings.ReportFolder, "0-00001.docx"), false))
+            {
+                Dictionary<string, string> values = Controls(document).Where(c => c.SdtProperties.GetFirstChild<Tag>().Val.Value.StartsWith("txt"))
+                    .ToDictionary(c => c.SdtProperties.GetFirstChild<Tag>().Val.Value, c => string.Join("|", c.Descendants<Text>().Select(t => t.Text)));
+                Assert.Equal("0-00001", values["txtReportId"]);
+                Assert.Equal("Harbour", values["txtSiteName:Harbour"]);
+                Assert.Equal("Ann", values["txtOperator"]);
+                Assert.Equal("S-RED", values["txtRedSensorId"]);
+                Assert.Equal("2026-03-04", values["txtBlackMeasuredOnDate"]);
+                Assert.All(new[] { "chrtBlack", "chrtRed" }, title =>
+                    Assert.All(Chart(document, title).Elements<C.LineChartSeries>(), series => Assert.Equal(61u, series.Descendants<C.PointCount>().Last().Val.Value)));
+                Assert.All(Controls(document).Where(c => c.SdtProperties.GetFirstChild<Tag>().Val.Value.StartsWith("chk")),
+                    c => Assert.Equal("\u2612", c.Descendants<Text>().Single().Text));
             }
         }
     }

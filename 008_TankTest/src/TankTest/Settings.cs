@@ -17,6 +17,7 @@ namespace TankTest
         public static readonly string UpdateFolder = Path.Combine(RootFolder, "Updates");
         public static readonly string TemplateFolder = Path.Combine(RootFolder, "Templates");
         public static readonly string TemplateRescueFolderName = "Rescue";
+        public static readonly string ReportFolder = Path.Combine(RootFolder, "Reports");
         public static readonly string LicenseFilePath = Path.Combine(RootFolder, "License", "license.xml");
         public static readonly string EmptyDatabasePath = Path.Combine(RootFolder, "EmptyDatabase", "empty.db");
         /// <summary>The local database: user configuration, downloads and reports.</summary>

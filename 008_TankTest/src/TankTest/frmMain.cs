@@ -1,10 +1,15 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
 using TankTest.BAL;
+using TankTest.Document;
 using TankTest.Common;
+using TankTest.Common.Enums;
 using TankTest.Common.Interfaces;
+using TankTest.Properties;
 using TreeNode = TankTest.Common.TreeNode;
 using TankTest.Forms;
 using TankTest.License;
@@ -22,11 +27,13 @@ namespace TankTest
         internal readonly MenuStrip mnuMain = new MenuStrip();
         internal readonly ToolStripMenuItem mnuFile = new ToolStripMenuItem("File");
         internal readonly ToolStripMenuItem mnuOpenPreviousDownload = new ToolStripMenuItem("Open previous download");
+        internal readonly ToolStripMenuItem mnuCreateReport = new ToolStripMenuItem("Create report") { Enabled = false };
         internal readonly ToolStripMenuItem mnuLicence = new ToolStripMenuItem("Licence");
         internal readonly ToolStripMenuItem mnuExit = new ToolStripMenuItem("Exit");
         internal readonly UltraGrid grdMeasurements = new UltraGrid { Dock = DockStyle.Fill };
         private IDownload m_Download;
         private TreeNodeList m_TreeNodes;
+        private string m_DbFile;
 
         /// <summary>
         /// Creates every folder the program writes to. It runs before the log and the local
@@ -41,6 +48,7 @@ namespace TankTest
             Directory.CreateDirectory(Settings.TemplateFolder);
             Directory.CreateDirectory(Path.GetDirectoryName(Settings.LicenseFilePath));
             Directory.CreateDirectory(Path.GetDirectoryName(Settings.EmptyDatabasePath));
+            Directory.CreateDirectory(Settings.ReportFolder);
         }
 
         public frmMain(IUserConfig userConfig)
@@ -55,6 +63,9 @@ namespace TankTest
             mnuOpenPreviousDownload.Image = Properties.Resources.icoBrowseDownloads;
             mnuOpenPreviousDownload.Click += mnuOpenPreviousDownload_Click;
             mnuFile.DropDownItems.Add(mnuOpenPreviousDownload);
+            mnuCreateReport.Image = Properties.Resources.icoReport;
+            mnuCreateReport.Click += mnuCreateReport_Click;
+            mnuFile.DropDownItems.Add(mnuCreateReport);
             mnuLicence.Image = Properties.Resources.icoInfo;
             mnuExit.Image = Properties.Resources.icoExit;
             mnuLicence.Click += mnuLicence_Click;
@@ -105,6 +116,8 @@ namespace TankTest
             string dbFile = Path.Combine(Settings.DataFolder, download.FolderName, download.DbFile);
             m_TreeNodes = MeasurementController.GetData(dbFile, true);
             m_Download = download;
+            m_DbFile = dbFile;
+            mnuCreateReport.Enabled = true;
             Text = Application.ProductName + " - " + download.FolderName;
 
             grdMeasurements.SetDataBinding(m_TreeNodes, "");
@@ -131,6 +144,72 @@ namespace TankTest
                 row.ExpandAll();
             }
             grdMeasurements.DisplayLayout.PerformAutoResizeColumns(false, PerformAutoSizeType.VisibleRows, true);
+        }
+
+        private static IEnumerable<IMeasurementBase> AllMeasurements(IEnumerable<TreeNode> treeNodes)
+        {
+            return treeNodes.SelectMany(t => t.Measurements.Concat(AllMeasurements(t.Children)));
+        }
+
+        /// <summary>
+        /// Makes a report of the ticked measurements: per channel (red is channel 2) the first
+        /// ticked reference and the first ticked measurement with its per-second values. The report
+        /// gets the next number and is written as [number].docx into the report folder.
+        /// </summary>
+        private void mnuCreateReport_Click(object sender, EventArgs e)
+        {
+            List<IMeasurementBase> selected = AllMeasurements(m_TreeNodes).Where(m => m.Selected).ToList();
+            Func<bool, bool, IMeasurementBase> pick = (red, reference) =>
+                selected.FirstOrDefault(m => (m.SensorChannel == SensorChannel.Channel2) == red && m.IsReference == reference);
+
+            using (frmCreateReport form = new frmCreateReport(TemplateRepository.Get(), TankTestReporter.Default.LastSelectedTemplate, TankTestReporter.Default.LastSelectedOperator))
+            {
+                if (form.ShowDialog(this) != DialogResult.OK || form.Template == null)
+                {
+                    return;
+                }
+                Report report = new Report
+                {
+                    DownloadId = m_Download.Id,
+                    SiteName = form.txtSiteName.Text,
+                    SiteAddress = form.txtSiteAddress.Text,
+                    Operator = form.txtOperator.Text,
+                    GeneratedOn = DateTime.Now
+                };
+                ReportController reportController = new ReportController(m_UserConfig);
+                reportController.InitReport(report, LicenseLogic.p_Serial.ToString());
+
+                ReportDocument reportDocument = new ReportDocument
+                {
+                    Report = report,
+                    TemplateFilePath = form.Template.FilePath,
+                    GeneratedOn = report.GeneratedOn,
+                    SummaryRecordRed = pick(true, false),
+                    SummaryRecordBlack = pick(false, false),
+                    ReferenceRed = pick(true, true),
+                    ReferenceBlack = pick(false, true)
+                };
+                if (reportDocument.SummaryRecordRed != null)
+                    reportDocument.MeasurementsRed = ReportController.GetMeasurementDetails(m_DbFile, reportDocument.SummaryRecordRed);
+                if (reportDocument.SummaryRecordBlack != null)
+                    reportDocument.MeasurementsBlack = ReportController.GetMeasurementDetails(m_DbFile, reportDocument.SummaryRecordBlack);
+
+                string reportFolder = string.IsNullOrEmpty(TankTestReporter.Default.ReportPath) ? Settings.ReportFolder : TankTestReporter.Default.ReportPath;
+                string reportFile = Path.Combine(reportFolder, report.DocumentNumBase + ".docx");
+                File.WriteAllBytes(reportFile, new ReportGenerator(reportDocument).GenerateDocument());
+                reportController.Save();
+
+                // A number set in the user configuration is used once.
+                if (m_UserConfig.NextReportNum > -1)
+                {
+                    m_UserConfig.NextReportNum = -1;
+                    UserConfigController.Save(m_UserConfig);
+                }
+                TankTestReporter.Default.LastSelectedTemplate = form.Template.Name;
+                TankTestReporter.Default.LastSelectedOperator = report.Operator;
+                TankTestReporter.Default.Save();
+                MessageBox.Show(this, reportFile, "Report created", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            }
         }
 
         private void mnuLicence_Click(object sender, EventArgs e)
