@@ -67,6 +67,7 @@ namespace Infragistics.Win
         public HAlign TextHAlign { get; set; }
         public VAlign TextVAlign { get; set; }
         public HAlign ImageHAlign { get; set; }
+        public string ForceApplyResources { get; set; }
         public Color ForeColor { get; set; }
         public Color BackColor { get; set; }
         public Color BackColor2 { get; set; }

@@ -34,6 +34,19 @@ namespace Infragistics.Win.Misc
         }
 
         public Panel ClientArea { get; private set; }
+
+        /// <summary>The panel's colours.</summary>
+        public Appearance Appearance
+        {
+            get { return m_appearance; }
+            set
+            {
+                m_appearance = value;
+                if (!value.BackColor.IsEmpty) BackColor = value.BackColor;
+            }
+        }
+
+        private Appearance m_appearance = new Appearance();
     }
 
     /// <summary>A button showing the image, colour and font of its appearance.</summary>

@@ -1,0 +1,62 @@
+using System;
+using System.Reflection;
+using System.Windows.Forms;
+using GARRALIA.SharedClasses.Style;
+using Xunit;
+using ZalnoVio.Classes;
+using ZalnoVio.Enums;
+using ZalnoVio.UIControls;
+
+namespace TankTest.Tests
+{
+    public class DriverPanelTests
+    {
+        public DriverPanelTests()
+        {
+            TestEnvironment.Init();
+        }
+
+        private static Control Find(Control panel, string name)
+        {
+            return panel.Controls.Find(name, true)[0];
+        }
+
+        [Fact]
+        public void DriverPanel_ShowsDeviceNotFound_UnstableDriver_AndReady()
+        {
+            using (Form form = new Form())
+            {
+                GARRALIA2xxDriverCheckPanel panel = new GARRALIA2xxDriverCheckPanel();
+                form.Controls.Add(panel);
+                form.Show();
+                Label status = (Label)Find(panel, "lblGARRALIA2xxDriverTestStatus");
+                DateTime end = DateTime.Now.AddSeconds(20);
+                while (status.Text == ZalnoVio.Translation.Labels.DriverAndDeviceSearching && DateTime.Now < end)
+                {
+                    Application.DoEvents();
+                }
+
+                // No USB device can be found here (the check itself fails outside Windows).
+                Assert.Equal(ZalnoVio.Translation.Labels.DeviceNotFound, status.Text);
+                Assert.Equal(Colors.BLUE_MEDIUM, status.ForeColor);
+                Assert.True(Find(panel, "pnlImgGARRALIA2xxDriverTestRetry").Visible);
+                Assert.False(Find(panel, "lnkGARRALIA2xxDriverInstall").Visible);
+
+                ConnectionCheckResponse response = (ConnectionCheckResponse)typeof(GARRALIA2xxDriverCheckPanel)
+                    .GetField("connectionCheckResponse", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel);
+                response.ConnectionStatus = ConnectionStatus.CONNECTED;
+                response.DriverStatus = DriverStatus.UNSTABLE_DRIVER;
+                MethodInfo statusChanged = typeof(GARRALIA2xxDriverCheckPanel).GetMethod("ConnectionStatusChanged", BindingFlags.NonPublic | BindingFlags.Instance);
+                statusChanged.Invoke(panel, null);
+                Assert.StartsWith(ZalnoVio.Translation.Labels.DriverNotFound, status.Text);
+                Assert.Equal(Colors.ALT_RED, status.ForeColor);
+                Assert.True(Find(panel, "lnkGARRALIA2xxDriverInstall").Visible);
+
+                response.DriverStatus = DriverStatus.INSTALLED;
+                statusChanged.Invoke(panel, null);
+                Assert.Equal(ZalnoVio.Translation.Labels.DriverAndDeviceReady, status.Text);
+                Assert.False(Find(panel, "pnlImgGARRALIA2xxDriverTestRetry").Visible);
+            }
+        }
+    }
+}
