@@ -24,6 +24,31 @@ namespace Infragistics.Win.Misc
         }
     }
 
+    /// <summary>A label showing the colour and font of its appearance; Padding is a Size here.</summary>
+    public class UltraLabel : Label
+    {
+        private Appearance m_appearance = new Appearance();
+
+        public Appearance Appearance
+        {
+            get { return m_appearance; }
+            set
+            {
+                m_appearance = value;
+                if (!value.ForeColor.IsEmpty) ForeColor = value.ForeColor;
+                Font = value.FontData.ApplyTo(Font);
+            }
+        }
+
+        public Size InnerBorderPadding { get; set; }
+
+        public new Size Padding
+        {
+            get { return new Size(base.Padding.Left, base.Padding.Top); }
+            set { base.Padding = new Padding(value.Width, value.Height, value.Width, value.Height); }
+        }
+    }
+
     /// <summary>A panel whose content goes into its client area.</summary>
     public class UltraPanel : Panel
     {
@@ -108,6 +133,29 @@ namespace Infragistics.Win.Misc
 
 namespace Infragistics.Win.UltraWinEditors
 {
+    public class UltraCheckEditor : CheckBox, ISupportInitialize
+    {
+        private Appearance m_appearance = new Appearance();
+
+        public Appearance Appearance
+        {
+            get { return m_appearance; }
+            set
+            {
+                m_appearance = value;
+                if (!value.ForeColor.IsEmpty) ForeColor = value.ForeColor;
+            }
+        }
+
+        public void BeginInit()
+        {
+        }
+
+        public void EndInit()
+        {
+        }
+    }
+
     public class UltraPictureBox : PictureBox
     {
         public UltraPictureBox()
