@@ -108,7 +108,7 @@ namespace GARRALIA
             extranetResponse = Extranet.CreateUpdateRequest(softwareUpdateRequest);
             // A non-Ok status becomes an exception that carries the service's message; callers see
             // no partial result.
-            if (extranetResponse.status != SharedClasses.ExtranetResponse.Status.Ok)
+            if (extranetResponse.status != SharedClasses.ExtranetResponse.Status.OK)
                 throw new Exception(extranetResponse.message);
 
             // The first returned object is cast directly, so a response of any other type throws
@@ -154,7 +154,7 @@ namespace GARRALIA
             softwareUpdateRequest.deviceInfo = _deviceInfo;
 
             extranetResponse = Extranet.CreateUpdateRequest(softwareUpdateRequest);
-            if (extranetResponse.status != SharedClasses.ExtranetResponse.Status.Ok)
+            if (extranetResponse.status != SharedClasses.ExtranetResponse.Status.OK)
                 throw new Exception(extranetResponse.message);
 
             updateRequestResponse =

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
 using TankTest.BAL;
@@ -8,6 +10,7 @@ using TankTest.Common.Interfaces;
 using TreeNode = TankTest.Common.TreeNode;
 using TankTest.Forms;
 using TankTest.License;
+using SoftwareCode = GARRALIA.SharedClasses.Enums.SoftwareCode;
 using Logger = SingletonLogger.Logger;
 
 namespace TankTest
@@ -22,6 +25,7 @@ namespace TankTest
         internal readonly MenuStrip mnuMain = new MenuStrip();
         internal readonly ToolStripMenuItem mnuFile = new ToolStripMenuItem("File");
         internal readonly ToolStripMenuItem mnuOpenPreviousDownload = new ToolStripMenuItem("Open previous download");
+        internal readonly ToolStripMenuItem mnuCheckForUpdates = new ToolStripMenuItem("Check for software updates");
         internal readonly ToolStripMenuItem mnuLicence = new ToolStripMenuItem("Licence");
         internal readonly ToolStripMenuItem mnuExit = new ToolStripMenuItem("Exit");
         internal readonly UltraGrid grdMeasurements = new UltraGrid { Dock = DockStyle.Fill };
@@ -55,6 +59,9 @@ namespace TankTest
             mnuOpenPreviousDownload.Image = Properties.Resources.icoBrowseDownloads;
             mnuOpenPreviousDownload.Click += mnuOpenPreviousDownload_Click;
             mnuFile.DropDownItems.Add(mnuOpenPreviousDownload);
+            mnuCheckForUpdates.Image = Properties.Resources.icoUpdateSoftware;
+            mnuCheckForUpdates.Click += mnuCheckForUpdates_Click;
+            mnuFile.DropDownItems.Add(mnuCheckForUpdates);
             mnuLicence.Image = Properties.Resources.icoInfo;
             mnuExit.Image = Properties.Resources.icoExit;
             mnuLicence.Click += mnuLicence_Click;
@@ -131,6 +138,21 @@ namespace TankTest
                 row.ExpandAll();
             }
             grdMeasurements.DisplayLayout.PerformAutoResizeColumns(false, PerformAutoSizeType.VisibleRows, true);
+        }
+
+        /// <summary>
+        /// Checks on a worker thread; the updater opens its own window when there is an update.
+        /// </summary>
+        private void mnuCheckForUpdates_Click(object sender, EventArgs e)
+        {
+            GARRALIA.SoftwareUpdater updater = new GARRALIA.SoftwareUpdater(Settings.UpdateFolder);
+            updater.OnUpdateChecked += (s, args) =>
+            {
+                if (args.UpdateCheck == GARRALIA.SoftwareUpdater.UpdateCheck.NoUpdates)
+                    BeginInvoke((MethodInvoker)(() => MessageBox.Show(this, "No software updates are available.", Text)));
+            };
+            new Thread(() => updater.CheckForSoftwareUpdates(SoftwareCode.TankTestReporter, Properties.TankTestReporter.Default.App_Environment,
+                Assembly.GetExecutingAssembly(), false)) { IsBackground = true }.Start();
         }
 
         private void mnuLicence_Click(object sender, EventArgs e)
