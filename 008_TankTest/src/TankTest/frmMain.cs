@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
 using TankTest.BAL;
@@ -13,6 +15,7 @@ using TankTest.Properties;
 using TreeNode = TankTest.Common.TreeNode;
 using TankTest.Forms;
 using TankTest.License;
+using SoftwareCode = GARRALIA.SharedClasses.Enums.SoftwareCode;
 using Logger = SingletonLogger.Logger;
 
 namespace TankTest
@@ -28,6 +31,7 @@ namespace TankTest
         internal readonly ToolStripMenuItem mnuFile = new ToolStripMenuItem("File");
         internal readonly ToolStripMenuItem mnuOpenPreviousDownload = new ToolStripMenuItem("Open previous download");
         internal readonly ToolStripMenuItem mnuCreateReport = new ToolStripMenuItem("Create report") { Enabled = false };
+        internal readonly ToolStripMenuItem mnuCheckForUpdates = new ToolStripMenuItem("Check for software updates");
         internal readonly ToolStripMenuItem mnuLicence = new ToolStripMenuItem("Licence");
         internal readonly ToolStripMenuItem mnuExit = new ToolStripMenuItem("Exit");
         internal readonly UltraGrid grdMeasurements = new UltraGrid { Dock = DockStyle.Fill };
@@ -66,6 +70,9 @@ namespace TankTest
             mnuCreateReport.Image = Properties.Resources.icoReport;
             mnuCreateReport.Click += mnuCreateReport_Click;
             mnuFile.DropDownItems.Add(mnuCreateReport);
+            mnuCheckForUpdates.Image = Properties.Resources.icoUpdateSoftware;
+            mnuCheckForUpdates.Click += mnuCheckForUpdates_Click;
+            mnuFile.DropDownItems.Add(mnuCheckForUpdates);
             mnuLicence.Image = Properties.Resources.icoInfo;
             mnuExit.Image = Properties.Resources.icoExit;
             mnuLicence.Click += mnuLicence_Click;
@@ -210,6 +217,21 @@ namespace TankTest
                 TankTestReporter.Default.Save();
                 MessageBox.Show(this, reportFile, "Report created", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
+        }
+
+        /// <summary>
+        /// Checks on a worker thread; the updater opens its own window when there is an update.
+        /// </summary>
+        private void mnuCheckForUpdates_Click(object sender, EventArgs e)
+        {
+            GARRALIA.SoftwareUpdater updater = new GARRALIA.SoftwareUpdater(Settings.UpdateFolder);
+            updater.OnUpdateChecked += (s, args) =>
+            {
+                if (args.UpdateCheck == GARRALIA.SoftwareUpdater.UpdateCheck.NoUpdates)
+                    BeginInvoke((MethodInvoker)(() => MessageBox.Show(this, "No software updates are available.", Text)));
+            };
+            new Thread(() => updater.CheckForSoftwareUpdates(SoftwareCode.TankTestReporter, Properties.TankTestReporter.Default.App_Environment,
+                Assembly.GetExecutingAssembly(), false)) { IsBackground = true }.Start();
         }
 
         private void mnuLicence_Click(object sender, EventArgs e)
