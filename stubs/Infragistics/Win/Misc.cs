@@ -36,6 +36,10 @@ namespace Infragistics.Win.Misc
         public Panel ClientArea { get; private set; }
     }
 
+    public class UltraLabel : Label
+    {
+    }
+
     /// <summary>A button showing the image, colour and font of its appearance.</summary>
     public class UltraButton : Button
     {

@@ -6,6 +6,7 @@ namespace MelviVik.Business
     using MelviVik.License;
     using SingletonLogger.Logger;
     using WebserviceInterface;
+    using Enums = GARRALIA.SharedClasses.Enums;
 
     /// <summary>
     /// Builds software and device update requests for the extranet service from the stored licence

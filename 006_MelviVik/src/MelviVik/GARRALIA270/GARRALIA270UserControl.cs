@@ -13,6 +13,7 @@ namespace MelviVik.GARRALIA270
     using MelviVik;
     using MelviVik.Activation;
     using MelviVik.Business;
+    using MelviVik.GARRALIA270.Synchronisation;
     using MelviVik.License;
     using MelviVik.XML;
     using SingletonLogger.Logger;
@@ -364,7 +365,7 @@ namespace MelviVik.GARRALIA270
         {
             if (this.lbl_UpdateStatus.InvokeRequired)
             {
-                LocalDelegateUpdateStatus d = new LocalDelegateUpdateStatus(UpdateStatus);
+                UpdateStatusCallback d = new UpdateStatusCallback(UpdateStatus);
                 this.Invoke(d, new object[] { status });
                 // The return stops the rest from running twice, once here and once in the
                 // marshalled call.

@@ -28,7 +28,7 @@ using MelviVik.SystemConfig;
 
 namespace MelviVik.GARRALIA270
 {
-    public class OnlineMode : UserControl
+    public partial class OnlineMode : UserControl
     {
         SysConfigBusinessLogic _ConfigManager = new SysConfigBusinessLogic();
 
@@ -1135,7 +1135,8 @@ namespace MelviVik.GARRALIA270
             try
             {
                 KeyBitInfo _keyInfo = new KeyBitInfo();
-                DigitalMessageTransfer _messageProcess = new DigitalMessageTransfer("192.168.200.1");
+                this.main.ValidateIPAddress();
+                DigitalMessageTransfer _messageProcess = new DigitalMessageTransfer(this.main.ipAddress);
 
                 _messageProcess.ReadKeyBitInformation(_keyInfo);
 

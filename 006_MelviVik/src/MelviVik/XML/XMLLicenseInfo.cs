@@ -7,6 +7,8 @@ namespace MelviVik.XML
     using MelviVik.Helpers;
     using MelviVik.License;
     using SingletonLogger.Logger;
+    using XML = TankTest.XML.XML;
+    using LicenseInfo = TankTest.License.LicenseInfo;
 
     /// <summary>
     /// Reads and writes licence and update-licence parameters in an XML file that is created on

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 namespace GARRALIA.SharedClasses
@@ -24,6 +25,7 @@ namespace GARRALIA.SharedClasses
     /// </summary>
     public class CompensationInfo
     {
+        public byte p_signature;
         public int p_upperFrequency;
         public float p_stage1Ch1Amp0dB, p_stage1Ch1Amp30dB, p_stage1Ch2Amp0dB, p_stage1Ch2Amp30dB, p_stage1Ch3Amp0dB, p_stage1Ch3Amp30dB;
         public float p_stage2Amp0dB, p_stage2Amp10dB, p_stage2Amp20dB, p_stage2Amp30dB;
@@ -31,6 +33,8 @@ namespace GARRALIA.SharedClasses
         public int p_pot1;
         public int p_pot2;
         public float p_mixer;
+        public DateTime p_current_calibration;
+        public DateTime p_next_calibration;
     }
 
     /// <summary>

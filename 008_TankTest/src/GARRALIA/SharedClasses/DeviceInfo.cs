@@ -11,6 +11,7 @@ namespace GARRALIA.SharedClasses
     {
         public int p_DeviceNr;
         public long p_PcbId;
+        public int p_PcbNr;
         public int p_PcbIssue;
         public string p_PcbSerialId;
         public int kernelVersionNo;
@@ -34,6 +35,9 @@ namespace GARRALIA.SharedClasses
 
     public class GARRALIA270DeviceInfo : GARRALIADeviceInfo
     {
+        public int p_BatchNr;
+        public int p_BatchMonth;
+        public int p_BatchYear;
     }
 
     public class TransmitterInfo : GARRALIADeviceInfo

@@ -512,7 +512,7 @@ namespace GARRALIA270CalibrationVerification.Communication.GARRALIA270
         /// </summary>
         private void LoadKeyBitInformation(KeyBitInfo ki)
         {
-            ParameterInfo key_fx_param = new ParameterInfo(143, 15, true);
+            ParameterInfo key_fx_param = new ParameterInfo(143, 16, true);
             if (ki == null)
             {
                 ki = new KeyBitInfo();
@@ -778,9 +778,7 @@ namespace GARRALIA270CalibrationVerification.Communication.GARRALIA270
         /// </summary>
         public void ReadKeyBitInformation(KeyBitInfo keyInfo)
         {
-            OpenConnection(m_ipAddress);
             LoadKeyBitInformation(keyInfo);
-            CloseConnection();
         }
 
         /// <summary>
@@ -1201,7 +1199,7 @@ namespace GARRALIA270CalibrationVerification.Communication.GARRALIA270
             ParameterInfo par_compensation = new ParameterInfo(ADDR_CALIBRATION_BASEBAND_START, ADDR_CALIBRATION_BASEBAND_SIZE, false);
             CnvtFloat c;
             int i = 0;
-            par_compensation.p_data = new byte[ADDR_CALIBRATION_SIZE];
+            par_compensation.p_data = new byte[ADDR_CALIBRATION_BASEBAND_SIZE];
 
             if (comInfo.p_signature != 17)
             {

@@ -1,0 +1,211 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using FSM.DotNetSSH.jsch;
+using GARRALIA.SharedClasses;
+using GARRALIA270CalibrationVerification.Communication.GARRALIA270;
+using GARRALIA270CalibrationVerification.Communication.GARRALIA270.Messages;
+using MelviVik.GARRALIA270;
+using MelviVik.GARRALIA270.Synchronisation;
+using Xunit;
+
+namespace TankTest.Tests
+{
+    /// <summary>
+    /// TransferForm (SSH) and DigitalMessageTransfer (DMTP) against the device stand-in
+    /// (stubs/start) at 127.0.0.1, whose files are in DeviceRoot; 127.0.0.2 has no server.
+    /// </summary>
+    public class DeviceTests
+    {
+        private const string DeviceRoot = "/srv/tanktest-device";
+        private const string NoServer = "127.0.0.2";
+
+        public DeviceTests()
+        {
+            TestEnvironment.Init();
+        }
+
+        private static string Device(string path)
+        {
+            return DeviceRoot + path;
+        }
+
+        private static bool Run(TransferForm form)
+        {
+            form.ShowDialog();
+            form.ClearFiles();
+            return form.p_result;
+        }
+
+        [Fact]
+        public void TransferForm_CopiesFiles_RunsCommands_AndStopsAndStartsTheProgram()
+        {
+            string local = Path.Combine(Settings.UpdateFolder, "upload.bin");
+            string back = Path.Combine(Settings.UpdateFolder, "rec0001.wav");
+            Directory.CreateDirectory(Settings.UpdateFolder);
+            File.WriteAllBytes(local, Enumerable.Range(0, 70000).Select(i => (byte)i).ToArray());
+            List<int> ends = new List<int>();
+            List<object> status = new List<object>();
+            using (TransferForm form = new TransferForm("127.0.0.1", true, null, null, (s, d, t, total, m) => ends.Add(total)))
+            {
+                form.p_DelegateUpdateStatus += status.Add;
+                form.AddUploadScpFile(local, "/home/upload.bin");
+                form.AddCopyScpTask("/home/upload.bin", "/home/copy of upload.bin");
+                form.AddDownloadScpFile(back, "/home/records/rec0001.wav");
+                form.AddCommandScp("garralia270app", true, true);
+                Assert.True(Run(form));
+
+                Assert.Equal(File.ReadAllBytes(local), File.ReadAllBytes(Device("/home/upload.bin")));
+                Assert.Equal(File.ReadAllBytes(local), File.ReadAllBytes(Device("/home/copy of upload.bin")));
+                Assert.Equal(File.ReadAllBytes(Device("/home/records/rec0001.wav")), File.ReadAllBytes(back));
+                Assert.Equal(new[] { 70000, (int)new FileInfo(back).Length }, ends);
+                Assert.Contains("Running cp '/home/upload.bin' '/home/copy of upload.bin'", status);
+                Assert.True(File.Exists(Device("/var/run/garralia270app.pid")));
+                Assert.True(form.FileExistsOnLinux("/home/copy of upload.bin"));
+                Assert.False(form.FileExistsOnLinux("/home/none.bin"));
+
+                form.AddProcessScp("garralia270app");
+                form.AddCommand("rm /home/upload.bin");
+                Assert.True(Run(form));
+                Assert.False(File.Exists(Device("/var/run/garralia270app.pid")));
+                Assert.False(File.Exists(Device("/home/upload.bin")));
+
+                // Stopping a program that does not run fails, and so does the run.
+                form.AddProcessScp("garralia270app");
+                Assert.False(Run(form));
+            }
+        }
+
+        [Fact]
+        public void TransferForm_WithoutServer_FailsAtOnce()
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            using (TransferForm form = new TransferForm(NoServer, true, null, null, null))
+            {
+                Assert.Throws<JSchException>(() => form.FileExistsOnLinux("/home/static.db"));
+                form.AddDownloadScpFile(Path.Combine(Settings.UpdateFolder, "static.db"), "/home/static.db");
+                Assert.False(Run(form));
+            }
+            Assert.True(watch.Elapsed < TimeSpan.FromSeconds(10));
+        }
+
+        [Fact]
+        public void DigitalMessageTransfer_ReadsAndWritesTheDeviceData()
+        {
+            DigitalMessageTransfer dmt = new DigitalMessageTransfer("127.0.0.1");
+
+            GARRALIA270DeviceInfo info = null;
+            dmt.ReadDeviceInformation(ref info);
+            Assert.Equal(new[] { 12, 4711, 2, 3, 5, 24 }, new[] { info.p_PcbNr, info.p_DeviceNr, info.p_PcbIssue, info.p_BatchNr, info.p_BatchMonth, info.p_BatchYear });
+            Assert.Equal(0xABCDEF01L, info.p_PcbId);
+            info.p_DeviceNr = 270042;
+            info.p_BatchNr = 7;
+            dmt.WriteDeviceInformation(info);
+            GARRALIA270DeviceInfo read = null;
+            dmt.ReadDeviceInformation(ref read);
+            Assert.Equal(new[] { 12, 270042, 7 }, new[] { read.p_PcbNr, read.p_DeviceNr, read.p_BatchNr });
+
+            BatteryInfo battery = new BatteryInfo();
+            dmt.ReadBatteryInformation(battery);
+            Assert.Equal(new[] { 880011L, 2, 2600 }, new[] { battery.p_serialNr, battery.p_version, battery.p_capacity });
+            dmt.WriteBatteryInformation(new BatteryInfo { p_serialNr = 0x12345678, p_version = 3, p_capacity = 3100 });
+            dmt.ReadBatteryInformation(battery);
+            Assert.Equal(new[] { 0x12345678L, 3, 3100 }, new[] { battery.p_serialNr, battery.p_version, battery.p_capacity });
+
+            StatisticsInfo statistics = new StatisticsInfo();
+            dmt.ReadStatisticsInformation(ref statistics);
+            Assert.Equal(new[] { 16, 120, 5400, 37 }, new[] { statistics.p_signature, statistics.p_bootup, statistics.p_uptime, statistics.p_nrMeasurements });
+            dmt.WriteStatisticsInformation(new StatisticsInfo { p_bootup = 121, p_uptime = 197121, p_nrMeasurements = 38 });
+            dmt.ReadStatisticsInformation(ref statistics);
+            Assert.Equal(new[] { 121, 197121, 38 }, new[] { statistics.p_bootup, statistics.p_uptime, statistics.p_nrMeasurements });
+
+            CalibrationData band = new CalibrationData { p_upperFrequency = 20000 };
+            dmt.ReadCompensationInformation(ref band);
+            Assert.Equal(new[] { 1.0f, 1.13f, 0.5f }, new[] { band.p_stage1Ch1Amp0dB, band.p_stage3Amp30dB, band.p_mixer });
+            Assert.Equal(new[] { 300, 310 }, new[] { band.p_pot1, band.p_pot2 });
+            Assert.Equal(new DateTime(2025, 1, 1), band.p_current_calibration);
+            band.p_stage2Amp10dB = 2.5f;
+            band.p_mixer = 0.75f;
+            band.p_next_calibration = new DateTime(2027, 6, 1);
+            dmt.WriteCompensationInformation(band);
+            CalibrationData bandRead = new CalibrationData { p_upperFrequency = 20000 };
+            dmt.ReadCompensationInformation(ref bandRead);
+            Assert.Equal(new[] { 2.5f, 0.75f }, new[] { bandRead.p_stage2Amp10dB, bandRead.p_mixer });
+            Assert.Equal(new DateTime(2027, 6, 1), bandRead.p_next_calibration);
+
+            CalibrationData amplifiers = new CalibrationData { p_stage3Amp30dB = 4.25f };
+            dmt.WriteCompensationInformation(amplifiers);
+            CalibrationData amplifiersRead = new CalibrationData();
+            dmt.ReadCompensationInformation(ref amplifiersRead);
+            Assert.Equal(new[] { 17f, 4.25f, 0f }, new[] { amplifiersRead.p_signature, amplifiersRead.p_stage3Amp30dB, amplifiersRead.p_stage1Ch1Amp0dB });
+
+            KeyBitInfo keys = new KeyBitInfo();
+            dmt.ReadKeyBitInformation(keys);
+            Assert.Equal(new[] { 0, 20 }, Enumerable.Range(0, 128).Where(i => keys.p_KeyBit[i]));
+
+            string message = "";
+            int code = -1;
+            dmt.UploadKey(new byte[] { 1, 2, 3, 4, 5 }, ref message, ref code);
+            Assert.Equal(0, code);
+            Assert.Equal("Key stored (5 bytes)", message);
+            Assert.Equal(new byte[] { 1, 2, 3, 4, 5 }, File.ReadAllBytes(Device("/var/dmtp/key.bin")));
+
+            float temperature;
+            dmt.ReadTemperature(out temperature);
+            Assert.Equal(23.5f, temperature);
+        }
+
+        [Fact]
+        public void DigitalMessageTransfer_WithoutServer_EachCallFails()
+        {
+            DigitalMessageTransfer dmt = new DigitalMessageTransfer(NoServer);
+            GARRALIA270DeviceInfo info = null;
+            StatisticsInfo statistics = new StatisticsInfo();
+            CalibrationData band = new CalibrationData();
+            string message = "";
+            int code = 0;
+            float temperature;
+            Action[] calls =
+            {
+                () => dmt.ReadDeviceInformation(ref info),
+                () => dmt.WriteDeviceInformation(new GARRALIA270DeviceInfo()),
+                () => dmt.ReadBatteryInformation(new BatteryInfo()),
+                () => dmt.WriteBatteryInformation(new BatteryInfo()),
+                () => dmt.ReadStatisticsInformation(ref statistics),
+                () => dmt.WriteStatisticsInformation(statistics),
+                () => dmt.ReadCompensationInformation(ref band),
+                () => dmt.WriteCompensationInformation(band),
+                () => dmt.ReadKeyBitInformation(new KeyBitInfo()),
+                () => dmt.UploadKey(new byte[] { 1 }, ref message, ref code),
+                () => dmt.ReadTemperature(out temperature)
+            };
+            foreach (Action call in calls)
+            {
+                Assert.StartsWith("Could not connect to GARRALIA270", Assert.Throws<Exception>(call).Message);
+            }
+        }
+
+        [Fact]
+        public void OnlineMode_KeyBitButton_ShowsBit20OfTheDevice()
+        {
+            using (GARRALIA270UserControl control = new GARRALIA270UserControl("127.0.0.1", null))
+            {
+                OnlineMode online = (OnlineMode)control.UpdatePanel.Controls[0];
+                string text = null;
+                List<string> captions = ModalHelper.Run(() => ((Button)online.Controls["button1"]).PerformClick(), box => text = MessageText(box));
+                Assert.Equal(new[] { "Webservice key enabled" }, captions);
+                Assert.Equal("True", text);
+            }
+        }
+
+        /// <summary>The text of a message box form (Mono keeps it in a field).</summary>
+        private static string MessageText(Form box)
+        {
+            return (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(box);
+        }
+    }
+}
