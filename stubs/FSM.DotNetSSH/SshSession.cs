@@ -38,9 +38,9 @@ namespace FSM.DotNetSSH
         public event FileTransferEvent OnTransferProgress;
         public event FileTransferEvent OnTransferEnd;
 
-        public SshSession(string host, int port, string user, string password, int timeoutMs)
+        public SshSession(string host, int port, string user, string password, int connectTimeoutMs)
         {
-            m_info = new PasswordConnectionInfo(host, port, user, password) { Timeout = TimeSpan.FromMilliseconds(timeoutMs) };
+            m_info = new PasswordConnectionInfo(host, port, user, password) { Timeout = TimeSpan.FromMilliseconds(connectTimeoutMs) };
         }
 
         public void Connect()
@@ -57,7 +57,6 @@ namespace FSM.DotNetSSH
             {
                 using (SshCommand cmd = m_ssh.CreateCommand(command))
                 {
-                    cmd.CommandTimeout = m_info.Timeout;
                     cmd.Execute();
                     text = cmd.Result + cmd.Error;
                     code = cmd.ExitStatus;
@@ -104,7 +103,7 @@ namespace FSM.DotNetSSH
         {
             Wrap(() =>
             {
-                using (ScpClient scp = new ScpClient(m_info) { OperationTimeout = m_info.Timeout })
+                using (ScpClient scp = new ScpClient(m_info))
                 {
                     scp.Connect();
                     copy(scp);

@@ -507,8 +507,9 @@ namespace GARRALIA270CalibrationVerification.Communication.GARRALIA270
         }
 
         /// <summary>
-        /// Reads 15 key bytes at address 143 and expands them into a 128-entry bool array. Only
-        /// entries 0..119 are filled and the last eight stay false.
+        /// Reads the key block at address 143 (a signature byte, then 15 key bytes) and expands the
+        /// key bytes into a 128-entry bool array. Only entries 0..119 are filled and the last eight
+        /// stay false.
         /// </summary>
         private void LoadKeyBitInformation(KeyBitInfo ki)
         {
@@ -1191,8 +1192,7 @@ namespace GARRALIA270CalibrationVerification.Communication.GARRALIA270
 
         /// <summary>
         /// Writes the amplifier block as the signature, fourteen floats and two big-endian pots.
-        /// The buffer length comes from ADDR_CALIBRATION_SIZE while the request length comes from
-        /// ADDR_CALIBRATION_BASEBAND_SIZE.
+        /// The rest of the block is sent as zero.
         /// </summary>
         public void WriteCompensationInformationAmplifiers(CompensationInfo comInfo)
         {

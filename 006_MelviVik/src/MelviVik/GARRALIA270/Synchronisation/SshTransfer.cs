@@ -16,7 +16,7 @@ namespace MelviVik.GARRALIA270.Synchronisation
         private const int PORT = 22;
         private const string USER = "garralia";
         private const string PASSWORD = "garralia270";
-        private const int TIMEOUT = 10000;
+        private const int CONNECT_TIMEOUT = 10000;
 
         private readonly string m_ip;
         private readonly List<object> m_queue = new List<object>();
@@ -39,7 +39,7 @@ namespace MelviVik.GARRALIA270.Synchronisation
         /// <summary>A logged-in session to the device; the caller disposes it.</summary>
         public SshSession Open()
         {
-            SshSession session = new SshSession(m_ip, PORT, USER, PASSWORD, TIMEOUT);
+            SshSession session = new SshSession(m_ip, PORT, USER, PASSWORD, CONNECT_TIMEOUT);
             session.OnTransferStart += OnTransferStart;
             session.OnTransferProgress += OnTransferProgress;
             session.OnTransferEnd += OnTransferEnd;
