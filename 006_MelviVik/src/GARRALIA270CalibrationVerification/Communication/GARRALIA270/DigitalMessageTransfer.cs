@@ -507,12 +507,13 @@ namespace GARRALIA270CalibrationVerification.Communication.GARRALIA270
         }
 
         /// <summary>
-        /// Reads 15 key bytes at address 143 and expands them into a 128-entry bool array. Only
-        /// entries 0..119 are filled and the last eight stay false.
+        /// Reads the key block at address 143 (a signature byte, then 15 key bytes) and expands the
+        /// key bytes into a 128-entry bool array. Only entries 0..119 are filled and the last eight
+        /// stay false.
         /// </summary>
         private void LoadKeyBitInformation(KeyBitInfo ki)
         {
-            ParameterInfo key_fx_param = new ParameterInfo(143, 15, true);
+            ParameterInfo key_fx_param = new ParameterInfo(143, 16, true);
             if (ki == null)
             {
                 ki = new KeyBitInfo();
@@ -778,9 +779,7 @@ namespace GARRALIA270CalibrationVerification.Communication.GARRALIA270
         /// </summary>
         public void ReadKeyBitInformation(KeyBitInfo keyInfo)
         {
-            OpenConnection(m_ipAddress);
             LoadKeyBitInformation(keyInfo);
-            CloseConnection();
         }
 
         /// <summary>
@@ -1193,15 +1192,14 @@ namespace GARRALIA270CalibrationVerification.Communication.GARRALIA270
 
         /// <summary>
         /// Writes the amplifier block as the signature, fourteen floats and two big-endian pots.
-        /// The buffer length comes from ADDR_CALIBRATION_SIZE while the request length comes from
-        /// ADDR_CALIBRATION_BASEBAND_SIZE.
+        /// The rest of the block is sent as zero.
         /// </summary>
         public void WriteCompensationInformationAmplifiers(CompensationInfo comInfo)
         {
             ParameterInfo par_compensation = new ParameterInfo(ADDR_CALIBRATION_BASEBAND_START, ADDR_CALIBRATION_BASEBAND_SIZE, false);
             CnvtFloat c;
             int i = 0;
-            par_compensation.p_data = new byte[ADDR_CALIBRATION_SIZE];
+            par_compensation.p_data = new byte[ADDR_CALIBRATION_BASEBAND_SIZE];
 
             if (comInfo.p_signature != 17)
             {
