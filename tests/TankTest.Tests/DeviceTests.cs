@@ -203,7 +203,7 @@ namespace TankTest.Tests
         }
 
         /// <summary>The text of a message box form (Mono keeps it in a field).</summary>
-        private static string MessageText(Form box)
+        internal static string MessageText(Form box)
         {
             return (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(box);
         }

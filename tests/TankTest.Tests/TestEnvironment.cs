@@ -44,7 +44,8 @@ namespace TankTest.Tests
     {
         /// <summary>
         /// Runs action; each modal form it opens is handed to answer (which sets its controls and
-        /// clicks, or closes it). Returns the captions of the forms answered, in order.
+        /// clicks, or closes it). A TransferForm runs its work and closes itself: it is left alone.
+        /// Returns the captions of the forms answered, in order.
         /// </summary>
         public static List<string> Run(Action action, Action<Form> answer = null)
         {
@@ -56,7 +57,7 @@ namespace TankTest.Tests
                 {
                     foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
                     {
-                        if (form.Modal && form.Visible && seen.Add(form))
+                        if (form.Modal && form.Visible && !(form is MelviVik.GARRALIA270.Synchronisation.TransferForm) && seen.Add(form))
                         {
                             captions.Add(form.Text);
                             if (answer != null)

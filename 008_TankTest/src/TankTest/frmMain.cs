@@ -29,6 +29,8 @@ namespace TankTest
         private readonly IUserConfig m_UserConfig;
         internal readonly MenuStrip mnuMain = new MenuStrip();
         internal readonly ToolStripMenuItem mnuFile = new ToolStripMenuItem("File");
+        internal readonly ToolStripMenuItem mnuDownloadData = new ToolStripMenuItem("Download data");
+        internal readonly ToolStripMenuItem mnuClearDevice = new ToolStripMenuItem("Clear device");
         internal readonly ToolStripMenuItem mnuOpenPreviousDownload = new ToolStripMenuItem("Open previous download");
         internal readonly ToolStripMenuItem mnuCreateReport = new ToolStripMenuItem("Create report") { Enabled = false };
         internal readonly ToolStripMenuItem mnuCheckForUpdates = new ToolStripMenuItem("Check for software updates");
@@ -64,6 +66,12 @@ namespace TankTest
             Height = 600;
             StartPosition = FormStartPosition.CenterScreen;
 
+            mnuDownloadData.Image = Properties.Resources.icoDownload;
+            mnuDownloadData.Click += (s, e) => Transfer(frmTransfer.FormAction.DownloadData);
+            mnuFile.DropDownItems.Add(mnuDownloadData);
+            mnuClearDevice.Image = Properties.Resources.icoUpload;
+            mnuClearDevice.Click += (s, e) => Transfer(frmTransfer.FormAction.UploadData);
+            mnuFile.DropDownItems.Add(mnuClearDevice);
             mnuOpenPreviousDownload.Image = Properties.Resources.icoBrowseDownloads;
             mnuOpenPreviousDownload.Click += mnuOpenPreviousDownload_Click;
             mnuFile.DropDownItems.Add(mnuOpenPreviousDownload);
@@ -100,6 +108,19 @@ namespace TankTest
         public TreeNodeList TreeNodes
         {
             get { return m_TreeNodes; }
+        }
+
+        /// <summary>Downloads the device's data or clears the device; a download made is shown.</summary>
+        private void Transfer(frmTransfer.FormAction action)
+        {
+            using (frmTransfer form = new frmTransfer { Action = action })
+            {
+                form.ShowDialog(this);
+                if (form.Download != null)
+                {
+                    ShowDownload(form.Download);
+                }
+            }
         }
 
         private void mnuOpenPreviousDownload_Click(object sender, EventArgs e)

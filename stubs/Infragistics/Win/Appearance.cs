@@ -19,6 +19,13 @@ namespace Infragistics.Win
     public enum TextTrimming { Default, None, EllipsisCharacter }
     public enum UIElementBorderStyle { Default, None, Solid, Dotted }
     public enum HeaderStyle { Default, Standard, WindowsXPCommand }
+    public enum Office2010ColorScheme { Blue, Silver, Black }
+
+    /// <summary>The colour scheme of the Office 2010 look (kept; the standard controls draw as they do).</summary>
+    public static class Office2010ColorTable
+    {
+        public static Office2010ColorScheme ColorScheme { get; set; }
+    }
 
     public class FontData
     {

@@ -10,7 +10,7 @@ namespace Infragistics.Win.Misc
 {
     public class UltraGroupBox : GroupBox, ISupportInitialize
     {
-        public Appearance HeaderAppearance { get; } = new Appearance();
+        public Appearance HeaderAppearance { get; set; } = new Appearance();
 
         public void BeginInit()
         {

@@ -194,7 +194,7 @@ namespace MelviVik.GARRALIA270
                     if (_deviceInfoPresent)
                     {
                         // Go ahead and download the file to system
-                        tf.AddDownloadScpFile(BusinessLogic.p_DynamicUpdateFolder + "\\device.xml", deviceInfoFile);
+                        tf.AddDownloadScpFile(Path.Combine(BusinessLogic.p_DynamicUpdateFolder, "device.xml"), deviceInfoFile);
 
                         tf.ShowDialog();
                         if (!tf.p_result)

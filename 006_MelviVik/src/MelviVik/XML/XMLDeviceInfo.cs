@@ -1,15 +1,17 @@
 namespace MelviVik.XML
 {
+    using System.IO;
     using MelviVik.Business;
     using XML = TankTest.XML.XML;
 
     /// <summary>
     /// The device information file as read from the device (/var/lock/garralia270appInfo.xml) into
-    /// the dynamic update folder: a root element with the sections Device (EquipmentNr, PcbId,
-    /// PcbNr, PcbIssue) and Versions (Info, Firmware, Fpga, Kernel, Webservice).
+    /// the dynamic update folder: a root element with the sections Device (DeviceType, EquipmentNr,
+    /// PcbId, PcbNr, PcbIssue) and Versions (Info, Firmware, Fpga, Kernel, Webservice).
     /// </summary>
     internal class XMLDeviceInfo : XML
     {
+        public string p_deviceType;
         public string p_eqNr;
         public string p_PCBId;
         public string p_PCBNr;
@@ -21,12 +23,13 @@ namespace MelviVik.XML
         public string p_webserviceVersion;
 
         public XMLDeviceInfo()
-            : base(BusinessLogic.p_DynamicUpdateFolder + "\\device.xml")
+            : base(Path.Combine(BusinessLogic.p_DynamicUpdateFolder, "device.xml"))
         {
         }
 
         public void LoadDeviceInfo()
         {
+            p_deviceType = ReadSubElement("Device", "DeviceType");
             p_eqNr = ReadSubElement("Device", "EquipmentNr");
             p_PCBId = ReadSubElement("Device", "PcbId");
             p_PCBNr = ReadSubElement("Device", "PcbNr");

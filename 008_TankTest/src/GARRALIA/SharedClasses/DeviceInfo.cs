@@ -20,6 +20,32 @@ namespace GARRALIA.SharedClasses
         public int webserviceVersionNo;
         public int ubootVersionNo;
         public SoftwareCode softwareCode = SoftwareCode.GARRALIA;
+        public DeviceType p_DeviceType;
+        public DateTime? p_CalibrationDueDate;
+
+        public int p_EquipmentNr
+        {
+            get { return p_DeviceNr; }
+            set { p_DeviceNr = value; }
+        }
+
+        public int p_FirmwareVersionNo
+        {
+            get { return firmwareVersionNo; }
+            set { firmwareVersionNo = value; }
+        }
+
+        public int p_FpgaVersionNo
+        {
+            get { return fpgaVersionNo; }
+            set { fpgaVersionNo = value; }
+        }
+
+        public int p_KernelVersionNo
+        {
+            get { return kernelVersionNo; }
+            set { kernelVersionNo = value; }
+        }
 
         /// <summary>
         /// Reads the equipment number and PCB id of the first entity (device or transmitter) of an

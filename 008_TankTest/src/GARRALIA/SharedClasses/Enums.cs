@@ -31,4 +31,30 @@ namespace GARRALIA.SharedClasses.Enums
         TAR,
         SETUP
     }
+
+    /// <summary>
+    /// The kinds of device. GARRALIA275 and GARRALIA285 are GARRALIA2xx devices: the transfer asks
+    /// for the family, the update for the model, so they share its value.
+    /// </summary>
+    public enum DeviceType
+    {
+        None,
+        Unknown,
+        GARRALIA2xx,
+        GARRALIA275 = GARRALIA2xx,
+        GARRALIA285 = GARRALIA2xx,
+        GARRALIA210Cast,
+        GARRALIA340
+    }
+
+    public enum DeviceFamily
+    {
+        None,
+        GARRALIA2xx,
+        GARRALIA340
+    }
+}
+
+namespace GARRALIA.SharedClasses.Communication
+{
 }

@@ -15,7 +15,7 @@ using MelviVik.GARRALIADevice;
 using MelviVik.GARRALIA270;
 using GARRALIA280Server;
 using ZalnoVio.UIControls;
-using GARRALIAUpdater;
+using GARRALIA;
 using Starksoft.Net.Ftp;
 using TankTest.BAL;
 using TankTest.CustomControls;
@@ -27,7 +27,6 @@ using TankTest.Properties;
 using TankTest.Synchronisation;
 using GARRALIA.SharedClasses.Application;
 using GARRALIA.SharedClasses;
-using TankTest.UI.UserControls;
 using System.Linq;
 using Microsoft.Win32;
 
@@ -172,12 +171,12 @@ namespace TankTest.Forms
             this.tankTestReporter1.StartupView = 0;
             this.tankTestReporter1.TransfertIP = "192.168.200.1";
             this.tankTestReporter1.TransfertMode = 0;
-            // These bindings update this new reporter instance on every change. SaveSession
-            // persists TankTestReporter.Default instead.
-            this.grpConnection.DataBindings.Add(new Binding("Selected", this.tankTestReporter1, "TransfertMode", true, DataSourceUpdateMode.OnPropertyChanged));
-            this.grpConnection.Selected = this.tankTestReporter1.TransfertMode;
-            this.txt_ImportIP.DataBindings.Add(new Binding("Text", this.tankTestReporter1, "TransfertIP", true, DataSourceUpdateMode.OnPropertyChanged));
-            this.txt_ImportIP.Text = tankTestReporter1.TransfertIP;
+            // These bindings keep every change in TankTestReporter.Default, which SaveSession
+            // persists.
+            this.grpConnection.DataBindings.Add(new Binding("Selected", TankTestReporter.Default, "TransfertMode", true, DataSourceUpdateMode.OnPropertyChanged));
+            this.grpConnection.Selected = TankTestReporter.Default.TransfertMode;
+            this.txt_ImportIP.DataBindings.Add(new Binding("Text", TankTestReporter.Default, "TransfertIP", true, DataSourceUpdateMode.OnPropertyChanged));
+            this.txt_ImportIP.Text = TankTestReporter.Default.TransfertIP;
         }
 
         private void AddDriverCheckPanel()
