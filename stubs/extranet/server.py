@@ -24,7 +24,8 @@ STORE.update(contact=[{"id": "1", "name": "Workshop", "email": "workshop@127.0.0
 IDS = itertools.count(1000)
 LOCK = threading.Lock()
 # The posted device version that an image type replaces; types without one come only when forced.
-DEVICE_VERSION = {"KERNEL": "kernel", "FPGA": "fpga", "FIRMWARE": "firmware", "WEBSERVICE": "webservice"}
+# The web service is one of these: the program posts a fixed web service version (OnlineMode).
+DEVICE_VERSION = {"KERNEL": "kernel", "FPGA": "fpga", "FIRMWARE": "firmware"}
 
 
 def snake(model):

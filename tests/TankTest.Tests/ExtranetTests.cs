@@ -122,13 +122,13 @@ namespace TankTest.Tests
             Assert.Equal(new object[] { "FIRMWARE", 906, "GARRALIA/PROD/FIRMWARE/906", "garralia270app", "127.0.0.1", "/home/garralia270app" },
                 new object[] { image.imageTypeCode, image.version, image.filePath, image.fileName, image.ftpHost, image.fullTargetFilePath });
 
-            Assert.Equal(new[] { "FIRMWARE", "FPGA" }, DeviceUpdate(true).updateImages.Select(i => i.imageTypeCode).OrderBy(c => c));
+            Assert.Equal(new[] { "DB", "FIRMWARE", "FPGA", "KERNEL", "WEBSERVICE" }, DeviceUpdate(true).updateImages.Select(i => i.imageTypeCode).OrderBy(c => c));
         }
 
         internal static UpdateRequestResponse DeviceUpdate(bool force)
         {
             HardwareUpdateRequest request = new HardwareUpdateRequest { forceUpdate = force };
-            request.deviceInfo = new GARRALIA270DeviceInfo { p_DeviceNr = 270300, firmwareVersionNo = 905, fpgaVersionNo = 377 };
+            request.deviceInfo = new GARRALIA270DeviceInfo { p_DeviceNr = 270300, firmwareVersionNo = 905, fpgaVersionNo = 380, kernelVersionNo = 907 };
             ExtranetResponse response = new ExtranetProxy("", "", "TankTestTests", false).CreateUpdateRequest(request);
             Assert.Equal(ExtranetResponse.Status.OK, response.status);
             return (UpdateRequestResponse)response.objects[0];
@@ -167,7 +167,7 @@ namespace TankTest.Tests
         [Fact]
         public void DownloadFile_FetchesTheImageWithProgress_AndAMissingFileFails()
         {
-            UpdateImage image = ExtranetTests.DeviceUpdate(false).updateImages[0];
+            UpdateImage image = ExtranetTests.DeviceUpdate(true).updateImages.Single(i => i.imageTypeCode == "FPGA");
             List<int> progress = new List<int>();
             FtpConnection ftp = new FtpConnection(progress.Add, (min, max, value) => progress.Add(-max));
             ftp.SetupFTPParameters(image.ftpHost, image.ftpUserName, image.ftpPassword);

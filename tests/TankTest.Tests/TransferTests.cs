@@ -16,9 +16,9 @@ namespace TankTest.Tests
 {
     /// <summary>
     /// frmTransfer (download, clear) in Custom mode against the device stand-in at 127.0.0.1, whose
-    /// files each test builds afresh (stubs/device/setup).
+    /// files are built afresh (stubs/device/setup) before and after each test.
     /// </summary>
-    public class TransferTests
+    public class TransferTests : IDisposable
     {
         private const string DeviceRoot = "/srv/tanktest-device";
         private const string Records = DeviceRoot + "/home/records/";
@@ -29,14 +29,27 @@ namespace TankTest.Tests
             ResetDevice();
         }
 
+        public void Dispose()
+        {
+            ResetDevice();
+        }
+
+        internal static string RepoRoot
+        {
+            get
+            {
+                string root = AppDomain.CurrentDomain.BaseDirectory;
+                while (!Directory.Exists(Path.Combine(root, "stubs")))
+                {
+                    root = Path.GetDirectoryName(root);
+                }
+                return root;
+            }
+        }
+
         internal static void ResetDevice()
         {
-            string root = AppDomain.CurrentDomain.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(root, "stubs")))
-            {
-                root = Path.GetDirectoryName(root);
-            }
-            using (Process setup = Process.Start(new ProcessStartInfo(Path.Combine(root, "stubs", "device", "setup")) { UseShellExecute = false }))
+            using (Process setup = Process.Start(new ProcessStartInfo(Path.Combine(RepoRoot, "stubs", "device", "setup")) { UseShellExecute = false }))
             {
                 setup.WaitForExit();
                 Assert.Equal(0, setup.ExitCode);

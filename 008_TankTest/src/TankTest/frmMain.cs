@@ -33,6 +33,7 @@ namespace TankTest
         internal readonly ToolStripMenuItem mnuClearDevice = new ToolStripMenuItem("Clear device");
         internal readonly ToolStripMenuItem mnuOpenPreviousDownload = new ToolStripMenuItem("Open previous download");
         internal readonly ToolStripMenuItem mnuCreateReport = new ToolStripMenuItem("Create report") { Enabled = false };
+        internal readonly ToolStripMenuItem mnuUpdateDevice = new ToolStripMenuItem("Update device");
         internal readonly ToolStripMenuItem mnuCheckForUpdates = new ToolStripMenuItem("Check for software updates");
         internal readonly ToolStripMenuItem mnuLicence = new ToolStripMenuItem("Licence");
         internal readonly ToolStripMenuItem mnuExit = new ToolStripMenuItem("Exit");
@@ -78,6 +79,9 @@ namespace TankTest
             mnuCreateReport.Image = Properties.Resources.icoReport;
             mnuCreateReport.Click += mnuCreateReport_Click;
             mnuFile.DropDownItems.Add(mnuCreateReport);
+            mnuUpdateDevice.Image = Properties.Resources.icoUpdateHardware;
+            mnuUpdateDevice.Click += mnuUpdateDevice_Click;
+            mnuFile.DropDownItems.Add(mnuUpdateDevice);
             mnuCheckForUpdates.Image = Properties.Resources.icoUpdateSoftware;
             mnuCheckForUpdates.Click += mnuCheckForUpdates_Click;
             mnuFile.DropDownItems.Add(mnuCheckForUpdates);
@@ -237,6 +241,14 @@ namespace TankTest
                 TankTestReporter.Default.LastSelectedOperator = report.Operator;
                 TankTestReporter.Default.Save();
                 MessageBox.Show(this, reportFile, "Report created", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            }
+        }
+
+        private void mnuUpdateDevice_Click(object sender, EventArgs e)
+        {
+            using (frmGARRALIA270Update form = new frmGARRALIA270Update(frmGARRALIA270Update.ModeEnum.Online))
+            {
+                form.ShowDialog(this);
             }
         }
 

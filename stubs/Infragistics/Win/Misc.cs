@@ -1,5 +1,6 @@
 // Stand-in for the commercial WinForms control suite (Infragistics.Win.Misc, UltraWinEditors,
-// UltraWinListView, FormattedLinkLabel): its simple controls on the standard WinForms ones.
+// UltraWinListView, FormattedLinkLabel): its simple controls on the standard WinForms ones; the
+// namespaces UltraWinChart and UltraWinToolbars, which the program imports but does not use.
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
@@ -218,5 +219,21 @@ namespace Infragistics.Win.FormattedLinkLabel
     public class FormattedLinkEditor
     {
         public event LinkClickedEventHandler LinkClicked;
+    }
+}
+
+namespace Infragistics.Win.UltraWinChart
+{
+    /// <summary>Only so the namespace is seen from the program.</summary>
+    internal static class Namespace
+    {
+    }
+}
+
+namespace Infragistics.Win.UltraWinToolbars
+{
+    /// <summary>Only so the namespace is seen from the program.</summary>
+    internal static class Namespace
+    {
     }
 }

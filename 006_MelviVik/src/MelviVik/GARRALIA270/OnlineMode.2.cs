@@ -9,6 +9,23 @@ namespace MelviVik.GARRALIA270
 {
     public partial class OnlineMode
     {
+        /// <summary>The caller's name of the device database; the update checks the version of /home/static.db.</summary>
+        public string FileNameOfDbToCheckVersionOf { get; set; }
+
+        /// <summary>The caller's licence; the update request reads the licence file (CustomLicenseFilePath).</summary>
+        public long p_LicenseSerialNo { get; set; }
+
+        public long p_LicenseNo { get; set; }
+
+        /// <summary>
+        /// Updates the device (UpdateDevice()); the request names this program's version and the
+        /// device's own information, of which appVersion and family are the caller's view.
+        /// </summary>
+        public bool UpdateDevice(int appVersion, DeviceFamily family)
+        {
+            return UpdateDevice();
+        }
+
         /// <summary>
         /// The device's information file (/var/lock/[app]appInfo.xml) read over SSH from ip into
         /// the dynamic update folder; null when the device has none or it cannot be copied. Throws

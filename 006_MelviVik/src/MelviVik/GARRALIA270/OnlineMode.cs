@@ -273,7 +273,7 @@ namespace MelviVik.GARRALIA270
 
                 GARRALIA270DeviceInfo garralia270Info = new GARRALIA270DeviceInfo();
                 garralia270Info.p_DeviceNr = Convert.ToInt32(deviceInfo.p_eqNr);
-                garralia270Info.p_PcbId = Convert.ToInt32(deviceInfo.p_PCBId);
+                garralia270Info.p_PcbId = Convert.ToInt64(deviceInfo.p_PCBId);
                 garralia270Info.p_PcbIssue = Convert.ToInt32(deviceInfo.p_PCBIssue);
                 garralia270Info.kernelVersionNo = Convert.ToInt32(deviceInfo.p_kernelVersion);
                 garralia270Info.fpgaVersionNo = Convert.ToInt32(deviceInfo.p_fpgaVersion);
@@ -656,7 +656,7 @@ namespace MelviVik.GARRALIA270
                     {
                         SingletonLogger.Logger.Log.Instance.LogMsg(String.Format("Uploading {0}", updateImage.imageDescription), SingletonLogger.Logger.Log.Level.INFO);
                         p_DelegateUpdateStatus(String.Format("Uploading {0}", updateImage.imageDescription));
-                        String imageFile = BusinessLogic.p_UpdateFolder + "\\" + updateImage.fileName;
+                        String imageFile = Path.Combine(BusinessLogic.p_UpdateFolder, updateImage.fileName);
                         String tempTargetFilename = updateImage.targetFilePath + updateImage.tempFileName;
                         tf.AddUploadScpFile(imageFile, tempTargetFilename);
                         tf.ShowDialog();
@@ -805,7 +805,7 @@ namespace MelviVik.GARRALIA270
             {
                 for (int i = 1; i <= noOfTests; i++)
                 {
-                    String lclFile = BusinessLogic.p_DynamicUpdateFolder + @"\" + "garralia270app." + i.ToString().PadLeft(3, '0');
+                    String lclFile = Path.Combine(BusinessLogic.p_DynamicUpdateFolder, "garralia270app." + i.ToString().PadLeft(3, '0'));
                     String trgtFile = "/home/garralia270app." + i.ToString().PadLeft(3, '0');
 
                     LogMe("Downloading firmware from device (" + i.ToString() + ")");

@@ -11,7 +11,7 @@ using MelviVik.GARRALIA270;
 using TankTest.BAL;
 using TankTest.Common;
 using TankTest.License;
-using static MelviVik.GARRALIA270.Synchronisation;
+using MelviVik.GARRALIA270.Synchronisation;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win;
 using Infragistics.Win.Misc;
@@ -86,10 +86,11 @@ namespace TankTest.Forms
             this.tankTestReporter1.TransfertIP = "192.168.200.1";
             this.tankTestReporter1.TransfertMode = 0;
 
-            // OnPropertyChanged writes each radio or text change straight into tankTestReporter1,
-            // and its TransfertIP value fills txt_ImportIP when the form opens.
-            this.radioGroupBox1.DataBindings.Add(new System.Windows.Forms.Binding("Selected", this.tankTestReporter1, "TransfertMode", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
-            this.txt_ImportIP.DataBindings.Add(new System.Windows.Forms.Binding("Text", this.tankTestReporter1, "TransfertIP", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
+            // OnPropertyChanged writes each radio or text change straight into
+            // TankTestReporter.Default, and its TransfertIP value fills txt_ImportIP when the form
+            // opens.
+            this.radioGroupBox1.DataBindings.Add(new System.Windows.Forms.Binding("Selected", Properties.TankTestReporter.Default, "TransfertMode", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
+            this.txt_ImportIP.DataBindings.Add(new System.Windows.Forms.Binding("Text", Properties.TankTestReporter.Default, "TransfertIP", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
         }
 
         private void AddDriverCheckPanel()
