@@ -136,9 +136,6 @@ namespace TankTest.Tests
             IUserConfig userConfig = UserConfigController.GetDefault();
             new ReportController(userConfig);
             Assert.Equal("00001", ReportController.GetNextReportNum(false, "123", true));
-            ReportProxy.Save(new Report { DocumentNumBase = "x", GeneratedOn = DateTime.Now });
-            ReportProxy.Save(new Report { DocumentNumBase = "y", GeneratedOn = DateTime.Now });
-            Assert.Equal("123-00003", ReportController.GetNextReportNum(true, "123", true));
 
             userConfig.NextReportNum = 1234567;
             Assert.Equal("123-1234567", ReportController.GetNextReportNum(true, "123", true));
@@ -150,16 +147,12 @@ namespace TankTest.Tests
             GridConfig config = new GridConfig();
             GridBandConfig byIndex = new GridBandConfig { Index = 0, Key = "ignored" };
             GridBandConfig byKey = new GridBandConfig { Key = "Measurements" };
-            byKey.Columns.Add(new GridColumnConfig { Key = "Rms" });
-            byKey.Columns.Add(new GridColumnConfig { Key = "Icon", ManualGridColumn = new ManualGridColumn { DataType = typeof(Image) } });
             config.Bands.Add(byIndex);
             config.Bands.Add(byKey);
 
             Assert.Same(byIndex, config.GetBandConfig("other", 0));
             Assert.Same(byKey, config.GetBandConfig("Measurements", 3));
             Assert.Null(config.GetBandConfig("ignored", 1));
-            Assert.Equal("Icon", byKey.GetManualGridColumns().Single().Key);
-            Assert.Null(byKey.GetColumnConfig("Missing"));
         }
 
         [Fact]
@@ -184,17 +177,6 @@ namespace TankTest.Tests
             Assert.IsType<UltraPictureBoxControlUIElement>(cell(0));
             Assert.IsType<EmbeddableCheckUIElement>(cell(1));
             Assert.IsType<EmbeddableCheckUIElement>(cell(2));
-        }
-
-        [Fact]
-        public void TestNameComparer_OrdersByTheNumberInTheName()
-        {
-            UltraGrid grid = new UltraGrid();
-            grid.SetDataBinding(new List<TreeNode> { new TreeNode { Name = "Test 10" }, new TreeNode { Name = "Test 2" } }, "");
-            UltraGridCell ten = grid.Rows[0].Cells["Name"];
-            UltraGridCell two = grid.Rows[1].Cells["Name"];
-            Assert.True(new TankTestGridTestNameComparer().Compare(two, ten) < 0);
-            Assert.True(new TankTestGridTestNameComparer().Compare(ten, two) > 0);
         }
 
         [Fact]

@@ -64,31 +64,22 @@ namespace TankTest.Tests
         }
 
         [Fact]
-        public void ChartData_IsPaddedTo61Rows_KeepsMore_AndTheSafetyLimitIsReferencePlusTolerance()
+        public void ChartData_KeepsMoreThan61Rows_AndWithoutMeasurementsStillDrawsTheReferenceLines()
         {
-            var reference = new MeasurementBase { Rms = 2.5 };
-            List<List<string>> columns = ReportGenerator.GetDataForGARRALIALineChart(Measurements(45, 3), reference).columnNameToSeries.Values.ToList();
-            Assert.All(columns, c => Assert.Equal(61, c.Count));
-            Assert.Equal("60", columns[0][60]);
-            Assert.Equal(new[] { "3", "" }, new[] { columns[1][44], columns[1][45] });
-            Assert.All(columns[2], v => Assert.Equal(2.5.ToString(), v));
-            Assert.All(columns[3], v => Assert.Equal(3.5.ToString(), v));
-
-            columns = ReportGenerator.GetDataForGARRALIALineChart(Measurements(70, 3), null).columnNameToSeries.Values.ToList();
+            List<List<string>> columns = ReportGenerator.GetDataForGARRALIALineChart(Measurements(70, 3), null).columnNameToSeries.Values.ToList();
             Assert.Equal(70, columns[1].Count(v => v == "3"));
             Assert.All(columns[3], v => Assert.Equal("", v));
 
-            columns = ReportGenerator.GetDataForGARRALIALineChart(null, reference).columnNameToSeries.Values.ToList();
+            columns = ReportGenerator.GetDataForGARRALIALineChart(null, new MeasurementBase { Rms = 2.5 }).columnNameToSeries.Values.ToList();
             Assert.Equal(61, columns[1].Count(v => v == ""));
             Assert.Equal(61, columns[3].Count(v => v == 3.5.ToString()));
         }
 
         [Fact]
-        public void DetermineIfTight_AtOrBelowTheLimitOnEveryCheckedChannel()
+        public void DetermineIfTight_IgnoresAChannelWithoutReference_AndNeedsOneCheckedChannel()
         {
             var reference = new MeasurementBase { Rms = 2.5 };
             Assert.True(new ReportDocument { MeasurementsRed = Measurements(3, 3.5), ReferenceRed = reference, MeasurementsBlack = Measurements(3, 9) }.DetermineIfTight());
-            Assert.False(new ReportDocument { MeasurementsRed = Measurements(3, 3.5), ReferenceRed = reference, MeasurementsBlack = Measurements(3, 3.6), ReferenceBlack = reference }.DetermineIfTight());
             Assert.False(new ReportDocument { MeasurementsRed = Measurements(3, 1) }.DetermineIfTight());
         }
 

@@ -16,24 +16,21 @@ namespace TankTest.DAL
         public static IUserConfig GetData()
         {
             using (SqliteConnection connection = LocalDatabase.Open())
-            using (SqliteCommand command = new SqliteCommand("SELECT WindowsDomain, WindowsUser, UICulture, NextReportNum FROM UserConfig WHERE WindowsDomain = @domain AND WindowsUser = @user", connection))
+            using (SqliteCommand command = LocalDatabase.Command(connection, "SELECT WindowsDomain, WindowsUser, UICulture, NextReportNum FROM UserConfig WHERE WindowsDomain = @domain AND WindowsUser = @user",
+                "@domain", Environment.UserDomainName, "@user", Environment.UserName))
+            using (SqliteDataReader reader = command.ExecuteReader())
             {
-                command.Parameters.AddWithValue("@domain", Environment.UserDomainName);
-                command.Parameters.AddWithValue("@user", Environment.UserName);
-                using (SqliteDataReader reader = command.ExecuteReader())
+                if (!reader.Read())
                 {
-                    if (!reader.Read())
-                    {
-                        return null;
-                    }
-                    return new UserConfig
-                    {
-                        WindowsDomain = reader.GetString(0),
-                        WindowsUser = reader.GetString(1),
-                        UICulture = reader.IsDBNull(2) ? null : reader.GetString(2),
-                        NextReportNum = Convert.ToInt32(reader.GetValue(3))
-                    };
+                    return null;
                 }
+                return new UserConfig
+                {
+                    WindowsDomain = reader.GetString(0),
+                    WindowsUser = reader.GetString(1),
+                    UICulture = reader.IsDBNull(2) ? null : reader.GetString(2),
+                    NextReportNum = Convert.ToInt32(reader.GetValue(3))
+                };
             }
         }
 
@@ -43,14 +40,11 @@ namespace TankTest.DAL
         public static void Save(IUserConfig c)
         {
             using (SqliteConnection connection = LocalDatabase.Open())
-            using (SqliteCommand command = new SqliteCommand(
+            using (SqliteCommand command = LocalDatabase.Command(connection,
                 "INSERT INTO UserConfig (WindowsDomain, WindowsUser, UICulture, NextReportNum) VALUES (@domain, @user, @culture, @next) " +
-                "ON CONFLICT(WindowsDomain, WindowsUser) DO UPDATE SET UICulture = excluded.UICulture, NextReportNum = excluded.NextReportNum", connection))
+                "ON CONFLICT(WindowsDomain, WindowsUser) DO UPDATE SET UICulture = excluded.UICulture, NextReportNum = excluded.NextReportNum",
+                "@domain", c.WindowsDomain, "@user", c.WindowsUser, "@culture", c.UICulture, "@next", c.NextReportNum))
             {
-                command.Parameters.AddWithValue("@domain", c.WindowsDomain);
-                command.Parameters.AddWithValue("@user", c.WindowsUser);
-                command.Parameters.AddWithValue("@culture", (object)c.UICulture ?? DBNull.Value);
-                command.Parameters.AddWithValue("@next", c.NextReportNum);
                 command.ExecuteNonQuery();
             }
         }

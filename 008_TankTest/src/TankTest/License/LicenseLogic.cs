@@ -13,7 +13,6 @@ namespace TankTest.License
     {
         private readonly XMLLicenseInfo m_xmlLicenseInfo;
         private LicenseInfo m_licenseInfo;
-        private bool m_activeLicence;
 
         public LicenseLogic()
             : this(Settings.LicenseFilePath)
@@ -71,12 +70,11 @@ namespace TankTest.License
         public void CheckForValidLicence()
         {
             Load();
-            m_activeLicence = false;
         }
 
         public bool CheckActiveLicence()
         {
-            return m_activeLicence;
+            return false;
         }
     }
 }
