@@ -1,8 +1,9 @@
 #!/usr/bin/python3
 """Stand-in for the maker's extranet web service (what WebserviceInterface.ExtranetProxy calls).
 
-An http.server on 127.0.0.1 that keeps its own store in memory (seeded with contacts, a
-sinutest and a multimeter, which no call creates):
+An http.server on 127.0.0.1 that keeps its own store in memory, seeded with what no call creates:
+the contacts (the one of the logged-on user marked my_profile, not the first), a sinutest and a
+multimeter.
 POST <entity>/lookup finds stored rows by the posted fields, POST <entity>/save creates a row with
 a new id (or updates the row whose id is posted), GET device_key/download/<id> returns the created
 key's bytes, POST update_request/save answers from the images folder (one folder per
@@ -10,7 +11,7 @@ code/environment/type/version[-required], as the FTP stand-in serves it). Answer
 proxy reads: /response/status/@code,@message and /response/output/data/<entity .../>.
 Usage: server.py PORT IMAGES_FOLDER FTP_USER FTP_PASSWORD
 """
-import base64, email, itertools, json, os, re, sys, threading, urllib.parse
+import base64, email, itertools, os, re, sys, threading, urllib.parse
 import xml.etree.ElementTree as ET
 from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
 
@@ -18,9 +19,9 @@ PORT, IMAGES, FTP_USER, FTP_PASSWORD = int(sys.argv[1]), sys.argv[2], sys.argv[3
 STORE = {t: [] for t in ("pcb", "device", "transmitter", "device_key", "order", "sinutest_calibration", "device_calibration",
                          "device_calibration_value", "device_calibration_verification", "device_calibration_functionaltest",
                          "document", "mail", "update_request")}  # table -> rows (dicts of strings)
-STORE.update(contact=[{"id": "1", "name": "Workshop", "email": "workshop@127.0.0.1", "my_profile": "1"},
-                      {"id": "2", "name": "Service", "email": "service@127.0.0.1", "my_profile": "0"}],
-             sinutest=[{"id": "1", "pcb_id": "900001"}], multimeter=[{"id": "1", "name": "Bench multimeter"}])
+STORE.update(contact=[{"id": "1", "name": "Service", "email": "service@127.0.0.1", "my_profile": "0"},
+                      {"id": "2", "name": "Workshop", "email": "workshop@127.0.0.1", "my_profile": "1"}],
+             sinutest=[{"id": "1", "pcb_id": "900001"}], multimeter=[{"id": "1"}])
 IDS = itertools.count(1000)
 LOCK = threading.Lock()
 # The posted device version that an image type replaces; types without one come only when forced.
@@ -128,7 +129,6 @@ def update_request(posted):
                       update_required="1" if version.endswith("-required") else "0")
         ET.SubElement(block, "update_image_type", code=type_)
         ET.SubElement(block, "ftp_account", host="127.0.0.1", username=FTP_USER, password=FTP_PASSWORD)
-    row["images"] = json.dumps(images)
     return answer
 
 

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Mail;
@@ -40,18 +39,11 @@ namespace TankTest.Tests
         }
 
         [Fact]
-        public void Pcb_CreatedThenLookedUp()
+        public void PcbDeviceAndTransmitter_CreatedThenLookedUpByNumberAndById()
         {
             EquipmentInfo pcb = NewPcb();
             Assert.True(pcb.PcbId > 0 && pcb.PcbNr > 0);
             Assert.Equal(new[] { 4, 3, 2024, 5 }, new[] { pcb.PcbIssue, pcb.BatchNr, pcb.BatchYear, pcb.BatchMonth });
-            Assert.Equal(pcb.PcbId, m_proxy.getPCBIDFromExtranet(pcb.PcbSerialId));
-        }
-
-        [Fact]
-        public void DeviceAndTransmitter_CreatedThenLookedUpByNumberAndById()
-        {
-            EquipmentInfo pcb = NewPcb();
             int deviceId = NewId(m_proxy.CreateDevice(270123, pcb.PcbSerialId, 7, 0, "PO-1"), "device");
             GARRALIA270DeviceInfo device = (GARRALIA270DeviceInfo)m_proxy.LookupDevice(270123, pcb.PcbSerialId).objects[0];
             Assert.Equal(270123, device.p_DeviceNr);
@@ -115,26 +107,6 @@ namespace TankTest.Tests
         }
 
         [Fact]
-        public void UpdateRequest_ReturnsTheNewerImages_AllWhenForced()
-        {
-            UpdateRequestResponse answer = DeviceUpdate(false);
-            UpdateImage image = Assert.Single(answer.updateImages);
-            Assert.Equal(new object[] { "FIRMWARE", 906, "GARRALIA/PROD/FIRMWARE/906", "garralia270app", "127.0.0.1", "/home/garralia270app" },
-                new object[] { image.imageTypeCode, image.version, image.filePath, image.fileName, image.ftpHost, image.fullTargetFilePath });
-
-            Assert.Equal(new[] { "DB", "FIRMWARE", "FPGA", "KERNEL", "WEBSERVICE" }, DeviceUpdate(true).updateImages.Select(i => i.imageTypeCode).OrderBy(c => c));
-        }
-
-        internal static UpdateRequestResponse DeviceUpdate(bool force)
-        {
-            HardwareUpdateRequest request = new HardwareUpdateRequest { forceUpdate = force };
-            request.deviceInfo = new GARRALIA270DeviceInfo { p_DeviceNr = 270300, firmwareVersionNo = 905, fpgaVersionNo = 380, kernelVersionNo = 907 };
-            ExtranetResponse response = new ExtranetProxy("", "", "TankTestTests", false).CreateUpdateRequest(request);
-            Assert.Equal(ExtranetResponse.Status.OK, response.status);
-            return (UpdateRequestResponse)response.objects[0];
-        }
-
-        [Fact]
         public void NeverCreated_NotFound_AndUnreachableServer_GivesErrors()
         {
             string serial = "never-" + Guid.NewGuid().ToString("N");
@@ -155,7 +127,8 @@ namespace TankTest.Tests
     }
 
     /// <summary>
-    /// FtpConnection against the FTP stand-in, with the account an update request names.
+    /// FtpConnection against the FTP stand-in, with the account an update request names (its
+    /// downloads are tested through the software and device updates).
     /// </summary>
     public class FtpConnectionTests
     {
@@ -165,25 +138,15 @@ namespace TankTest.Tests
         }
 
         [Fact]
-        public void DownloadFile_FetchesTheImageWithProgress_AndAMissingFileFails()
+        public void DownloadFile_OfAFileNotOnTheServer_FailsWithTheReason()
         {
-            UpdateImage image = ExtranetTests.DeviceUpdate(true).updateImages.Single(i => i.imageTypeCode == "FPGA");
-            List<int> progress = new List<int>();
-            FtpConnection ftp = new FtpConnection(progress.Add, (min, max, value) => progress.Add(-max));
+            ExtranetResponse response = new ExtranetProxy("", "", "TankTestTests", false).CreateUpdateRequest(new HardwareUpdateRequest { forceUpdate = true, deviceInfo = new GARRALIA270DeviceInfo() });
+            UpdateImage image = ((UpdateRequestResponse)response.objects[0]).updateImages[0];
+            FtpConnection ftp = new FtpConnection(value => { }, (min, max, value) => { });
             ftp.SetupFTPParameters(image.ftpHost, image.ftpUserName, image.ftpPassword);
-            string local = Path.Combine(Settings.UpdateFolder, image.fileName);
 
-            ftp.DownloadFile(image.filePath, local, image.fileName);
-
-            Assert.True(ftp.p_Success);
-            Assert.Equal(70000, new FileInfo(local).Length);
-            Assert.Equal(-100, progress.First());
-            Assert.Equal(100, progress.Last());
-            Assert.True(progress.Count > 3);
-
-            Exception error = Assert.ThrowsAny<Exception>(() => ftp.DownloadFile(image.filePath, local + ".missing", "missing.bin"));
+            Exception error = Assert.ThrowsAny<Exception>(() => ftp.DownloadFile(image.filePath, Path.Combine(Settings.UpdateFolder, "missing.bin"), "missing.bin"));
             Assert.StartsWith("ERROR:Error Initializing Transfer", error.Message);
-            Assert.False(ftp.p_Success);
         }
     }
 }

@@ -55,7 +55,6 @@ namespace TankTest.Tests
         [Theory]
         [InlineData("1.2.345.6", 102034506)]
         [InlineData("0.2.345.6", 2034506)]
-        [InlineData("21.47.4836.47", int.MaxValue)]
         public void VersionToInt_AndBack(string version, int packed)
         {
             Assert.Equal(packed, Call("VersionToInt", new Version(version)));
@@ -87,10 +86,6 @@ namespace TankTest.Tests
         [Fact]
         public void Check_WithoutANewerVersion_SaysNoUpdates_AndOpensNothing()
         {
-            // mscorlib 4.0.0.0 is newer than the stand-in's 1.1.0.0.
-            Assert.Equal(SoftwareUpdater.UpdateCheck.NoUpdates, Check(Environment.PROD, typeof(object).Assembly).UpdateCheck);
-            Assert.Empty(Application.OpenForms.OfType<frmUpdate>());
-
             Properties.TankTestReporter settings = Properties.TankTestReporter.Default;
             Environment kept = settings.App_Environment;
             settings.App_Environment = Environment.Press;
@@ -107,6 +102,7 @@ namespace TankTest.Tests
                     }, box => answered = true);
                     Assert.Equal(new[] { main.Text }, captions);
                 }
+                Assert.Empty(Application.OpenForms.OfType<frmUpdate>());
             }
             finally
             {

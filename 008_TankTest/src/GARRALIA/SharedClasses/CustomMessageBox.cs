@@ -4,11 +4,11 @@ using System.Windows.Forms;
 namespace GARRALIA.SharedClasses.Application
 {
     /// <summary>
-    /// A message box that shows the caller's own icon.
+    /// A message box that shows the caller's own icon, with OK and Cancel.
     /// </summary>
     public static class CustomMessageBox
     {
-        public enum eDialogButtons { OK, OKCancel, YesNo }
+        public enum eDialogButtons { OKCancel }
 
         public static DialogResult Show(string text, string caption, eDialogButtons buttons, Bitmap icon)
         {
@@ -24,15 +24,12 @@ namespace GARRALIA.SharedClasses.Application
                 form.Controls.Add(new PictureBox { Image = icon, Location = new Point(12, 12), Size = new Size(48, 48), SizeMode = PictureBoxSizeMode.Zoom });
                 form.Controls.Add(new Label { Text = text, Location = new Point(72, 12), Size = new Size(336, 110) });
 
-                DialogResult[] results = buttons == eDialogButtons.OK ? new[] { DialogResult.OK }
-                    : buttons == eDialogButtons.OKCancel ? new[] { DialogResult.OK, DialogResult.Cancel } : new[] { DialogResult.Yes, DialogResult.No };
-                for (int i = 0; i < results.Length; i++)
-                {
-                    Button button = new Button { Text = results[i].ToString(), DialogResult = results[i], Location = new Point(form.ClientSize.Width - 90 * (results.Length - i), 132), Size = new Size(80, 26) };
-                    form.Controls.Add(button);
-                    if (i == 0) form.AcceptButton = button;
-                    if (i == results.Length - 1) form.CancelButton = button;
-                }
+                Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Location = new Point(240, 132), Size = new Size(80, 26) };
+                Button cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Location = new Point(330, 132), Size = new Size(80, 26) };
+                form.Controls.Add(ok);
+                form.Controls.Add(cancel);
+                form.AcceptButton = ok;
+                form.CancelButton = cancel;
                 return form.ShowDialog();
             }
         }
