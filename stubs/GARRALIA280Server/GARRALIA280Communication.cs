@@ -9,7 +9,7 @@ using FSM.DotNetSSH.jsch;
 
 namespace GARRALIA280Server
 {
-    public enum LogLevel { Debug, Info, Warning, Error }
+    public enum LogLevel { Info, Error }
 
     public delegate void ServerMessageHandler(string msg, LogLevel level);
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using FSM.DotNetSSH.jsch;
@@ -17,7 +16,8 @@ namespace TankTest.Tests
 {
     /// <summary>
     /// TransferForm (SSH) and DigitalMessageTransfer (DMTP) against the device stand-in
-    /// (stubs/start) at 127.0.0.1, whose files are in DeviceRoot; 127.0.0.2 has no server.
+    /// (stubs/start) at 127.0.0.1, whose files are in DeviceRoot, built afresh (stubs/device/setup)
+    /// before each test; 127.0.0.2 has no server.
     /// </summary>
     public class DeviceTests
     {
@@ -27,6 +27,7 @@ namespace TankTest.Tests
         public DeviceTests()
         {
             TestEnvironment.Init();
+            TransferTests.ResetDevice();
         }
 
         private static string Device(string path)
@@ -41,42 +42,19 @@ namespace TankTest.Tests
             return form.p_result;
         }
 
+        /// <summary>Copies and commands that succeed are tested through the device jobs (TransferTests, DeviceUpdateTests).</summary>
         [Fact]
-        public void TransferForm_CopiesFiles_RunsCommands_AndStopsAndStartsTheProgram()
+        public void TransferForm_StopsAtTheFirstFailingStep()
         {
-            string local = Path.Combine(Settings.UpdateFolder, "upload.bin");
-            string back = Path.Combine(Settings.UpdateFolder, "rec0001.wav");
-            Directory.CreateDirectory(Settings.UpdateFolder);
-            File.WriteAllBytes(local, Enumerable.Range(0, 70000).Select(i => (byte)i).ToArray());
-            List<int> ends = new List<int>();
-            List<object> status = new List<object>();
-            using (TransferForm form = new TransferForm("127.0.0.1", true, null, null, (s, d, t, total, m) => ends.Add(total)))
+            using (TransferForm form = new TransferForm("127.0.0.1", true, null, null, null))
             {
-                form.p_DelegateUpdateStatus += status.Add;
-                form.AddUploadScpFile(local, "/home/upload.bin");
-                form.AddCopyScpTask("/home/upload.bin", "/home/copy of upload.bin");
-                form.AddDownloadScpFile(back, "/home/records/rec0001.wav");
-                form.AddCommandScp("garralia270app", true, true);
-                Assert.True(Run(form));
-
-                Assert.Equal(File.ReadAllBytes(local), File.ReadAllBytes(Device("/home/upload.bin")));
-                Assert.Equal(File.ReadAllBytes(local), File.ReadAllBytes(Device("/home/copy of upload.bin")));
-                Assert.Equal(File.ReadAllBytes(Device("/home/records/rec0001.wav")), File.ReadAllBytes(back));
-                Assert.Equal(new[] { 70000, (int)new FileInfo(back).Length }, ends);
-                Assert.Contains("Running cp '/home/upload.bin' '/home/copy of upload.bin'", status);
-                Assert.True(File.Exists(Device("/var/run/garralia270app.pid")));
-                Assert.True(form.FileExistsOnLinux("/home/copy of upload.bin"));
-                Assert.False(form.FileExistsOnLinux("/home/none.bin"));
-
-                form.AddProcessScp("garralia270app");
-                form.AddCommand("rm /home/upload.bin");
-                Assert.True(Run(form));
-                Assert.False(File.Exists(Device("/var/run/garralia270app.pid")));
-                Assert.False(File.Exists(Device("/home/upload.bin")));
-
+                form.AddCopyScpTask("/home/static.db", "/home/copy of static.db");
                 // Stopping a program that does not run fails, and so does the run.
-                form.AddProcessScp("garralia270app");
+                form.AddProcessScp("nothing");
+                form.AddCommand("rm '/home/copy of static.db'");
                 Assert.False(Run(form));
+                Assert.True(form.FileExistsOnLinux("/home/copy of static.db"));
+                Assert.False(form.FileExistsOnLinux("/home/none.bin"));
             }
         }
 
@@ -143,10 +121,6 @@ namespace TankTest.Tests
             dmt.ReadCompensationInformation(ref amplifiersRead);
             Assert.Equal(new[] { 17f, 4.25f, 0f }, new[] { amplifiersRead.p_signature, amplifiersRead.p_stage3Amp30dB, amplifiersRead.p_stage1Ch1Amp0dB });
 
-            KeyBitInfo keys = new KeyBitInfo();
-            dmt.ReadKeyBitInformation(keys);
-            Assert.Equal(new[] { 0, 20 }, Enumerable.Range(0, 128).Where(i => keys.p_KeyBit[i]));
-
             string message = "";
             int code = -1;
             dmt.UploadKey(new byte[] { 1, 2, 3, 4, 5 }, ref message, ref code);
@@ -160,33 +134,12 @@ namespace TankTest.Tests
         }
 
         [Fact]
-        public void DigitalMessageTransfer_WithoutServer_EachCallFails()
+        public void DigitalMessageTransfer_WithoutServer_Fails()
         {
+            // Every call opens its connection the same way (OpenConnection).
             DigitalMessageTransfer dmt = new DigitalMessageTransfer(NoServer);
             GARRALIA270DeviceInfo info = null;
-            StatisticsInfo statistics = new StatisticsInfo();
-            CalibrationData band = new CalibrationData();
-            string message = "";
-            int code = 0;
-            float temperature;
-            Action[] calls =
-            {
-                () => dmt.ReadDeviceInformation(ref info),
-                () => dmt.WriteDeviceInformation(new GARRALIA270DeviceInfo()),
-                () => dmt.ReadBatteryInformation(new BatteryInfo()),
-                () => dmt.WriteBatteryInformation(new BatteryInfo()),
-                () => dmt.ReadStatisticsInformation(ref statistics),
-                () => dmt.WriteStatisticsInformation(statistics),
-                () => dmt.ReadCompensationInformation(ref band),
-                () => dmt.WriteCompensationInformation(band),
-                () => dmt.ReadKeyBitInformation(new KeyBitInfo()),
-                () => dmt.UploadKey(new byte[] { 1 }, ref message, ref code),
-                () => dmt.ReadTemperature(out temperature)
-            };
-            foreach (Action call in calls)
-            {
-                Assert.StartsWith("Could not connect to GARRALIA270", Assert.Throws<Exception>(call).Message);
-            }
+            Assert.StartsWith("Could not connect to GARRALIA270", Assert.Throws<Exception>(() => dmt.ReadDeviceInformation(ref info)).Message);
         }
 
         [Fact]

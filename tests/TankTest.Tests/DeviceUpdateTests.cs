@@ -92,6 +92,7 @@ namespace TankTest.Tests
             Assert.Equal(Image("FPGA/380/garralia270.bit"), Device("/uboot/garralia270.bit"));
             Assert.Equal(Image("KERNEL/907/uImage"), Device("/uboot/uImage"));
             Assert.Single(File.ReadAllLines(DeviceRoot + "/var/log/reboots"));
+            Assert.True(ProgramRuns());
             Assert.Contains("<Firmware>906</Firmware>", File.ReadAllText(DeviceRoot + "/var/lock/garralia270appInfo.xml"));
 
             using (frmGARRALIA270Update form = new frmGARRALIA270Update(frmGARRALIA270Update.ModeEnum.Online))
@@ -103,7 +104,7 @@ namespace TankTest.Tests
             Assert.Equal(Image("FIRMWARE/906/garralia270app"), Device("/home/garralia270app"));
             Assert.Single(File.ReadAllLines(DeviceRoot + "/var/log/webservice"));
             Assert.Equal(2, File.ReadAllLines(DeviceRoot + "/var/log/reboots").Length);
-            Assert.True(File.Exists(DeviceRoot + "/var/run/garralia270app.pid"));
+            Assert.True(ProgramRuns());
         }
 
         [Fact]

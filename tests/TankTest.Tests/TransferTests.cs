@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Mono.Data.Sqlite;
 using TankTest.BAL;
@@ -56,6 +57,17 @@ namespace TankTest.Tests
             }
         }
 
+        /// <summary>Whether the device's program runs (its pid file is there) within 5 s: it is started in the background.</summary>
+        internal static bool ProgramRuns()
+        {
+            string pidFile = DeviceRoot + "/var/run/garralia270app.pid";
+            for (int i = 0; i < 50 && !File.Exists(pidFile); i++)
+            {
+                Thread.Sleep(100);
+            }
+            return File.Exists(pidFile);
+        }
+
         internal static T Find<T>(Form form, string name) where T : Control
         {
             return (T)form.Controls.Find(name, true)[0];
@@ -74,7 +86,7 @@ namespace TankTest.Tests
         {
             Assert.Empty(Directory.GetFiles(Records, "*.wav"));
             Assert.Equal(Resources.EmptyDeviceDatabase, File.ReadAllBytes(Records + Settings.DeviceDatabaseName));
-            Assert.True(File.Exists(DeviceRoot + "/var/run/garralia270app.pid"));
+            Assert.True(ProgramRuns());
         }
 
         [Fact]
@@ -125,7 +137,7 @@ namespace TankTest.Tests
             string[][] cases =
             {
                 new[] { "1.2.3", Labels.Transfer_IP_Address_Format_Incorrect },
-                new[] { "1.2.3.256", "" },
+                new[] { "1.2.3.255", Labels.Transfer_IP_Address_Format_Higher },
                 new[] { "127.0.0.2", Labels.NoDeviceDetected }
             };
             using (frmTransfer form = new frmTransfer { Action = frmTransfer.FormAction.DownloadData })

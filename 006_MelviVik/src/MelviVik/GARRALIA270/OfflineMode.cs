@@ -9,15 +9,12 @@ namespace MelviVik.GARRALIA270
     /// </summary>
     public class OfflineMode : UserControl
     {
-        private GARRALIA270UserControl main;
-
         public DelegateUpdateStatus p_DelegateUpdateStatus;
         public DelegateUpdateProgressBar p_DelegateUpdateProgressBar;
         public DelegateSetupProgressBar p_DelegateSetupProgressBar;
 
         public OfflineMode(GARRALIA270UserControl main)
         {
-            this.main = main;
         }
     }
 }

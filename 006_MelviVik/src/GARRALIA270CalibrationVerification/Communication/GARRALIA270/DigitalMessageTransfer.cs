@@ -1192,14 +1192,15 @@ namespace GARRALIA270CalibrationVerification.Communication.GARRALIA270
 
         /// <summary>
         /// Writes the amplifier block as the signature, fourteen floats and two big-endian pots.
-        /// The rest of the block is sent as zero.
+        /// The buffer length comes from ADDR_CALIBRATION_SIZE while the request length comes from
+        /// ADDR_CALIBRATION_BASEBAND_SIZE.
         /// </summary>
         public void WriteCompensationInformationAmplifiers(CompensationInfo comInfo)
         {
             ParameterInfo par_compensation = new ParameterInfo(ADDR_CALIBRATION_BASEBAND_START, ADDR_CALIBRATION_BASEBAND_SIZE, false);
             CnvtFloat c;
             int i = 0;
-            par_compensation.p_data = new byte[ADDR_CALIBRATION_BASEBAND_SIZE];
+            par_compensation.p_data = new byte[ADDR_CALIBRATION_SIZE];
 
             if (comInfo.p_signature != 17)
             {

@@ -9,7 +9,8 @@ namespace MelviVik.GARRALIA270.Synchronisation
     /// <summary>
     /// The SSH work on a device, shared by TransferForm and TankTest's FileTransfer. Checks and
     /// Execute run at once; file copies (TransferInfo) and shell commands (string) are queued and
-    /// run in order by Run over one connection. The device's login is kept here and nowhere else.
+    /// run in order by Run in one session. The device's login is kept here (the device
+    /// stand-in, stubs/device/setup, and the GARRALIA280Server stand-in use the same).
     /// </summary>
     public class SshTransfer
     {
@@ -37,7 +38,7 @@ namespace MelviVik.GARRALIA270.Synchronisation
         public string p_Error { get; private set; }
 
         /// <summary>A logged-in session to the device; the caller disposes it.</summary>
-        public SshSession Open()
+        private SshSession Open()
         {
             SshSession session = new SshSession(m_ip, PORT, USER, PASSWORD, CONNECT_TIMEOUT);
             session.OnTransferStart += OnTransferStart;
@@ -151,7 +152,7 @@ namespace MelviVik.GARRALIA270.Synchronisation
         }
 
         /// <summary>The text as one word of a shell command.</summary>
-        public static string Quote(string text)
+        private static string Quote(string text)
         {
             return "'" + text.Replace("'", "'\\''") + "'";
         }
