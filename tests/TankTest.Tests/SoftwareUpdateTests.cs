@@ -57,7 +57,7 @@ namespace TankTest.Tests
         [InlineData("0.2.345.6", 2034506)]
         public void VersionToInt_AndBack(string version, int packed)
         {
-            Assert.Equal(packed, Call("VersionToInt", new Version(version)));
+            Assert.Equal(packed, SoftwareUpdater.VersionToInt(new Version(version)));
             Assert.Equal(version, Call("VersionToString", packed));
         }
 

@@ -408,7 +408,7 @@ namespace GARRALIA
         /// </summary>
         /// <param name="Version"></param>
         /// <returns></returns>
-        private int VersionToInt(Version Version)
+        internal static int VersionToInt(Version Version)
         {
             StringBuilder sb = new StringBuilder();
             System.Version v = Version;

@@ -1,17 +1,15 @@
 using System;
-using TankTest.Shared;
 
 namespace GARRALIA.SharedClasses.Helpers
 {
     public static class General
     {
         /// <summary>
-        /// The program's version (the one callers pass) packed into one number, as
-        /// AssemblyInformation.AssemblyVersionAsInt packs it.
+        /// The version packed into one number, as the software updater packs it.
         /// </summary>
         public static int GetAppVersion(Version version)
         {
-            return AssemblyInformation.AssemblyVersionAsInt;
+            return SoftwareUpdater.VersionToInt(version);
         }
     }
 }

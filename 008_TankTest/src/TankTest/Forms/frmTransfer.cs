@@ -15,7 +15,6 @@ using MelviVik.GARRALIADevice;
 using MelviVik.GARRALIA270;
 using GARRALIA280Server;
 using ZalnoVio.UIControls;
-using GARRALIA;
 using Starksoft.Net.Ftp;
 using TankTest.BAL;
 using TankTest.CustomControls;
