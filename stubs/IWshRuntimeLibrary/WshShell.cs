@@ -7,7 +7,6 @@ namespace IWshRuntimeLibrary
 {
     public interface IWshShortcut
     {
-        string FullName { get; }
         string TargetPath { get; set; }
         string Description { get; set; }
         string Arguments { get; set; }
@@ -25,12 +24,13 @@ namespace IWshRuntimeLibrary
 
         private class WshShortcut : IWshShortcut
         {
+            private readonly string m_fullName;
+
             public WshShortcut(string fullName)
             {
-                FullName = fullName;
+                m_fullName = fullName;
             }
 
-            public string FullName { get; private set; }
             public string TargetPath { get; set; }
             public string Description { get; set; }
             public string Arguments { get; set; }
@@ -42,12 +42,12 @@ namespace IWshRuntimeLibrary
                 StringBuilder entry = new StringBuilder();
                 entry.AppendLine("[Desktop Entry]");
                 entry.AppendLine("Type=Application");
-                entry.AppendLine("Name=" + Path.GetFileNameWithoutExtension(FullName));
+                entry.AppendLine("Name=" + Path.GetFileNameWithoutExtension(m_fullName));
                 entry.AppendLine("Exec=\"" + TargetPath + "\"" + (string.IsNullOrEmpty(Arguments) ? "" : " " + Arguments));
                 if (!string.IsNullOrEmpty(Description)) entry.AppendLine("Comment=" + Description);
                 if (!string.IsNullOrEmpty(WorkingDirectory)) entry.AppendLine("Path=" + WorkingDirectory);
                 if (!string.IsNullOrEmpty(Hotkey)) entry.AppendLine("X-Hotkey=" + Hotkey);
-                File.WriteAllText(FullName, entry.ToString());
+                File.WriteAllText(m_fullName, entry.ToString());
             }
         }
     }

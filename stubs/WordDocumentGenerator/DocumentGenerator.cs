@@ -13,11 +13,7 @@ namespace WordDocumentGenerator.Library
 {
     public enum PlaceHolderType
     {
-        None,
         NonRecursive,
-        Recursive,
-        Ignore,
-        Container,
         Checkbox
     }
 
@@ -39,7 +35,6 @@ namespace WordDocumentGenerator.Library
         public byte[] TemplateData { get; set; }
         public object DataContext { get; set; }
         public bool IsDataBoundControls { get; set; }
-        public Dictionary<string, PlaceHolderType> PlaceHolderTagToTypeCollection { get; set; }
     }
 
     public abstract class DocumentGenerator
@@ -53,7 +48,7 @@ namespace WordDocumentGenerator.Library
         /// </summary>
         public byte[] GenerateDocument()
         {
-            GenerationInfo.PlaceHolderTagToTypeCollection = GetPlaceHolderTagToTypeCollection();
+            var tagTypes = GetPlaceHolderTagToTypeCollection();
             using (var stream = new MemoryStream())
             {
                 stream.Write(GenerationInfo.TemplateData, 0, GenerationInfo.TemplateData.Length);
@@ -62,13 +57,13 @@ namespace WordDocumentGenerator.Library
                     var mainPart = document.MainDocumentPart;
                     foreach (var headerPart in mainPart.HeaderParts)
                     {
-                        SetContentInPlaceholders(headerPart.Header);
+                        SetContentInPlaceholders(headerPart.Header, tagTypes);
                     }
                     foreach (var footerPart in mainPart.FooterParts)
                     {
-                        SetContentInPlaceholders(footerPart.Footer);
+                        SetContentInPlaceholders(footerPart.Footer, tagTypes);
                     }
-                    SetContentInPlaceholders(mainPart.Document.Body);
+                    SetContentInPlaceholders(mainPart.Document.Body, tagTypes);
                     RefreshCharts(mainPart);
                     SetDocumentProtection(document);
                 }
@@ -76,7 +71,7 @@ namespace WordDocumentGenerator.Library
             }
         }
 
-        private void SetContentInPlaceholders(OpenXmlElement element)
+        private void SetContentInPlaceholders(OpenXmlElement element, Dictionary<string, PlaceHolderType> tagTypes)
         {
             foreach (var child in element.Elements().ToList())
             {
@@ -84,36 +79,28 @@ namespace WordDocumentGenerator.Library
                 string templateTagPart, tagGuidPart;
                 PlaceHolderType type;
                 if (sdt == null || GetTagValue(sdt, out templateTagPart, out tagGuidPart) == null ||
-                    !GenerationInfo.PlaceHolderTagToTypeCollection.TryGetValue(templateTagPart, out type))
+                    !tagTypes.TryGetValue(templateTagPart, out type))
                 {
-                    SetContentInPlaceholders(child);
+                    SetContentInPlaceholders(child, tagTypes);
                     continue;
                 }
 
                 var context = new OpenXmlElementDataContext { Element = sdt, DataContext = GenerationInfo.DataContext };
-                switch (type)
+                if (type == PlaceHolderType.Checkbox)
                 {
-                    case PlaceHolderType.Ignore:
-                        IgnorePlaceholderFound(templateTagPart, context);
-                        break;
-                    case PlaceHolderType.NonRecursive:
-                        NonRecursivePlaceholderFound(templateTagPart, context);
-                        break;
-                    case PlaceHolderType.Recursive:
-                        RecursivePlaceholderFound(templateTagPart, context);
-                        break;
-                    case PlaceHolderType.Container:
-                        ContainerPlaceholderFound(templateTagPart, context);
-                        break;
-                    case PlaceHolderType.Checkbox:
-                        CheckboxPlaceholderFound(templateTagPart, context);
-                        break;
+                    CheckboxPlaceholderFound(templateTagPart, context);
+                }
+                else
+                {
+                    NonRecursivePlaceholderFound(templateTagPart, context);
                 }
             }
         }
 
         protected abstract Dictionary<string, PlaceHolderType> GetPlaceHolderTagToTypeCollection();
 
+        // The program overrides the Ignore, Recursive and Container handlers too, but lists no tag
+        // of those types, so they are not called.
         protected abstract void IgnorePlaceholderFound(string placeholderTag, OpenXmlElementDataContext openXmlElementDataContext);
 
         protected abstract void NonRecursivePlaceholderFound(string placeholderTag, OpenXmlElementDataContext openXmlElementDataContext);

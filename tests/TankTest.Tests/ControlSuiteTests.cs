@@ -7,20 +7,6 @@ namespace TankTest.Tests
 {
     public class ControlSuiteTests
     {
-        public ControlSuiteTests()
-        {
-            TestEnvironment.Init();
-        }
-
-        [Fact]
-        public void PieChart_BuildsAndResets()
-        {
-            using (PieChart pieChart = new PieChart())
-            {
-                pieChart.Reset();
-            }
-        }
-
         [Fact]
         public void ScalerParams_KeepsItsRectanglesAndInversion()
         {

@@ -12,14 +12,14 @@ namespace Infragistics.Win
         False
     }
 
-    public enum HAlign { Default, Left, Center, Right }
-    public enum VAlign { Default, Top, Middle, Bottom }
-    public enum GradientStyle { Default, None, Vertical, Horizontal }
+    public enum HAlign { Default, Left, Center }
+    public enum VAlign { Default, Top, Middle }
+    public enum GradientStyle { Default, Vertical, Horizontal }
     public enum GradientAlignment { Default, Element }
-    public enum TextTrimming { Default, None, EllipsisCharacter }
-    public enum UIElementBorderStyle { Default, None, Solid, Dotted }
+    public enum TextTrimming { Default, EllipsisCharacter }
+    public enum UIElementBorderStyle { Default, Solid, Dotted }
     public enum HeaderStyle { Default, Standard, WindowsXPCommand }
-    public enum Office2010ColorScheme { Blue, Silver, Black }
+    public enum Office2010ColorScheme { Silver }
 
     /// <summary>The colour scheme of the Office 2010 look (kept; the standard controls draw as they do).</summary>
     public static class Office2010ColorTable
@@ -30,8 +30,6 @@ namespace Infragistics.Win
     public class FontData
     {
         public DefaultableBoolean Bold { get; set; }
-        public DefaultableBoolean Italic { get; set; }
-        public DefaultableBoolean Underline { get; set; }
         public string Name { get; set; }
         public string BoldAsString
         {
@@ -45,8 +43,6 @@ namespace Infragistics.Win
         {
             FontStyle style = baseFont.Style;
             if (Bold == DefaultableBoolean.True) style |= FontStyle.Bold;
-            if (Italic == DefaultableBoolean.True) style |= FontStyle.Italic;
-            if (Underline == DefaultableBoolean.True) style |= FontStyle.Underline;
             return new Font(Name ?? baseFont.FontFamily.Name, SizeInPoints > 0 ? SizeInPoints : baseFont.SizeInPoints, style);
         }
     }
@@ -60,11 +56,9 @@ namespace Infragistics.Win
         /// <summary>A named appearance that LinkedAppearance objects with the same hash refer to.</summary>
         public Appearance(string key, int hash)
         {
-            Key = key;
             Hash = hash;
         }
 
-        public string Key { get; private set; }
         public int Hash { get; protected set; }
         public Color BorderColor2 { get; set; }
         public Color BorderColor3DBase { get; set; }
@@ -106,10 +100,7 @@ namespace Infragistics.Win
     public enum DrawPhase
     {
         None = 0,
-        BeforeDrawElement = 1,
-        BeforeDrawBackColor = 2,
-        AfterDrawChildElements = 4,
-        AfterDrawElement = 8
+        AfterDrawChildElements = 1
     }
 
     public struct UIElementDrawParams

@@ -138,7 +138,7 @@ namespace Infragistics.Win.UltraWinEditors
     {
         private Appearance m_appearance = new Appearance();
 
-        public Appearance Appearance
+        public new Appearance Appearance
         {
             get { return m_appearance; }
             set
@@ -180,7 +180,7 @@ namespace Infragistics.Win.UltraWinEditors
 
 namespace Infragistics.Win.UltraWinListView
 {
-    public enum UltraListViewStyle { Details, List, Icons }
+    public enum UltraListViewStyle { Icons, List }
 
     public class UltraListViewItemSettings
     {
@@ -193,8 +193,8 @@ namespace Infragistics.Win.UltraWinListView
 
         public new UltraListViewStyle View
         {
-            get { return base.View == System.Windows.Forms.View.List ? UltraListViewStyle.List : base.View == System.Windows.Forms.View.Details ? UltraListViewStyle.Details : UltraListViewStyle.Icons; }
-            set { base.View = value == UltraListViewStyle.List ? System.Windows.Forms.View.List : value == UltraListViewStyle.Details ? System.Windows.Forms.View.Details : System.Windows.Forms.View.LargeIcon; }
+            get { return base.View == System.Windows.Forms.View.List ? UltraListViewStyle.List : UltraListViewStyle.Icons; }
+            set { base.View = value == UltraListViewStyle.List ? System.Windows.Forms.View.List : System.Windows.Forms.View.LargeIcon; }
         }
 
         public void BeginInit()

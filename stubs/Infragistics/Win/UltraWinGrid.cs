@@ -16,20 +16,20 @@ using Infragistics.Win.UltraWinEditors;
 
 namespace Infragistics.Win.UltraWinGrid
 {
-    public enum ColumnStyle { Default, CheckBox, DateTime, Image, FormattedLinkLabel }
+    public enum ColumnStyle { Default, DateTime, Image, FormattedLinkLabel }
     public enum ShowExpansionIndicator { Default, CheckOnExpand }
-    public enum RowConnectorStyle { Default, None, Dashed }
+    public enum RowConnectorStyle { Default, Dashed }
     public enum RowSizing { Default, AutoFree }
     public enum AutoFitStyle { None, ResizeAllColumns, ExtendLastColumn }
-    public enum AllowAddNew { Default, No, Yes }
-    public enum AllowColSizing { Default, None, Free }
+    public enum AllowAddNew { Default, No }
+    public enum AllowColSizing { Default, Free }
     public enum CellClickAction { Default, RowSelect, Edit }
     public enum HeaderClickAction { Default, SortMulti }
     public enum SelectType { Default, None, Single }
     public enum ScrollBounds { Default, ScrollToFill }
     public enum ScrollStyle { Default, Immediate }
     public enum Activation { AllowEdit, NoEdit }
-    public enum PerformAutoSizeType { None, VisibleRows, AllRowsInBand }
+    public enum PerformAutoSizeType { VisibleRows }
 
     public class UltraGridOverride
     {
@@ -164,15 +164,11 @@ namespace Infragistics.Win.UltraWinGrid
             {
                 UltraGridColumn column = SortedColumns[i];
                 IComparer comparer = column.SortComparer;
-                Func<UltraGridRow, UltraGridRow, int> compare = (a, b) => comparer != null
+                IComparer<UltraGridRow> compare = Comparer<UltraGridRow>.Create((a, b) => comparer != null
                     ? comparer.Compare(a.Cells[column.Key], b.Cells[column.Key])
-                    : Comparer.Default.Compare(a.Cells[column.Key].Value, b.Cells[column.Key].Value);
-                List<UltraGridRow> snapshot = sorted.ToList();
-                sorted = sorted.OrderBy(r => r, Comparer<UltraGridRow>.Create((a, b) =>
-                {
-                    int result = compare(a, b);
-                    return result != 0 ? (column.SortDescending ? -result : result) : snapshot.IndexOf(a).CompareTo(snapshot.IndexOf(b));
-                })).ToList();
+                    : Comparer.Default.Compare(a.Cells[column.Key].Value, b.Cells[column.Key].Value));
+                // stable sorts from the last key to the first: the later keys break the ties
+                sorted = (column.SortDescending ? sorted.OrderByDescending(r => r, compare) : sorted.OrderBy(r => r, compare)).ToList();
             }
             return sorted;
         }
@@ -275,7 +271,7 @@ namespace Infragistics.Win.UltraWinGrid
 
         public object Value
         {
-            get { return Column.Property != null && Column.Property.DeclaringType.IsInstanceOfType(Row.ListObject) ? Column.Property.GetValue(Row.ListObject, null) : null; }
+            get { return Column.Property != null ? Column.Property.GetValue(Row.ListObject, null) : null; }
             set
             {
                 if (Column.Property != null && Column.Property.CanWrite) Column.Property.SetValue(Row.ListObject, value, null);
@@ -300,7 +296,6 @@ namespace Infragistics.Win.UltraWinGrid
 
     public class UltraGridRow
     {
-        private bool m_selected;
         private readonly Dictionary<UltraGridBand, List<UltraGridRow>> m_childRows = new Dictionary<UltraGridBand, List<UltraGridRow>>();
 
         internal UltraGridRow(UltraGridBand band, object listObject)
@@ -318,12 +313,7 @@ namespace Infragistics.Win.UltraWinGrid
 
         public bool Selected
         {
-            get { return ViewRow != null && ViewRow.DataGridView != null ? ViewRow.Selected : m_selected; }
-            set
-            {
-                m_selected = value;
-                if (ViewRow != null && ViewRow.DataGridView != null) ViewRow.Selected = value;
-            }
+            get { return ViewRow != null && ViewRow.DataGridView != null && ViewRow.Selected; }
         }
 
         public bool Activated
@@ -337,7 +327,7 @@ namespace Infragistics.Win.UltraWinGrid
             List<UltraGridRow> rows;
             if (!m_childRows.TryGetValue(childBand, out rows))
             {
-                IEnumerable items = childBand.ParentProperty.DeclaringType.IsInstanceOfType(ListObject) ? childBand.ParentProperty.GetValue(ListObject, null) as IEnumerable : null;
+                IEnumerable items = (IEnumerable)childBand.ParentProperty.GetValue(ListObject, null);
                 rows = (items ?? new object[0]).Cast<object>().Select(i => new UltraGridRow(childBand, i)).ToList();
                 m_childRows[childBand] = rows;
             }
@@ -423,17 +413,11 @@ namespace Infragistics.Win.UltraWinGrid
 
     public delegate void DoubleClickRowEventHandler(object sender, DoubleClickRowEventArgs e);
 
+    /// <summary>The arguments of the layout handler the program has (no grid raises it here).</summary>
     public class InitializeLayoutEventArgs : EventArgs
     {
-        public InitializeLayoutEventArgs(UltraGridLayout layout)
-        {
-            Layout = layout;
-        }
-
-        public UltraGridLayout Layout { get; private set; }
+        public UltraGridLayout Layout { get; }
     }
-
-    public delegate void InitializeLayoutEventHandler(object sender, InitializeLayoutEventArgs e);
 
     /// <summary>The element of one grid cell, handed to the creation filter.</summary>
     public class CellUIElement : UIElement
@@ -509,7 +493,6 @@ namespace Infragistics.Win.UltraWinGrid
         public IUIElementCreationFilter CreationFilter { get; set; }
         public IUIElementDrawFilter DrawFilter { get; set; }
         public event DoubleClickRowEventHandler DoubleClickRow;
-        public event InitializeLayoutEventHandler InitializeLayout;
 
         public UltraGridRow ActiveRow
         {
@@ -529,7 +512,7 @@ namespace Infragistics.Win.UltraWinGrid
         public void BeginInit() { }
         public void EndInit() { }
         public void BeginUpdate() { }
-        public void EndUpdate() { RefreshView(false); }
+        public void EndUpdate() { }
         public void ResumeRowSynchronization() { }
 
         /// <summary>
@@ -544,7 +527,6 @@ namespace Infragistics.Win.UltraWinGrid
             AddBand(itemType.Name, itemType, null, null);
             m_rows = new List<UltraGridRow>();
             m_activeRow = null;
-            if (InitializeLayout != null) InitializeLayout(this, new InitializeLayoutEventArgs(DisplayLayout));
             RefreshView(false);
         }
 
@@ -640,8 +622,7 @@ namespace Infragistics.Win.UltraWinGrid
 
         private static DataGridViewContentAlignment Alignment(HAlign align)
         {
-            return align == HAlign.Center ? DataGridViewContentAlignment.MiddleCenter
-                : align == HAlign.Right ? DataGridViewContentAlignment.MiddleRight : DataGridViewContentAlignment.MiddleLeft;
+            return align == HAlign.Center ? DataGridViewContentAlignment.MiddleCenter : DataGridViewContentAlignment.MiddleLeft;
         }
 
         private void AddViewRows(UltraGridRow row, List<UltraGridBand> bands)
@@ -698,10 +679,9 @@ namespace Infragistics.Win.UltraWinGrid
             if (m_refreshing || DrawFilter == null || e.RowIndex < 0) return;
             UIElement text = new TextSectionUIElement(new CellUIElement(ColumnOf(RowAt(e.RowIndex), m_view.Columns[e.ColumnIndex]), RowAt(e.RowIndex)));
             UIElementDrawParams drawParams = new UIElementDrawParams(text, new AppearanceData { ForeColor = e.CellStyle.ForeColor, BackColor = e.CellStyle.BackColor });
-            DrawPhase phases = DrawFilter.GetPhasesToFilter(ref drawParams);
-            foreach (DrawPhase phase in new[] { DrawPhase.BeforeDrawElement, DrawPhase.BeforeDrawBackColor, DrawPhase.AfterDrawChildElements, DrawPhase.AfterDrawElement })
+            if ((DrawFilter.GetPhasesToFilter(ref drawParams) & DrawPhase.AfterDrawChildElements) != 0)
             {
-                if ((phases & phase) != 0) DrawFilter.DrawElement(phase, ref drawParams);
+                DrawFilter.DrawElement(DrawPhase.AfterDrawChildElements, ref drawParams);
             }
             e.CellStyle.ForeColor = e.CellStyle.SelectionForeColor = drawParams.AppearanceData.ForeColor;
             e.CellStyle.BackColor = e.CellStyle.SelectionBackColor = drawParams.AppearanceData.BackColor;
