@@ -27,14 +27,16 @@ namespace TankTest.Tests
             using (Form form = new Form())
             {
                 GARRALIA2xxDriverCheckPanel panel = new GARRALIA2xxDriverCheckPanel();
+                // The check runs here on the test's thread instead of the panel's worker, whose
+                // completion Mono may post to another test's thread.
+                typeof(GARRALIA2xxDriverCheckPanel).GetField("m_DriverCheckWorker", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(panel, null);
                 form.Controls.Add(panel);
                 form.Show();
                 Label status = (Label)Find(panel, "lblGARRALIA2xxDriverTestStatus");
-                DateTime end = DateTime.Now.AddSeconds(20);
-                while (status.Text == ZalnoVio.Translation.Labels.DriverAndDeviceSearching && DateTime.Now < end)
-                {
-                    Application.DoEvents();
-                }
+                FieldInfo responseField = typeof(GARRALIA2xxDriverCheckPanel).GetField("connectionCheckResponse", BindingFlags.NonPublic | BindingFlags.Instance);
+                responseField.SetValue(panel, ZalnoVio.ConnectionChecker.Check());
+                MethodInfo statusChanged = typeof(GARRALIA2xxDriverCheckPanel).GetMethod("ConnectionStatusChanged", BindingFlags.NonPublic | BindingFlags.Instance);
+                statusChanged.Invoke(panel, null);
 
                 // No USB device can be found here (the check itself fails outside Windows).
                 Assert.Equal(ZalnoVio.Translation.Labels.DeviceNotFound, status.Text);
@@ -42,11 +44,9 @@ namespace TankTest.Tests
                 Assert.True(Find(panel, "pnlImgGARRALIA2xxDriverTestRetry").Visible);
                 Assert.False(Find(panel, "lnkGARRALIA2xxDriverInstall").Visible);
 
-                ConnectionCheckResponse response = (ConnectionCheckResponse)typeof(GARRALIA2xxDriverCheckPanel)
-                    .GetField("connectionCheckResponse", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel);
+                ConnectionCheckResponse response = (ConnectionCheckResponse)responseField.GetValue(panel);
                 response.ConnectionStatus = ConnectionStatus.CONNECTED;
                 response.DriverStatus = DriverStatus.UNSTABLE_DRIVER;
-                MethodInfo statusChanged = typeof(GARRALIA2xxDriverCheckPanel).GetMethod("ConnectionStatusChanged", BindingFlags.NonPublic | BindingFlags.Instance);
                 statusChanged.Invoke(panel, null);
                 Assert.StartsWith(ZalnoVio.Translation.Labels.DriverNotFound, status.Text);
                 Assert.Equal(Colors.ALT_RED, status.ForeColor);
