@@ -39,6 +39,7 @@ namespace TankTest.Tests
             Download older = TestData.AddDownload("older", new DateTime(2026, 3, 1, 8, 0, 0));
             Download newer = TestData.AddDownload("newer", new DateTime(2026, 3, 5, 8, 0, 0));
             ReportProxy.Save(new Report { DownloadId = older.Id, DocumentNumBase = "77-00001", SiteName = "Harbour", GeneratedOn = new DateTime(2026, 3, 2) });
+            ReportProxy.Save(new Report { DownloadId = older.Id, DocumentNumBase = "77-00002", SiteName = "Quay", GeneratedOn = new DateTime(2026, 3, 3) });
 
             using (frmMain main = new frmMain(UserConfigController.GetData()))
             {
@@ -49,8 +50,14 @@ namespace TankTest.Tests
                     frmOpenPreviousDownload form = (frmOpenPreviousDownload)dialog;
                     UltraGrid grid = Grid(form);
                     Assert.Equal(new[] { "newer", "older" }, grid.Rows.Select(r => ((IDownload)r.ListObject).FolderName));
-                    Assert.Equal("77-00001 Harbour (2026-03-02 00:00:00)", ((IDownload)grid.Rows[1].ListObject).GetReportSummary);
+                    Assert.Equal("77-00001 Harbour (2026-03-02 00:00:00)" + System.Environment.NewLine + "77-00002 Quay (2026-03-03 00:00:00)",
+                        ((IDownload)grid.Rows[1].ListObject).GetReportSummary);
                     Assert.Equal(new[] { "GARRALIA", "Downloaded on", "Last entry", "Reports" }, Captions(grid));
+                    // The row with two reports is two lines high, so both can be seen.
+                    DataGridView view = (DataGridView)grid.Controls[0];
+                    int lineHeight = view.Columns.Cast<DataGridViewColumn>().Single(c => c.HeaderText == "Reports").InheritedStyle.Font.Height;
+                    Assert.InRange(view.Rows[0].Height, 0, 2 * lineHeight - 1);
+                    Assert.InRange(view.Rows[1].Height, 2 * lineHeight, int.MaxValue);
                     Assert.Same(grid.Rows[0], grid.ActiveRow);
                     ((Button)form.Controls.Find("btnOpen2", true)[0]).PerformClick();
                     chosen = form.SelectedDownload;
@@ -61,6 +68,24 @@ namespace TankTest.Tests
                 Assert.Equal(new[] { "Test 10", "Test 2" }, main.TreeNodes[0].Children.Select(n => n.Name));
                 // The grid shows the tests by number, each with its measurements.
                 Assert.Equal(new[] { "Tank A", "Test 2", "S-BLACK", "Test 10", "S-BLACK", "S-RED" }, ViewTexts(main.grdMeasurements));
+
+                // Focusing the grid after a download is shown (as a window manager does) raises nothing.
+                List<Exception> errors = new List<Exception>();
+                System.Threading.ThreadExceptionEventHandler record = (sender, e) => errors.Add(e.Exception);
+                Application.ThreadException += record;
+                try
+                {
+                    main.grdMeasurements.Focus();
+                    Application.DoEvents();
+                    main.ShowDownload(older);
+                    main.grdMeasurements.Focus();
+                    Application.DoEvents();
+                }
+                finally
+                {
+                    Application.ThreadException -= record;
+                }
+                Assert.Empty(errors);
             }
         }
 

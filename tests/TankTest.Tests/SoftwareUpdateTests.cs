@@ -133,8 +133,8 @@ namespace TankTest.Tests
                 root = Path.GetDirectoryName(root);
             }
             Assert.Equal(File.ReadAllBytes(Path.Combine(root, "stubs", "ftp", "images", image.filePath, image.fileName)), File.ReadAllBytes(local));
-            Wait(() => File.Exists(log));
-            Assert.Contains("installed from " + local, File.ReadAllText(log));
+            // the setup creates its log before it writes it
+            Wait(() => File.Exists(log) && File.ReadAllText(log).Contains("installed from " + local));
         }
     }
 }

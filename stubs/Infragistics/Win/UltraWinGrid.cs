@@ -446,10 +446,12 @@ namespace Infragistics.Win.UltraWinGrid
 
         /// <summary>
         /// A new view each time the grid is shown again: the view cannot clear rows and columns
-        /// while it has a current cell.
+        /// while it has a current cell. When the old view (or its cell editor) is the active
+        /// control, the new view takes its place, so a later focus does not select a disposed one.
         /// </summary>
         private void CreateView()
         {
+            bool wasActive = m_view != null && ActiveControl != null && (ActiveControl == m_view || m_view.Contains(ActiveControl));
             if (m_view != null)
             {
                 Controls.Remove(m_view);
@@ -485,6 +487,7 @@ namespace Infragistics.Win.UltraWinGrid
             m_view.CellFormatting += View_CellFormatting;
             m_view.CellPainting += View_CellPainting;
             Controls.Add(m_view);
+            if (wasActive) ActiveControl = m_view;
         }
 
         public UltraGridLayout DisplayLayout { get; private set; }
@@ -590,8 +593,26 @@ namespace Infragistics.Win.UltraWinGrid
             {
                 m_view.Columns[m_view.Columns.Count - 1].AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
             }
+            SizeMultiLineRows();
             m_refreshing = false;
             SelectActiveRow();
+        }
+
+        /// <summary>
+        /// Grows each row to all the lines of its multi-line cells, with the padding a one-line row
+        /// has (the view does not size its rows to wrapped text under Mono).
+        /// </summary>
+        private void SizeMultiLineRows()
+        {
+            foreach (DataGridViewColumn viewColumn in m_view.Columns.Cast<DataGridViewColumn>().Where(c => c.DefaultCellStyle.WrapMode == DataGridViewTriState.True))
+            {
+                Font font = viewColumn.InheritedStyle.Font;
+                foreach (DataGridViewRow viewRow in m_view.Rows)
+                {
+                    Size text = TextRenderer.MeasureText(Convert.ToString(viewRow.Cells[viewColumn.Index].Value), font, new Size(viewColumn.Width, 0), TextFormatFlags.WordBreak);
+                    viewRow.Height = Math.Max(viewRow.Height, text.Height + m_view.RowTemplate.Height - font.Height);
+                }
+            }
         }
 
         private DataGridViewColumn CreateViewColumn(UltraGridColumn column)
@@ -612,7 +633,6 @@ namespace Infragistics.Win.UltraWinGrid
             style.Alignment = Alignment(column.CellAppearance.TextHAlign);
             style.Format = column.Format;
             style.WrapMode = column.CellMultiLine == DefaultableBoolean.True ? DataGridViewTriState.True : DataGridViewTriState.NotSet;
-            if (column.CellMultiLine == DefaultableBoolean.True) m_view.AutoSizeRowsMode = DataGridViewAutoSizeRowsMode.AllCells;
             if (!bandOverride.CellAppearance.ForeColor.IsEmpty) style.ForeColor = bandOverride.CellAppearance.ForeColor;
             if (!bandOverride.SelectedRowAppearance.ForeColor.IsEmpty) style.SelectionForeColor = bandOverride.SelectedRowAppearance.ForeColor;
             if (!bandOverride.SelectedRowAppearance.BackColor.IsEmpty) style.SelectionBackColor = bandOverride.SelectedRowAppearance.BackColor;
