@@ -1,15 +1,18 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using System.Windows.Forms;
 using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.CustomProperties;
 using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Validation;
 using DocumentFormat.OpenXml.Wordprocessing;
+using Infragistics.Win.UltraWinGrid;
 using TankTest.BAL;
 using TankTest.BAL.ReportGenerator;
 using TankTest.BAL.Shared;
@@ -163,6 +166,20 @@ namespace TankTest.Tests
             }
         }
 
+        /// <summary>Clicks a measurement's Selected box as the mouse does, through the view's own mouse handling.</summary>
+        private static void ClickSelectedBox(UltraGrid grid, int measurementId)
+        {
+            DataGridView view = grid.Controls.OfType<DataGridView>().Single();
+            DataGridViewCell cell = view.Rows.Cast<DataGridViewRow>().Where(r => (((UltraGridRow)r.Tag).ListObject as IMeasurementBase)?.Id == measurementId)
+                .SelectMany(r => r.Cells.Cast<DataGridViewCell>()).Single(c => ((UltraGridColumn)c.OwningColumn.Tag).Key == nameof(IMeasurementBase.Selected));
+            Rectangle bounds = view.GetCellDisplayRectangle(cell.ColumnIndex, cell.RowIndex, false);
+            MouseEventArgs click = new MouseEventArgs(MouseButtons.Left, 1, bounds.X + bounds.Width / 2, bounds.Y + bounds.Height / 2, 0);
+            foreach (string handler in new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" })
+            {
+                typeof(DataGridView).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(view, new object[] { click });
+            }
+        }
+
         [Fact]
         public void CreateReport_FromTheMainWindow_WritesTheNumberedReport_AndTheNextGetsTheNextNumber()
         {
@@ -176,10 +193,12 @@ namespace TankTest.Tests
                 main.Show();
                 Assert.False(main.mnuCreateReport.Enabled);
                 main.ShowDownload(download);
-                foreach (IMeasurementBase measurement in main.TreeNodes[0].Children.SelectMany(t => t.Measurements).Where(m => m.Id != 3))
+                foreach (IMeasurementBase measurement in main.TreeNodes[0].Children.SelectMany(t => t.Measurements).Where(m => m.Id == 2 || m.Id == 5))
                 {
                     measurement.Selected = true;
                 }
+                ClickSelectedBox(main.grdMeasurements, 1);
+                ClickSelectedBox(main.grdMeasurements, 6);
                 Func<List<string>> create = () => ModalHelper.Run(() => main.mnuCreateReport.PerformClick(), dialog =>
                 {
                     if (dialog is frmCreateReport form)
@@ -205,6 +224,7 @@ namespace TankTest.Tests
                 Assert.Equal("Ann", values["txtOperator"]);
                 Assert.Equal("S-RED", values["txtRedSensorId"]);
                 Assert.Equal("2026-03-04", values["txtBlackMeasuredOnDate"]);
+                Assert.Equal(new[] { "10:00", "13:00" }, new[] { values["txtBlackRefOnTime"], values["txtBlackMeasuredOnTime"] });
                 Assert.All(new[] { "chrtBlack", "chrtRed" }, title =>
                     Assert.All(Chart(document, title).Elements<C.LineChartSeries>(), series => Assert.Equal(61u, series.Descendants<C.PointCount>().Last().Val.Value)));
                 Assert.All(Controls(document).Where(c => c.SdtProperties.GetFirstChild<Tag>().Val.Value.StartsWith("chk")),

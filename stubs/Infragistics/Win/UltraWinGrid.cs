@@ -480,6 +480,8 @@ namespace Infragistics.Win.UltraWinGrid
             {
                 if (m_view.IsCurrentCellDirty) m_view.CommitEdit(DataGridViewDataErrorContexts.Commit);
             };
+            // Mono raises no dirty state change for a click on a check box: the click commits it
+            m_view.CellContentClick += (s, e) => m_view.CommitEdit(DataGridViewDataErrorContexts.Commit);
             m_view.CellValueChanged += (s, e) =>
             {
                 if (!m_refreshing && e.RowIndex >= 0) RowAt(e.RowIndex).Cells[((UltraGridColumn)m_view.Columns[e.ColumnIndex].Tag).Key].Value = m_view[e.ColumnIndex, e.RowIndex].Value;
