@@ -2,7 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using FSM.DotNetSSH.jsch;
 using GARRALIA.SharedClasses;
@@ -140,6 +143,51 @@ namespace TankTest.Tests
             DigitalMessageTransfer dmt = new DigitalMessageTransfer(NoServer);
             GARRALIA270DeviceInfo info = null;
             Assert.StartsWith("Could not connect to GARRALIA270", Assert.Throws<Exception>(() => dmt.ReadDeviceInformation(ref info)).Message);
+        }
+
+        [Fact]
+        public void DigitalMessageTransfer_DeviceThatDoesNotAnswer_FailsAndClosesTheConnection()
+        {
+            // A device at 127.0.0.3 that takes the connection and never answers.
+            TcpListener silent = new TcpListener(IPAddress.Parse("127.0.0.3"), 3491);
+            silent.Start();
+            try
+            {
+                DigitalMessageTransfer dmt = new DigitalMessageTransfer("127.0.0.3");
+                Task<Socket> accepted = silent.AcceptSocketAsync();
+                Assert.Throws<Exception>(() => dmt.StoreBatteryChargeParameters(null));
+                Assert.True(IsClosedByPeer(accepted.Result));
+
+                dmt.AddReadParameterRequest(0, 22);
+                accepted = silent.AcceptSocketAsync();
+                Assert.Throws<Exception>(() => dmt.ReadParameterQueue());
+                Assert.True(IsClosedByPeer(accepted.Result));
+            }
+            finally
+            {
+                silent.Stop();
+            }
+        }
+
+        /// <summary>Whether the peer closed the connection within 3 s (what it sent is skipped).</summary>
+        private static bool IsClosedByPeer(Socket socket)
+        {
+            using (socket)
+            {
+                socket.ReceiveTimeout = 3000;
+                byte[] buffer = new byte[256];
+                try
+                {
+                    while (socket.Receive(buffer) > 0)
+                    {
+                    }
+                    return true;
+                }
+                catch (SocketException)
+                {
+                    return false;
+                }
+            }
         }
 
         [Fact]

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Resources;
 using System.Windows.Forms;
+using MelviVik.GARRALIA270;
 using TankTest.Forms;
 using Xunit;
 using static TankTest.Tests.TransferTests;
@@ -105,6 +106,39 @@ namespace TankTest.Tests
             Assert.Single(File.ReadAllLines(DeviceRoot + "/var/log/webservice"));
             Assert.Equal(2, File.ReadAllLines(DeviceRoot + "/var/log/reboots").Length);
             Assert.True(ProgramRuns());
+        }
+
+        /// <summary>
+        /// The update of a device without its information file takes the built-in versions; the
+        /// address it stored is the next control's; a flash test after the restart reboots nothing.
+        /// </summary>
+        [Fact]
+        public void OnlineMode_WithoutDeviceInfoFile_Updates_ThenKeepsTheAddress_AndDoesNotRebootAgain()
+        {
+            File.Delete(DeviceRoot + "/var/lock/garralia270appInfo.xml");
+            using (GARRALIA270UserControl control = new GARRALIA270UserControl("127.0.0.1", null))
+            {
+                OnlineMode online = (OnlineMode)control.UpdatePanel.Controls[0];
+                // As the update form sets it.
+                online.ShowMessageBoxes = false;
+                online.IgnoreInvalidLicense = true;
+                online.CustomLicenseFilePath = Settings.LicenseFilePath;
+                online.p_DelegateUpdateProgressBar = value => { };
+                Assert.True(online.UpdateDevice());
+                Assert.Equal(Image("KERNEL/907/uImage"), Device("/uboot/uImage"));
+                Assert.Single(File.ReadAllLines(DeviceRoot + "/var/log/reboots"));
+
+                File.WriteAllBytes(Path.Combine(Settings.UpdateFolder, "firmware.garralia270"), new byte[] { 1, 2, 3 });
+                Assert.True(online.TestFlash(1));
+                Assert.Single(File.ReadAllLines(DeviceRoot + "/var/log/reboots"));
+            }
+            Assert.True(ProgramRuns());
+
+            using (GARRALIA270UserControl control = new GARRALIA270UserControl("", null))
+            {
+                control.ValidateIPAddress();
+                Assert.Equal("127.0.0.1", control.ipAddress);
+            }
         }
 
         [Fact]

@@ -106,6 +106,12 @@ namespace MelviVik.GARRALIA270
                     if (xmlDC.LoadGARRALIA270IP(ref ipFromFile))
                     {
                         txtIPAddress.Text = ipFromFile;
+                        // A stored custom address selects custom mode, as an address passed in does.
+                        if (ipFromFile != USB_IP)
+                        {
+                            btn_USB.Checked = false;
+                            txtIPAddress.Enabled = true;
+                        }
                     }
                     else
                     {
@@ -262,10 +268,9 @@ namespace MelviVik.GARRALIA270
                         foreach (string part in tmpSplitString)
                         {
                             // Convert.ToByte throws a FormatException for non-numeric text and an
-                            // OverflowException above 255, so the message for 255 only shows for a
-                            // field that is exactly 255.
+                            // OverflowException above 255, so a field of 255 is accepted.
                             byte tmpField = Convert.ToByte(part);
-                            if (tmpField >= 255)
+                            if (tmpField > 255)
                             {
                                 // counter is 1-based, so the message names the field by its
                                 // position, for example 3 for the third field.

@@ -221,7 +221,6 @@ namespace MelviVik.GARRALIA270
                     if (checkWsStatus(this.main.ipAddress))
                     {
                         wsVersion = getWsVersion(this.main.ipAddress);
-                        wsVersion = 80;
                     }
                 }
                 catch (Exception ex)
@@ -254,7 +253,7 @@ namespace MelviVik.GARRALIA270
                     deviceInfo.p_fpgaVersion = "372";
                     deviceInfo.p_infoVersion = "100";
                     deviceInfo.p_kernelVersion = "906";
-                    deviceInfo.p_webserviceVersion = "";
+                    deviceInfo.p_webserviceVersion = wsVersion.ToString();
                 }
 
                 // Use the device information read via DMTP (if available)
@@ -507,6 +506,7 @@ namespace MelviVik.GARRALIA270
                 LogMe("", "z_msgStartProcessError", "z_capStartProcessError", MessageBoxIcon.Hand);
                 return false;
             }
+            tf.ClearFiles();
             return true;
         }
 
@@ -647,7 +647,7 @@ namespace MelviVik.GARRALIA270
                 // first stop the garralia270app
                 if (updateImage.imageTypeCode == "PROG" || updateImage.imageTypeCode == "FIRMWARE")
                 {
-                    _onlyWarning = StopProcess(updateImage.targetFileName);
+                    _onlyWarning = _onlyWarning && StopProcess(updateImage.targetFileName);
                 }
 
                 if (_onlyWarning)
@@ -1157,15 +1157,16 @@ namespace MelviVik.GARRALIA270
                 WebClient client = new WebClient();
                 HttpWebRequest httpreq = (HttpWebRequest)WebRequest.Create(string.Format("http://{0}/cgi-bin/xmlservice.cgi", ipAddress));
 
-                HttpWebResponse httpres = (HttpWebResponse)httpreq.GetResponse();
-
-                if (httpres.StatusCode == HttpStatusCode.OK)
+                using (HttpWebResponse httpres = (HttpWebResponse)httpreq.GetResponse())
                 {
-                    return true;
-                }
-                else
-                {
-                    return false;
+                    if (httpres.StatusCode == HttpStatusCode.OK)
+                    {
+                        return true;
+                    }
+                    else
+                    {
+                        return false;
+                    }
                 }
             }
             catch
@@ -1182,20 +1183,21 @@ namespace MelviVik.GARRALIA270
             WebClient client = new WebClient();
             HttpWebRequest httpreq = (HttpWebRequest)WebRequest.Create(string.Format("http://{0}/cgi-bin/xmlservice.cgi?action=getversion", ipAddress));
 
-            HttpWebResponse httpres = (HttpWebResponse)httpreq.GetResponse();
-
-            if (httpres.StatusCode == HttpStatusCode.OK)
+            using (HttpWebResponse httpres = (HttpWebResponse)httpreq.GetResponse())
             {
-                System.Xml.XmlDocument httpresxml = new System.Xml.XmlDocument();
-                httpresxml.XmlResolver = null;
-                httpresxml.Load(httpres.GetResponseStream());
+                if (httpres.StatusCode == HttpStatusCode.OK)
+                {
+                    System.Xml.XmlDocument httpresxml = new System.Xml.XmlDocument();
+                    httpresxml.XmlResolver = null;
+                    httpresxml.Load(httpres.GetResponseStream());
 
-                version = httpresxml.DocumentElement.SelectSingleNode("/envelope/body/version").InnerText;
+                    version = httpresxml.DocumentElement.SelectSingleNode("/envelope/body/version").InnerText;
 
-                int.TryParse(version, out wsVersion);
+                    int.TryParse(version, out wsVersion);
 
-                if (forceWebservice)
-                    wsVersion = 0;
+                    if (forceWebservice)
+                        wsVersion = 0;
+                }
             }
 
             return wsVersion;

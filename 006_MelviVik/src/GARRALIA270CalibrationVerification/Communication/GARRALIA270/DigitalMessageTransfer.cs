@@ -95,8 +95,8 @@ namespace GARRALIA270CalibrationVerification.Communication.GARRALIA270
         }
 
         /// <summary>
-        /// Processes each queued request over its own connection. Any exception is caught,
-        /// reported, and ends the loop, so requests after a failing one are not run. The queue is
+        /// Processes each queued request over its own connection. Any exception is reported and
+        /// rethrown, and ends the loop, so requests after a failing one are not run. The queue is
         /// not cleared afterwards.
         /// </summary>
         public void ReadParameterQueue()
@@ -135,14 +135,17 @@ namespace GARRALIA270CalibrationVerification.Communication.GARRALIA270
             catch (Exception excpt)
             {
                 ReportProcessInfo(excpt.Message);
+                throw;
             }
             finally
             {
-                // The closing attempt runs even after a failure. An exception from closing is
-                // reported and rethrown as a plain Exception carrying only the message.
+                // The closing attempt runs even after a failure, when a connection was opened. An
+                // exception from closing is reported and rethrown as a plain Exception carrying
+                // only the message.
                 try
                 {
-                    CloseConnection();
+                    if (client != null)
+                        CloseConnection();
                 }
                 catch (Exception e)
                 {
@@ -520,8 +523,14 @@ namespace GARRALIA270CalibrationVerification.Communication.GARRALIA270
             }
 
             OpenConnection(m_ipAddress);
-            ReadParameters(ref key_fx_param);
-            CloseConnection();
+            try
+            {
+                ReadParameters(ref key_fx_param);
+            }
+            finally
+            {
+                CloseConnection();
+            }
 
             ki.p_KeyBit = new bool[128];
             // The loop starts at index 1, so p_data[0] is skipped and p_data[1..15] map to bit
@@ -628,10 +637,10 @@ namespace GARRALIA270CalibrationVerification.Communication.GARRALIA270
             {
                 throw new Exception(socEx.Message);
             }
-
-            // Reached only on success. An exception thrown above leaves the socket open until the
-            // next OpenConnection replaces it.
-            CloseConnection();
+            finally
+            {
+                CloseConnection();
+            }
         }
 
         /// <summary>
@@ -656,11 +665,17 @@ namespace GARRALIA270CalibrationVerification.Communication.GARRALIA270
             }
             
             OpenConnection(m_ipAddress);
-            ReadParameters(ref par_sig);
-            // Must run before CloseConnection, because it uses the same open socket as the
-            // parameter read.
-            ReadIDCode(out idcode);
-            CloseConnection();
+            try
+            {
+                ReadParameters(ref par_sig);
+                // Must run before CloseConnection, because it uses the same open socket as the
+                // parameter read.
+                ReadIDCode(out idcode);
+            }
+            finally
+            {
+                CloseConnection();
+            }
 
             // The first byte must be 'Q' or 'R'. Any other value throws, and devInfo is left
             // unchanged apart from being created when it was null.
@@ -753,25 +768,43 @@ namespace GARRALIA270CalibrationVerification.Communication.GARRALIA270
             par_sig.p_data[21] = (byte)(devInfo.p_BatchYear & 0x000000FF);
 
             OpenConnection(m_ipAddress);
-            WriteParameters(ref par_sig);
-            CloseConnection();
+            try
+            {
+                WriteParameters(ref par_sig);
+            }
+            finally
+            {
+                CloseConnection();
+            }
         }
 
         /// <summary>
-        /// One connection per call. It opens, stores page 3, and closes on success only.
+        /// One connection per call. It opens, stores page 3, and closes again, also on failure.
         /// </summary>
         public void WriteBatteryInformation(BatteryInfo batInfo)
         {
             OpenConnection(m_ipAddress);
-            StoreBatteryInformation(batInfo);
-            CloseConnection();
+            try
+            {
+                StoreBatteryInformation(batInfo);
+            }
+            finally
+            {
+                CloseConnection();
+            }
         }
 
         public void ReadBatteryInformation(BatteryInfo batInfo)
         {
             OpenConnection(m_ipAddress);
-            LoadBatteryInformation(batInfo);
-            CloseConnection();
+            try
+            {
+                LoadBatteryInformation(batInfo);
+            }
+            finally
+            {
+                CloseConnection();
+            }
         }
 
         /// <summary>
@@ -813,8 +846,14 @@ namespace GARRALIA270CalibrationVerification.Communication.GARRALIA270
             c.fvalue = 0;
     
             OpenConnection(m_ipAddress);
-            ReadParameters(ref par_compensation);
-            CloseConnection();
+            try
+            {
+                ReadParameters(ref par_compensation);
+            }
+            finally
+            {
+                CloseConnection();
+            }
             comInfo.p_signature = par_compensation.p_data[i++];
 
             // Read float from data array
@@ -888,8 +927,14 @@ namespace GARRALIA270CalibrationVerification.Communication.GARRALIA270
             c.fvalue = 0;
     
             OpenConnection(m_ipAddress);
-            ReadParameters(ref par_compensation);
-            CloseConnection();
+            try
+            {
+                ReadParameters(ref par_compensation);
+            }
+            finally
+            {
+                CloseConnection();
+            }
             comInfo.p_signature = par_compensation.p_data[i++];
 
             // Read float from data array
@@ -988,8 +1033,14 @@ namespace GARRALIA270CalibrationVerification.Communication.GARRALIA270
             c.fvalue = 0;
     
             OpenConnection(m_ipAddress);
-            ReadParameters(ref par_compensation);
-            CloseConnection();
+            try
+            {
+                ReadParameters(ref par_compensation);
+            }
+            finally
+            {
+                CloseConnection();
+            }
             comInfo.p_signature = par_compensation.p_data[i++];
 
             // Read float from data array
@@ -1046,8 +1097,14 @@ namespace GARRALIA270CalibrationVerification.Communication.GARRALIA270
             par_compensation.p_data[i++] = c.byte3;
 
             OpenConnection(m_ipAddress);
-            WriteParameters(ref par_compensation);
-            CloseConnection();
+            try
+            {
+                WriteParameters(ref par_compensation);
+            }
+            finally
+            {
+                CloseConnection();
+            }
         }
 
         /// <summary>
@@ -1186,21 +1243,26 @@ namespace GARRALIA270CalibrationVerification.Communication.GARRALIA270
             par_compensation.p_data[i++] = (byte)((interim_sec >> 24) & 0x00FF);
 
             OpenConnection(m_ipAddress);
-            WriteParameters(ref par_compensation);
-            CloseConnection();
+            try
+            {
+                WriteParameters(ref par_compensation);
+            }
+            finally
+            {
+                CloseConnection();
+            }
         }
 
         /// <summary>
         /// Writes the amplifier block as the signature, fourteen floats and two big-endian pots.
-        /// The buffer length comes from ADDR_CALIBRATION_SIZE while the request length comes from
-        /// ADDR_CALIBRATION_BASEBAND_SIZE.
+        /// The buffer and the request both take the length ADDR_CALIBRATION_BASEBAND_SIZE.
         /// </summary>
         public void WriteCompensationInformationAmplifiers(CompensationInfo comInfo)
         {
             ParameterInfo par_compensation = new ParameterInfo(ADDR_CALIBRATION_BASEBAND_START, ADDR_CALIBRATION_BASEBAND_SIZE, false);
             CnvtFloat c;
             int i = 0;
-            par_compensation.p_data = new byte[ADDR_CALIBRATION_SIZE];
+            par_compensation.p_data = new byte[ADDR_CALIBRATION_BASEBAND_SIZE];
 
             if (comInfo.p_signature != 17)
             {
@@ -1305,8 +1367,14 @@ namespace GARRALIA270CalibrationVerification.Communication.GARRALIA270
             par_compensation.p_data[i++] = (byte)(comInfo.p_pot2 & 0x00FF);
 
             OpenConnection(m_ipAddress);
-            WriteParameters(ref par_compensation);
-            CloseConnection();
+            try
+            {
+                WriteParameters(ref par_compensation);
+            }
+            finally
+            {
+                CloseConnection();
+            }
         }
 
         /// <summary>
@@ -1318,8 +1386,14 @@ namespace GARRALIA270CalibrationVerification.Communication.GARRALIA270
             ParameterInfo par_stat = new ParameterInfo(ADDR_STATISTICS_START, ADDR_STATISTICS_SIZE, true);
     
             OpenConnection(m_ipAddress);
-            ReadParameters(ref par_stat);
-            CloseConnection();
+            try
+            {
+                ReadParameters(ref par_stat);
+            }
+            finally
+            {
+                CloseConnection();
+            }
             int i = 0;
             statInfo.p_signature = par_stat.p_data[i++];
 
@@ -1363,8 +1437,14 @@ namespace GARRALIA270CalibrationVerification.Communication.GARRALIA270
             par_stat.p_data[i++] = (byte)(((long)statInfo.p_nrMeasurements & 0xFF0000) >> 16);
 
             OpenConnection(m_ipAddress);
-            WriteParameters(ref par_stat);
-            CloseConnection();
+            try
+            {
+                WriteParameters(ref par_stat);
+            }
+            finally
+            {
+                CloseConnection();
+            }
         }
 
         /// <summary>
