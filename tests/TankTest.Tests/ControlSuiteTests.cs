@@ -1,5 +1,8 @@
+using System;
+using System.Collections;
 using System.ComponentModel;
 using System.Drawing;
+using System.Reflection;
 using Infragistics.Win.DataVisualization;
 using Xunit;
 
@@ -23,6 +26,31 @@ namespace TankTest.Tests
             Assert.Equal(effective, scalerParams.EffectiveViewportRect);
             Assert.Equal(viewport, scalerParams.ViewportRect);
             Assert.False(scalerParams.IsInverted);
+        }
+
+        [Theory]
+        [InlineData(typeof(SeriesCollection), "Infragistics.Controls.SeriesViewer")]
+        [InlineData(typeof(StackedSeriesCollection), "Infragistics.Controls.Charts.StackedSeriesBase")]
+        [InlineData(typeof(AxesCollection), "Infragistics.Controls.Charts.XamDataChart")]
+        public void ChartCollection_ResetReachesEachSubscriberOnce(Type collectionType, string engineType)
+        {
+            object engine = Activator.CreateInstance(collectionType.Assembly.GetType(engineType), true);
+            IList collection = (IList)Activator.CreateInstance(collectionType, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { engine }, null);
+            EventInfo resetting = collectionType.GetEvent("CollectionResetting");
+            int first = 0, second = 0;
+            EventHandler a = (sender, e) => { Assert.Same(collection, sender); first++; };
+            EventHandler b = (sender, e) => second++;
+            resetting.AddEventHandler(collection, a);
+            resetting.AddEventHandler(collection, b);
+            collection.Clear();
+            Assert.Equal((1, 1), (first, second));
+
+            // Once both have left, a new subscriber is again called once.
+            resetting.RemoveEventHandler(collection, a);
+            resetting.RemoveEventHandler(collection, b);
+            resetting.AddEventHandler(collection, a);
+            collection.Clear();
+            Assert.Equal((2, 1), (first, second));
         }
 
         [Fact]

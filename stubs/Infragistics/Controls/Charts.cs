@@ -18,13 +18,16 @@ namespace Infragistics.Controls
 
 namespace Infragistics.Controls.Charts
 {
-    /// <summary>
-    /// The engine's list with its CollectionResetting event, which the wrappers subscribe to. Only
-    /// an UltraDataChart clears these lists, and it is refused before it exists.
-    /// </summary>
+    /// <summary>The engine's list: a collection that raises CollectionResetting before it is cleared.</summary>
     internal class EngineList<T> : Collection<T>
     {
         public event EventHandler CollectionResetting;
+
+        protected override void ClearItems()
+        {
+            CollectionResetting?.Invoke(this, EventArgs.Empty);
+            base.ClearItems();
+        }
     }
 
     internal class ScalerParams

@@ -102,10 +102,11 @@ namespace Infragistics.Win.DataVisualization
             add
             {
                 _seriesCollectionResetting += value;
-                // The engine handler is attached on every add; a matching remove happens only when
-                // the last subscriber leaves.
+                // The engine handler is detached before it is attached, so the engine holds it once
+                // whatever the number of subscribers; it is removed when the last subscriber leaves.
                 if (_seriesCollectionResetting != null)
                 {
+                    this.Target.Series.CollectionResetting -= this.RaiseAxisCollectionResetting;
                     this.Target.Series.CollectionResetting += this.RaiseAxisCollectionResetting;
                 }
             }

@@ -101,10 +101,11 @@ namespace Infragistics.Win.DataVisualization
             add
             {
                 _seriesCollectionResetting += value;
-                // The engine handler is attached on every add, while a remove detaches it only
-                // when the last subscriber leaves.
+                // The engine handler is detached before it is attached, so the engine holds it once
+                // whatever the number of subscribers; it is removed when the last subscriber leaves.
                 if (_seriesCollectionResetting != null)
                 {
+                    this.Target.Series.CollectionResetting -= this.RaiseSeriesCollectionResetting;
                     this.Target.Series.CollectionResetting += this.RaiseSeriesCollectionResetting;
                 }
             }

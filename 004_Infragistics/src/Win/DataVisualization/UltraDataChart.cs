@@ -636,9 +636,8 @@ namespace Infragistics.Win.DataVisualization
 		[EditorBrowsable(EditorBrowsableState.Advanced)]
 		public void ResetBrushes()
 		{
-			// Only the wrapper field is replaced with a clone of the defaults; the engine's
-			// Brushes is not reassigned here.
-			this._brushes = this.DefaultBrushes.CloneInternal();
+			// A clone of the defaults goes through the setter, so the engine is given it too.
+			this.Brushes = this.DefaultBrushes.CloneInternal();
 		}
 
 		/// <summary>
@@ -678,9 +677,8 @@ namespace Infragistics.Win.DataVisualization
 		[EditorBrowsable(EditorBrowsableState.Advanced)]
 		public void ResetMarkerBrushes()
 		{
-			// Only the wrapper field is replaced; the engine's MarkerBrushes is not reassigned
-			// here.
-			this._markerBrushes = this.DefaultBrushes.CloneInternal();
+			// Through the setter, so the engine is given the clone too.
+			this.MarkerBrushes = this.DefaultBrushes.CloneInternal();
 		}
 
 		private BrushCollection DefaultOutlines
@@ -734,8 +732,8 @@ namespace Infragistics.Win.DataVisualization
 		[EditorBrowsable(EditorBrowsableState.Advanced)]
 		public void ResetOutlines()
 		{
-			// Only the wrapper field is replaced; the engine's Outlines is not reassigned here.
-			this._outlines = this.DefaultOutlines.CloneInternal();
+			// Through the setter, so the engine is given the clone too.
+			this.Outlines = this.DefaultOutlines.CloneInternal();
 		}
 
 		/// <summary>
@@ -775,9 +773,8 @@ namespace Infragistics.Win.DataVisualization
 		[EditorBrowsable(EditorBrowsableState.Advanced)]
 		public void ResetMarkerOutlines()
 		{
-			// Only the wrapper field is replaced; the engine's MarkerOutlines is not reassigned
-			// here.
-			this._markerOutlines = this.DefaultOutlines.CloneInternal();
+			// Through the setter, so the engine is given the clone too.
+			this.MarkerOutlines = this.DefaultOutlines.CloneInternal();
 		}
 
 		#endregion

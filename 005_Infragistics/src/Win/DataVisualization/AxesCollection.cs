@@ -89,9 +89,11 @@ namespace Infragistics.Win.DataVisualization
             {
                 this._axesCollectionResetting += value;
 
-                // The engine's reset event is forwarded while any handler is attached here.
+                // The engine's reset event is forwarded, once, while any handler is attached here:
+                // the forwarder is detached before it is attached so the engine never holds it twice.
                 if (this._axesCollectionResetting != null)
                 {
+                    this.Target.Axes.CollectionResetting -= RaiseAxisCollectionResetting;
                     this.Target.Axes.CollectionResetting += RaiseAxisCollectionResetting;
                 }
             }
