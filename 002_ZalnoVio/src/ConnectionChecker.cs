@@ -69,34 +69,40 @@ namespace ZalnoVio
                 mos.Options.EnumerateDeep = false;
                 mos.Options.EnsureLocatable = false;
 
-                foreach (ManagementObject mo in mos.Get())
+                using (ManagementObjectCollection results = mos.Get())
                 {
-                    checkResponse.ConnectionStatus = ConnectionStatus.CONNECTED;
-
-                    if (mo["Name"] != null)
+                    foreach (ManagementObject mo in results)
                     {
-                        checkResponse.ConnectedDeviceName = mo["Name"].ToString();
-                    }
+                        using (mo)
+                        {
+                            checkResponse.ConnectionStatus = ConnectionStatus.CONNECTED;
 
-                    if (mo["PNPDeviceID"] != null)
-                    {
-                        checkResponse.ConnectedDeviceID = mo["PNPDeviceID"].ToString();
-                    }
+                            if (mo["Name"] != null)
+                            {
+                                checkResponse.ConnectedDeviceName = mo["Name"].ToString();
+                            }
 
-                    // A name starting with "GARRALIA2xx" counts as an installed driver. Any other
-                    // name for a matching device is reported as UNSTABLE_DRIVER.
-                    if (checkResponse.ConnectedDeviceName.StartsWith("GARRALIA2xx"))
-                    {
-                        checkResponse.DriverStatus = DriverStatus.INSTALLED;
-                    }
-                    else
-                    {
-                        checkResponse.DriverStatus = DriverStatus.UNSTABLE_DRIVER;
-                    }
+                            if (mo["PNPDeviceID"] != null)
+                            {
+                                checkResponse.ConnectedDeviceID = mo["PNPDeviceID"].ToString();
+                            }
 
-                    // Only the first matching device is reported, even when several are plugged
-                    // in.
-                    break;
+                            // A name starting with "GARRALIA2xx" counts as an installed driver. Any other
+                            // name for a matching device is reported as UNSTABLE_DRIVER.
+                            if (checkResponse.ConnectedDeviceName.StartsWith("GARRALIA2xx"))
+                            {
+                                checkResponse.DriverStatus = DriverStatus.INSTALLED;
+                            }
+                            else
+                            {
+                                checkResponse.DriverStatus = DriverStatus.UNSTABLE_DRIVER;
+                            }
+
+                            // Only the first matching device is reported, even when several are plugged
+                            // in.
+                            break;
+                        }
+                    }
                 }
             }
 
@@ -109,59 +115,65 @@ namespace ZalnoVio
             // excluded.
             using (ManagementObjectSearcher mos = new ManagementObjectSearcher("SELECT Description,DeviceID,DeviceName,DriverDate,DriverProviderName,DriverVersion,HardWareID,InfName,Manufacturer FROM Win32_PnPSignedDriver WHERE DeviceID IS NOT NULL AND (DeviceID LIKE 'USB\\\\VID_0525&PID_A4A2%' OR DeviceID LIKE 'USB\\\\VID_0525&PID_9901%')"))
             {
-                foreach (ManagementObject mo in mos.Get())
+                using (ManagementObjectCollection results = mos.Get())
                 {
-                    if (mo["Description"] != null)
+                    foreach (ManagementObject mo in results)
                     {
-                        checkResponse.DriverInfo.Description = mo["Description"].ToString();
+                        using (mo)
+                        {
+                            if (mo["Description"] != null)
+                            {
+                                checkResponse.DriverInfo.Description = mo["Description"].ToString();
+                            }
+
+                            if (mo["DeviceID"] != null)
+                            {
+                                checkResponse.DriverInfo.DeviceId = mo["DeviceID"].ToString();
+                            }
+
+                            if (mo["DeviceName"] != null)
+                            {
+                                checkResponse.DriverInfo.DeviceName = mo["DeviceName"].ToString();
+                            }
+
+                            if (mo["DriverDate"] != null)
+                            {
+                                checkResponse.DriverInfo.DriverDate = mo["DriverDate"].ToString();
+                            }
+
+                            if (mo["DriverProviderName"] != null)
+                            {
+                                checkResponse.DriverInfo.DriverProviderName = mo["DriverProviderName"].ToString();
+                            }
+
+                            if (mo["DriverVersion"] != null)
+                            {
+                                checkResponse.DriverInfo.DriverVersion = mo["DriverVersion"].ToString();
+                            }
+
+                            if (mo["HardWareID"] != null)
+                            {
+                                checkResponse.DriverInfo.HardWareID = mo["HardWareID"].ToString();
+                            }
+
+                            if (mo["InfName"] != null)
+                            {
+                                checkResponse.DriverInfo.InfName = mo["InfName"].ToString();
+                            }
+
+                            if (mo["Manufacturer"] != null)
+                            {
+                                checkResponse.DriverInfo.Manufacturer = mo["Manufacturer"].ToString();
+                            }
+
+                            // Performed all checks, end status.
+                            checkResponse.CheckStage = CheckStage.CHECK_ENDED;
+
+                            // Only the first driver record is copied. CHECK_ENDED is set only when a
+                            // record exists; with none, CheckStage stays CONNECTION_CHECKED.
+                            break;
+                        }
                     }
-
-                    if (mo["DeviceID"] != null)
-                    {
-                        checkResponse.DriverInfo.DeviceId = mo["DeviceID"].ToString();
-                    }
-
-                    if (mo["DeviceName"] != null)
-                    {
-                        checkResponse.DriverInfo.DeviceName = mo["DeviceName"].ToString();
-                    }
-
-                    if (mo["DriverDate"] != null)
-                    {
-                        checkResponse.DriverInfo.DriverDate = mo["DriverDate"].ToString();
-                    }
-
-                    if (mo["DriverProviderName"] != null)
-                    {
-                        checkResponse.DriverInfo.DriverProviderName = mo["DriverProviderName"].ToString();
-                    }
-
-                    if (mo["DriverVersion"] != null)
-                    {
-                        checkResponse.DriverInfo.DriverVersion = mo["DriverVersion"].ToString();
-                    }
-
-                    if (mo["HardWareID"] != null)
-                    {
-                        checkResponse.DriverInfo.HardWareID = mo["HardWareID"].ToString();
-                    }
-
-                    if (mo["InfName"] != null)
-                    {
-                        checkResponse.DriverInfo.InfName = mo["InfName"].ToString();
-                    }
-
-                    if (mo["Manufacturer"] != null)
-                    {
-                        checkResponse.DriverInfo.Manufacturer = mo["Manufacturer"].ToString();
-                    }
-
-                    // Performed all checks, end status.
-                    checkResponse.CheckStage = CheckStage.CHECK_ENDED;
-
-                    // Only the first driver record is copied. CHECK_ENDED is set only when a
-                    // record exists; with none, CheckStage stays CONNECTION_CHECKED.
-                    break;
                 }
             }
         }

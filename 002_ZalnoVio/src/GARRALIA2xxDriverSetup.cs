@@ -6,17 +6,17 @@ using ZalnoVio.Properties;
 namespace ZalnoVio
 {
     /// <summary>
-    /// Writes the embedded driver installer to a folder shared by all users and runs it. Exit fires
+    /// Writes the embedded driver installer to a folder of the current user and runs it. Exit fires
     /// when that process ends.
     /// </summary>
     public class GARRALIA2xxDriverSetup
     {
         // drivers folder ini
-        private static string m_RootFolder = GetAllUsersPublicFolder() + @"\Documents\GARRALIA";
+        private static string m_RootFolder = Path.Combine( Environment.GetFolderPath( Environment.SpecialFolder.LocalApplicationData ), "GARRALIA" );
         /// <summary>
-        /// Every account writes to and runs from this same path.
+        /// Under the current user's local application data, which other users cannot write to.
         /// </summary>
-        private static string m_DriversFolder = m_RootFolder + @"\GARRALIA2xxDriverInstaller";
+        private static string m_DriversFolder = Path.Combine( m_RootFolder, "GARRALIA2xxDriverInstaller" );
         // drivers folder end
 
         private Process m_DriverInstallProcess;

@@ -1,4 +1,6 @@
 using System;
+using System.ComponentModel;
+using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using GARRALIA.SharedClasses.Style;
@@ -57,6 +59,40 @@ namespace TankTest.Tests
                 Assert.Equal(ZalnoVio.Translation.Labels.DriverAndDeviceReady, status.Text);
                 Assert.False(Find(panel, "pnlImgGARRALIA2xxDriverTestRetry").Visible);
             }
+        }
+
+        [Fact]
+        public void DriverPanel_TabBeforeAndAfterCheck_KeepsShownStatus()
+        {
+            using (Form form = new Form())
+            {
+                GARRALIA2xxDriverCheckPanel panel = new GARRALIA2xxDriverCheckPanel();
+                typeof(GARRALIA2xxDriverCheckPanel).GetField("m_DriverCheckWorker", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(panel, null);
+                form.Controls.Add(panel);
+                form.Show();
+                Label status = (Label)Find(panel, "lblGARRALIA2xxDriverTestStatus");
+                MethodInfo processDialogKey = typeof(Control).GetMethod("ProcessDialogKey", BindingFlags.NonPublic | BindingFlags.Instance);
+
+                // The check has not ended yet.
+                processDialogKey.Invoke(panel, new object[] { Keys.Tab });
+                Assert.Equal(ZalnoVio.Translation.Labels.DriverAndDeviceSearching, status.Text);
+
+                typeof(GARRALIA2xxDriverCheckPanel).GetField("connectionCheckResponse", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(panel, ZalnoVio.ConnectionChecker.Check());
+                typeof(GARRALIA2xxDriverCheckPanel).GetMethod("ConnectionStatusChanged", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(panel, null);
+                processDialogKey.Invoke(panel, new object[] { Keys.Tab });
+                Assert.Equal(ZalnoVio.Translation.Labels.DeviceNotFound, status.Text);
+                Assert.False(Find(panel, "lnkGARRALIA2xxDriverInstall").Visible);
+            }
+        }
+
+        [Fact]
+        public void DriverSetup_WritesInstallerIntoTheUsersOwnFolder()
+        {
+            string installer = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "GARRALIA", "GARRALIA2xxDriverInstaller", "GARRALIA2xxDriverInstaller.exe");
+
+            // The placeholder installer is no program: starting it fails here.
+            Assert.Throws<Win32Exception>(() => new ZalnoVio.GARRALIA2xxDriverSetup().Launch());
+            Assert.True(File.Exists(installer));
         }
     }
 }

@@ -11,8 +11,9 @@ using Xunit;
 namespace TankTest.Tests
 {
     /// <summary>
-    /// Points the program's root folder at a new temporary folder (through PUBLIC, before the
-    /// settings are first read) and creates its folders. Every test class calls Init first.
+    /// Points the program's root folder and the user's local data folder at a new temporary folder
+    /// (through PUBLIC and XDG_DATA_HOME, before the settings are first read) and creates its
+    /// folders. Every test class calls Init first.
     /// </summary>
     public static class TestEnvironment
     {
@@ -30,6 +31,7 @@ namespace TankTest.Tests
                 string root = Path.Combine(Path.GetTempPath(), "TankTestTests-" + Guid.NewGuid().ToString("N"));
                 Directory.CreateDirectory(root);
                 Environment.SetEnvironmentVariable("PUBLIC", root);
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(root, "local"));
                 frmMain.CreateRootFolder();
                 s_initialized = true;
             }

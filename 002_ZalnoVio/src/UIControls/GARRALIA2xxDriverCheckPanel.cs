@@ -39,13 +39,6 @@ namespace ZalnoVio.UIControls
         }
         protected override bool ProcessDialogKey( Keys keyData )
         {
-            if ( keyData == Keys.Tab )
-            {
-                connectionCheckResponse.DriverStatus = Enums.DriverStatus.UNSTABLE_DRIVER;
-
-                ConnectionStatusChanged();
-            }
-
             return base.ProcessDialogKey( keyData );
         }
 
