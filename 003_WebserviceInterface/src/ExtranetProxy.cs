@@ -268,9 +268,11 @@ namespace WebserviceInterface
 
                 // Key creating sometimes gives us error messages that do not have status NOK (although there is an error).
                 // This is the workaround for that for now ...
-                if (result.responses.Count > 1 && result.responses[1].SelectSingleNode("/response/output/data") != null)
+                // Factory keys skip the lookup, so their key-create response is the first one.
+                int keyCreateIndex = _keyType == KeyType.Factory ? 0 : 1;
+                if (result.responses.Count > keyCreateIndex && result.responses[keyCreateIndex].SelectSingleNode("/response/output/data") != null)
                 {
-                    string keyCreateOutputData = result.responses[1].SelectSingleNode("/response/output/data").InnerXml;
+                    string keyCreateOutputData = result.responses[keyCreateIndex].SelectSingleNode("/response/output/data").InnerXml;
                     if (keyCreateOutputData.Contains("already in use"))
                     {
                         result.message = "PCB already in use.";

@@ -80,7 +80,11 @@ namespace FSM.DotNetSSH
                     }
                     Raise(OnTransferProgress, remotePath, localPath, e.Downloaded, e.Size);
                 };
-                scp.Download(remotePath, new FileInfo(localPath));
+                // A new file: an older, longer one at localPath would keep its tail otherwise.
+                using (FileStream local = File.Create(localPath))
+                {
+                    scp.Download(remotePath, local);
+                }
             });
             long size = new FileInfo(localPath).Length;
             Raise(OnTransferEnd, remotePath, localPath, size, size);

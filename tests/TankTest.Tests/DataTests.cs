@@ -205,6 +205,16 @@ namespace TankTest.Tests
         }
 
         [Fact]
+        public void DrawFilter_ColoursATestCellBeforeItIsDrawn()
+        {
+            UltraGrid grid = new UltraGrid();
+            grid.SetDataBinding(new List<IMeasurementBase> { new DynamicMeasurement() }, "");
+            IUIElementDrawFilter filter = new TankTestGridImageAndURLDrawFilter();
+            UIElementDrawParams drawParams = new UIElementDrawParams(new TextSectionUIElement(new CellUIElement(grid.DisplayLayout.Bands[0].Columns["Selected"], grid.Rows[0])), new AppearanceData());
+            Assert.Equal(DrawPhase.BeforeDrawElement, filter.GetPhasesToFilter(ref drawParams));
+        }
+
+        [Fact]
         public void Shortcut_IsWritten_AndAnExistingOneIsLeftAsItIs()
         {
             string shortcut = Path.Combine(Settings.RootFolder, "TankTest");

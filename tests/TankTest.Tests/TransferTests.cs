@@ -155,18 +155,40 @@ namespace TankTest.Tests
             }
         }
 
+        /// <summary>
+        /// A download that fails a compatibility check, or that cannot be recorded, says why and
+        /// leaves the device as it is, though clearing after the download is chosen.
+        /// </summary>
         [Fact]
-        public void Download_OfADatabaseVersionOutsideTheRange_SaysTheDeviceIsIncompatible()
+        public void Download_ThatFailsACheckOrIsNotRecorded_SaysWhy_AndDoesNotClearTheDevice()
         {
-            TestData.Execute(Records + Settings.DeviceDatabaseName, "UPDATE PCInformation SET SQLiteVersion = " + (Settings.MaximumDatabaseVersion + 1));
-            using (frmTransfer form = new frmTransfer { Action = frmTransfer.FormAction.DownloadData })
+            string info = DeviceRoot + "/var/lock/garralia270appInfo.xml";
+            var cases = new (Action breakDevice, string caption, Func<string, bool> says)[]
             {
-                SetUp(form, "127.0.0.1");
-                string text = null;
-                Assert.Equal(new[] { Labels.Transfer_Error_IncompatibilityCaption },
-                    ModalHelper.Run(() => Find<Button>(form, "btnTransfertDownload").PerformClick(), box => text = DeviceTests.MessageText(box)));
-                Assert.StartsWith(Labels.Transfer_Error_IncompatibilityMsg, text);
-                Assert.Null(form.Download);
+                (() => TestData.Execute(Records + Settings.DeviceDatabaseName, "UPDATE PCInformation SET SQLiteVersion = " + (Settings.MaximumDatabaseVersion + 1)),
+                    Labels.Transfer_Error_IncompatibilityCaption, t => t.StartsWith(Labels.Transfer_Error_IncompatibilityMsg)),
+                (() => File.WriteAllText(info, File.ReadAllText(info).Replace("<Firmware>905</Firmware>", "<Firmware>0</Firmware>")),
+                    Labels.Transfer_Error_IncompatibilityCaption, t => t.EndsWith(Labels.Please_Update_Device)),
+                (() => TestData.Execute(Records + Settings.DeviceDatabaseName, "DELETE FROM DeviceInformation"),
+                    "", t => t == Labels.Transfer_Error_DeviceInfoIsNull)
+            };
+            foreach (var c in cases)
+            {
+                ResetDevice();
+                // The device's program has written its information file.
+                Assert.True(ProgramRuns());
+                c.breakDevice();
+                string[] records = Directory.GetFiles(Records);
+                using (frmTransfer form = new frmTransfer { Action = frmTransfer.FormAction.DownloadData })
+                {
+                    SetUp(form, "127.0.0.1", true);
+                    string text = null;
+                    Assert.Equal(new[] { c.caption },
+                        ModalHelper.Run(() => Find<Button>(form, "btnTransfertDownload").PerformClick(), box => text = DeviceTests.MessageText(box)));
+                    Assert.True(c.says(text), text);
+                    Assert.Null(form.Download);
+                }
+                Assert.Equal(records, Directory.GetFiles(Records));
             }
         }
     }

@@ -70,7 +70,8 @@ namespace TankTest.BAL
         }
 
         /// <summary>
-        /// A NextReportNum above -1 is used as is; otherwise the number is the last increment + 1.
+        /// When userConfigCanOverride, a NextReportNum above -1 is used as is; otherwise the number is
+        /// the last increment + 1.
         /// Nothing is reserved, so repeated calls return the same number until a report is saved.
         /// Example: license "ABC", separator "-", pad length 5 and last increment 41 give
         /// "ABC-00042".
@@ -81,7 +82,7 @@ namespace TankTest.BAL
             int newInc = -1;
             bool withUserConfig = true;
             
-            if (m_UserConfig.NextReportNum > -1)
+            if (userConfigCanOverride && m_UserConfig.NextReportNum > -1)
             {
                 newInc = m_UserConfig.NextReportNum;
             }

@@ -298,8 +298,8 @@ namespace GARRALIA
         public void CheckForSoftwareUpdates(SharedClasses.Enums.SoftwareCode ApplicationCodeName, 
             SharedClasses.Enums.Environment Environment, Assembly Assembly, bool _isStartupCheck)
         {
-            // Every failure (service error, bad response, version overflow) is swallowed here, so
-            // in those cases no UpdateChecked event is raised and no updater window opens.
+            // Every failure (service error, bad response, version overflow) is logged and swallowed
+            // here, so in those cases no UpdateChecked event is raised and no updater window opens.
             try
             {
                 _assembly = Assembly;
@@ -368,9 +368,10 @@ namespace GARRALIA
 				// subscribers have been told which kind it is.
 				ShowUpdater(_response);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
                 // critical but need to continue !
+                SingletonLogger.Logger.Log.Instance.LogMsg("Software update check failed: " + ex.Message, SingletonLogger.Logger.Log.Level.ERROR);
             }
         }
 

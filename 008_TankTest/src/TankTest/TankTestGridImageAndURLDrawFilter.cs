@@ -42,14 +42,15 @@ namespace TankTest
         }
 
         /// <summary>
-        /// Only TextSectionUIElement is filtered, and only after its children are drawn. Every
-        /// other element returns None and never reaches DrawElement.
+        /// Only TextSectionUIElement is filtered, and before it is drawn, so the colours set in
+        /// DrawElement are the ones it is drawn with. Every other element returns None and never
+        /// reaches DrawElement.
         /// </summary>
         DrawPhase Infragistics.Win.IUIElementDrawFilter.GetPhasesToFilter(ref UIElementDrawParams drawParams)
         {
             //these are the only elements we want to access for these scenarios.
             if (drawParams.Element is TextSectionUIElement)
-                return DrawPhase.AfterDrawChildElements;
+                return DrawPhase.BeforeDrawElement;
 
             return DrawPhase.None;
         }

@@ -100,7 +100,8 @@ namespace Infragistics.Win
     public enum DrawPhase
     {
         None = 0,
-        AfterDrawChildElements = 1
+        BeforeDrawElement = 1,
+        AfterDrawChildElements = 2
     }
 
     public struct UIElementDrawParams

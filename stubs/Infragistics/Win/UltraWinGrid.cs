@@ -701,9 +701,9 @@ namespace Infragistics.Win.UltraWinGrid
             if (m_refreshing || DrawFilter == null || e.RowIndex < 0) return;
             UIElement text = new TextSectionUIElement(new CellUIElement(ColumnOf(RowAt(e.RowIndex), m_view.Columns[e.ColumnIndex]), RowAt(e.RowIndex)));
             UIElementDrawParams drawParams = new UIElementDrawParams(text, new AppearanceData { ForeColor = e.CellStyle.ForeColor, BackColor = e.CellStyle.BackColor });
-            if ((DrawFilter.GetPhasesToFilter(ref drawParams) & DrawPhase.AfterDrawChildElements) != 0)
+            if ((DrawFilter.GetPhasesToFilter(ref drawParams) & DrawPhase.BeforeDrawElement) != 0)
             {
-                DrawFilter.DrawElement(DrawPhase.AfterDrawChildElements, ref drawParams);
+                DrawFilter.DrawElement(DrawPhase.BeforeDrawElement, ref drawParams);
             }
             e.CellStyle.ForeColor = e.CellStyle.SelectionForeColor = drawParams.AppearanceData.ForeColor;
             e.CellStyle.BackColor = e.CellStyle.SelectionBackColor = drawParams.AppearanceData.BackColor;

@@ -39,7 +39,7 @@ namespace GARRALIA.FTP
         //number of bytes transfered during transfer 
         //(we want to report cumulative number of bytes transfered and we get
         //only the number of bytes transferred by transferProgress event
-        private int m_BytesTransferred;
+        private long m_BytesTransferred;
 
         public FtpConnection(DelegateUpdateProgressBar upb, DelegateSetupProgressBar spb)
         {
@@ -173,6 +173,9 @@ namespace GARRALIA.FTP
             {
                 //release local FileStream.               
                 if (fs != null) fs.Close();
+                //unregister the handlers registered for this transfer
+                ftp.TransferProgress -= ftp_TransferProgress;
+                ftp.TransferComplete -= ftp_TransferComplete;
 
                 try
                 {

@@ -137,7 +137,7 @@ namespace TankTest.Forms
             appearance45.ForeColor = System.Drawing.SystemColors.ControlText;
             this.downloadLogGrid.DisplayLayout.Override.ActiveCellAppearance = appearance45;
             appearance49.BackColor = System.Drawing.Color.White;
-            appearance49.ForeColor = System.Drawing.SystemColors.HighlightText;
+            appearance49.ForeColor = System.Drawing.SystemColors.ControlText;
             this.downloadLogGrid.DisplayLayout.Override.ActiveRowAppearance = appearance49;
             this.downloadLogGrid.DisplayLayout.Override.AllowAddNew = Infragistics.Win.UltraWinGrid.AllowAddNew.No;
             this.downloadLogGrid.DisplayLayout.Override.AllowDelete = Infragistics.Win.DefaultableBoolean.False;

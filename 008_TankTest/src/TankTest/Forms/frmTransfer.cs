@@ -224,22 +224,24 @@ namespace TankTest.Forms
         /// </summary>
         private void DetectDeviceType()
         {
-            GARRALIADeviceUserControl garraLiaDeviceUserControl = new GARRALIADeviceUserControl(SoftwareCode.TankTestReporter, null);
-            if (btn_USB.Checked)
+            using (GARRALIADeviceUserControl garraLiaDeviceUserControl = new GARRALIADeviceUserControl(SoftwareCode.TankTestReporter, null))
             {
-                garraLiaDeviceUserControl.TryDetectUSBDevice();
-            }
-            else
-            {
-                garraLiaDeviceUserControl.TryDetectUSBDevice(this.RemoteIP);
-            }
-            if (garraLiaDeviceUserControl.CurrentConnectedDevice.p_DeviceType == DeviceType.GARRALIA2xx || garraLiaDeviceUserControl.CurrentConnectedDevice.p_DeviceType == DeviceType.GARRALIA210Cast || garraLiaDeviceUserControl.CurrentConnectedDevice.p_DeviceType == DeviceType.GARRALIA340)
-            {
-                this.m_CurrentDeviceType = garraLiaDeviceUserControl.CurrentConnectedDevice.p_DeviceType;
-            }
-            else
-            {
-                throw new Exception(Translation.Labels.NoDeviceDetected);
+                if (btn_USB.Checked)
+                {
+                    garraLiaDeviceUserControl.TryDetectUSBDevice();
+                }
+                else
+                {
+                    garraLiaDeviceUserControl.TryDetectUSBDevice(this.RemoteIP);
+                }
+                if (garraLiaDeviceUserControl.CurrentConnectedDevice.p_DeviceType == DeviceType.GARRALIA2xx || garraLiaDeviceUserControl.CurrentConnectedDevice.p_DeviceType == DeviceType.GARRALIA210Cast || garraLiaDeviceUserControl.CurrentConnectedDevice.p_DeviceType == DeviceType.GARRALIA340)
+                {
+                    this.m_CurrentDeviceType = garraLiaDeviceUserControl.CurrentConnectedDevice.p_DeviceType;
+                }
+                else
+                {
+                    throw new Exception(Translation.Labels.NoDeviceDetected);
+                }
             }
         }
 
@@ -316,10 +318,8 @@ namespace TankTest.Forms
                 {
                     // Sync downloaded with actual DB
                     ProcessInfo(Translation.Labels.Transfer_FinalSync_Started);
-                    SynchronizeDatabase(destFilePath);
-
-                    // Clear database if the option is activated //
-                    if (chkCleanupAfterDownload.Checked)
+                    // Clear database if the option is activated and the download was recorded //
+                    if (SynchronizeDatabase(destFilePath) && chkCleanupAfterDownload.Checked)
                     {
                         string msg = "";
                         PerformUpload(ref msg);
@@ -770,6 +770,7 @@ namespace TankTest.Forms
                 sMessage += Translation.Labels.Please_Update_Device;
 
                 // Firmware too old //
+                isCompatible = false;
                 MessageBox.Show(null, sMessage, Translation.Labels.Transfer_Error_IncompatibilityCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             else if (!isCompatible || !hasValidTreeNodeStructure)
@@ -888,9 +889,9 @@ namespace TankTest.Forms
         #region Synchronize device database
         /// <summary>
         /// Records the download, named by the timestamp folder and database file name. LastEntry
-        /// stays null when the database holds no measurements.
+        /// stays null when the database holds no measurements. False when it could not be recorded.
         /// </summary>
-        private void SynchronizeDatabase(string downloadDatabasePath)
+        private bool SynchronizeDatabase(string downloadDatabasePath)
         {
             try
             {
@@ -917,10 +918,12 @@ namespace TankTest.Forms
                 this.Download.LastEntry = lastEntry;
 
                 DownloadController.Save(this.Download);
+                return true;
             }
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+                return false;
             }
         }
         #endregion

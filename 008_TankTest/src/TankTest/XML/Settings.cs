@@ -221,19 +221,19 @@ namespace TankTest.XML
         }
 
         /// <summary>
-        /// Replaces the entire content of the node found by m_rootElement with value and saves, so
-        /// every section under it is dropped.
+        /// Replaces the content of the element elementName under the root (added when missing) with
+        /// value and saves.
         /// </summary>
         protected void WriteElement(string elementName, string value)
         {
             try
             {
                 XmlElement root = m_xmlDoc.DocumentElement;
-                XmlNode node = m_xmlDoc.SelectSingleNode(m_rootElement);
+                XmlNode node = root.SelectSingleNode(elementName);
                 if (node == null)
                 {
                     XmlElement element = m_xmlDoc.CreateElement(elementName);
-                    root.InsertAfter(element, root.LastChild);
+                    node = root.InsertAfter(element, root.LastChild);
                 }
                 node.InnerXml = value;
                 m_xmlDoc.Save(m_configFileName);
@@ -351,8 +351,8 @@ namespace TankTest.XML
         }
 
         /// <summary>
-        /// Each value is written and saved on its own. An error stops at that value and is logged
-        /// but not rethrown, so the values before it stay saved.
+        /// Each value is written and saved on its own. An error stops at that value, is logged and
+        /// rethrown; the values before it stay saved.
         /// </summary>
         public void StoreApplicationParameters(AppConfig apc)
         {
@@ -370,8 +370,9 @@ namespace TankTest.XML
             catch (Exception ex)
             {
                 Logger.Log.Instance.LogMsg("Error storing application configuration parameters: " + ex.Message, Logger.Log.Level.Error);
+                throw;
             }
-            // This entry is written whether or not storing succeeded.
+            // This entry is written only when storing succeeded.
             Logger.Log.Instance.LogMsg("Loading: " + this.ToString(), Logger.Log.Level.Info);
         }
 
