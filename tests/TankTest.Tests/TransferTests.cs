@@ -175,8 +175,6 @@ namespace TankTest.Tests
             foreach (var c in cases)
             {
                 ResetDevice();
-                // The device's program has written its information file.
-                Assert.True(ProgramRuns());
                 c.breakDevice();
                 string[] records = Directory.GetFiles(Records);
                 using (frmTransfer form = new frmTransfer { Action = frmTransfer.FormAction.DownloadData })

@@ -100,8 +100,7 @@ namespace Infragistics.Win
     public enum DrawPhase
     {
         None = 0,
-        BeforeDrawElement = 1,
-        AfterDrawChildElements = 2
+        BeforeDrawElement = 1
     }
 
     public struct UIElementDrawParams
