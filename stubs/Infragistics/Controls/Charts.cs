@@ -1,5 +1,5 @@
 // Stand-in for the commercial control suite's chart engine (Infragistics.Controls.Charts): the
-// engine types 004/005_Infragistics call, plain. The charts keep the values they are given and
+// engine types src/Infragistics call, plain. The charts keep the values they are given and
 // the lists the wrapper collections mirror into; the pie chart builds its view. Nothing draws.
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 // Stand-in for the commercial control suite's portable chart types (Infragistics.Portable.*):
-// the geometry, brush and marker-attribute types 004/005_Infragistics name. Only Rect does
+// the geometry, brush and marker-attribute types src/Infragistics name. Only Rect does
 // anything: it converts to and from System.Drawing.RectangleF.
 using System;
 using System.Collections.Generic;

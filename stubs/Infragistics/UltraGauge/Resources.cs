@@ -1,5 +1,5 @@
 // Stand-in for the commercial control suite's gauge types (Infragistics.UltraGauge.Resources):
-// the classes the gauge contracts in 001_Infragistics name, without members. No gauge exists here.
+// the classes the gauge contracts in src/Infragistics name, without members. No gauge exists here.
 using System;
 
 namespace Infragistics.UltraGauge.Resources

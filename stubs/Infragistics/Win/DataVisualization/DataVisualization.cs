@@ -1,5 +1,5 @@
 // Stand-in for the commercial control suite's WinForms chart layer (Infragistics.Win.DataVisualization):
-// the wrapper types 004/005_Infragistics call, over the engine stand-in. Nothing draws.
+// the wrapper types src/Infragistics call, over the engine stand-in. Nothing draws.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
