@@ -135,7 +135,7 @@ namespace ZalnoVio.UIControls
             this.BackColor = System.Drawing.Color.White;
             this.Controls.Add( this.pnlGARRALIA2xxDriverTestFixed );
             this.Name = "GARRALIA2xxDriverCheckPanel";
-            this.Load += new System.EventHandler( this.GARRALIA2xxDriverCheckControl_Load );
+            this.Load += new System.EventHandler( this.GARRALIA2xxDriverCheckPanel_Load );
             this.pnlGARRALIA2xxDriverTestFixed.ResumeLayout( false );
             this.pnlGARRALIA2xxDriverTestFixed.PerformLayout();
             this.pnlGARRALIA2xxDriverTest.ClientArea.ResumeLayout( false );

@@ -28,7 +28,7 @@ namespace ZalnoVio.UIControls
             }
         }
 
-        private void GARRALIA2xxDriverCheckControl_Load( object sender, EventArgs e )
+        private void GARRALIA2xxDriverCheckPanel_Load( object sender, EventArgs e )
         {
             this.Dock = DockStyle.Top;
 
@@ -49,7 +49,7 @@ namespace ZalnoVio.UIControls
         {
             m_DriverCheckWorker = new BackgroundWorker();
             m_DriverCheckWorker.DoWork += new DoWorkEventHandler( m_DriverCheckWorker_DoWork );
-            m_DriverCheckWorker.ProgressChanged += new ProgressChangedEventHandler( m_DriverCheckWorkerWorker_ProgressChanged );
+            m_DriverCheckWorker.ProgressChanged += new ProgressChangedEventHandler( m_DriverCheckWorker_ProgressChanged );
             m_DriverCheckWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler( m_DriverCheckWorker_RunWorkerCompleted );
 
             m_DriverCheckWorker.WorkerReportsProgress = true;
@@ -94,7 +94,7 @@ namespace ZalnoVio.UIControls
             }
         }
 
-        private void m_DriverCheckWorkerWorker_ProgressChanged( object sender, ProgressChangedEventArgs e )
+        private void m_DriverCheckWorker_ProgressChanged( object sender, ProgressChangedEventArgs e )
         {
 
         }
@@ -151,7 +151,7 @@ namespace ZalnoVio.UIControls
         private void lnkGARRALIA2xxDriverInstall_LinkClicked( object sender, LinkLabelLinkClickedEventArgs e )
         {
             GARRALIA2xxDriverSetup driverSetup = new GARRALIA2xxDriverSetup();
-            driverSetup.Exit += new DriverInstallProcessEventHandler( this.DriverInstallProcessEventHandler );
+            driverSetup.Exit += new DriverInstallProcessEventHandler( this.driverSetup_Exit );
 
             SetGARRALIA2xxDriverSetupRunning();
 
@@ -161,7 +161,7 @@ namespace ZalnoVio.UIControls
         /// <summary>
         /// After the installer exits, retry is offered but the check is not rerun automatically.
         /// </summary>
-        private void DriverInstallProcessEventHandler( object sender, EventArgs e )
+        private void driverSetup_Exit( object sender, EventArgs e )
         {
             SetGARRALIA2xxDriverSetupClosed();
         }
