@@ -46,9 +46,9 @@ namespace ZalnoVio
 
                 targetDir = targetDir.Substring( 0, targetDir.LastIndexOf( '\\' ) );
 
-                string InstFile = Assembly.GetExecutingAssembly().GetName().Name;
+                string assemblyName = Assembly.GetExecutingAssembly().GetName().Name;
 
-                string targetStateFile = Path.Combine(targetDir, InstFile + ".InstallState");
+                string targetStateFile = Path.Combine(targetDir, assemblyName + ".InstallState");
 
                 if ( File.Exists( targetStateFile ) )
                 {
