@@ -123,8 +123,8 @@ namespace MelviVik.GARRALIA270
 
             bool _deviceInfoPresent = false;
 
-            // A list of (supported) device/linux files -to-download categories which apply to the current context
-            IEnumerable<UpdateImage> filesToDownload;
+            // The update images (supported device/linux categories) of this update that require a device restart
+            IEnumerable<UpdateImage> restartImages;
 
             try
             {
@@ -370,11 +370,11 @@ namespace MelviVik.GARRALIA270
                             p_DelegateUpdateProgressBar(m_Progress = 90);
 
                             p_DelegateUpdateStatus("Finishing..");
-                            filesToDownload = updateResponse.updateImages.Where(updateImage => updateImage.imageTypeCode == "FPGA" ||
+                            restartImages = updateResponse.updateImages.Where(updateImage => updateImage.imageTypeCode == "FPGA" ||
                                 updateImage.imageTypeCode == "KERNEL" || updateImage.imageTypeCode == "WEBSERVICE");
 
                             // If none of the restart-requiring update categories appeared, let's restart the garralia270app
-                            if (filesToDownload.Count() == 0)
+                            if (restartImages.Count() == 0)
                             {    
                                 StartProcess("garralia270app", true);             
                             }
@@ -385,7 +385,7 @@ namespace MelviVik.GARRALIA270
                             SingletonLogger.Logger.Log.Instance.LogMsg("Update completed.", SingletonLogger.Logger.Log.Level.INFO);
 
                             // Restart the terminal if at least one of the required update categories (Webservice, Kernel and/or FPGA) appear in XML output from EBP-Server
-                            if (filesToDownload.Count() > 0)
+                            if (restartImages.Count() > 0)
                             {
                                 SingletonLogger.Logger.Log.Instance.LogMsg("Device will be restarted.", SingletonLogger.Logger.Log.Level.INFO);
                                 StopProcess("garralia270app");
@@ -411,8 +411,8 @@ namespace MelviVik.GARRALIA270
                                 LogMe("", "z_msgUpdateCompleted", "z_capUpdateCompleted", SingletonLogger.Logger.Log.Level.INFO, MessageBoxIcon.Information);
                             }
                             SingletonLogger.Logger.Log.Instance.LogMsg("Update process done, storing custom IP address to XML " + ip, SingletonLogger.Logger.Log.Level.ERROR);
-                            XML.XMLDeviceConnection iPfOUND = new XML.XMLDeviceConnection();
-                            iPfOUND.StoreGARRALIA270IP(ip);
+                            XML.XMLDeviceConnection deviceConnection = new XML.XMLDeviceConnection();
+                            deviceConnection.StoreGARRALIA270IP(ip);
                         }
                     }
                 }
