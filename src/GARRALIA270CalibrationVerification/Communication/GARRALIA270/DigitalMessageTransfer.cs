@@ -410,10 +410,10 @@ namespace GARRALIA270CalibrationVerification.Communication.GARRALIA270
                 byte[] param = new byte[8];
                 // Little-endian split, for example serial 0x12345678 gives bytes 0x78, 0x56, 0x34,
                 // 0x12. Only the low 32 bits are kept.
-                param[0] = (byte)((long)bi.p_serialNr & 0xFF);
-                param[1] = (byte)(((long)bi.p_serialNr >> 8) & 0xFF);
-                param[2] = (byte)(((long)bi.p_serialNr >> 16) & 0xFF);
-                param[3] = (byte)(((long)bi.p_serialNr >> 24) & 0xFF);
+                param[0] = (byte)(bi.p_serialNr & 0xFF);
+                param[1] = (byte)((bi.p_serialNr >> 8) & 0xFF);
+                param[2] = (byte)((bi.p_serialNr >> 16) & 0xFF);
+                param[3] = (byte)((bi.p_serialNr >> 24) & 0xFF);
                 param[4] = (byte)(bi.p_version & 0xFF);
                 // Capacity is kept to 16 bits. For example 2600 (0x0A28) is stored as 0x28 then
                 // 0x0A, and higher bits are dropped.
@@ -569,7 +569,7 @@ namespace GARRALIA270CalibrationVerification.Communication.GARRALIA270
                 param[1] = 0xAE;
                 param[2] = 0x09;
                 param[3] = 0x38;
-                param[4] = (byte)15;
+                param[4] = 15;
                 param[5] = 120;
                 param[6] = 5;
                 // Byte 7 of page 4 takes the value of ADDR_CALIBRATION_SIZE (72), so changing that
@@ -605,7 +605,7 @@ namespace GARRALIA270CalibrationVerification.Communication.GARRALIA270
                 param[1] = 0x46;
                 param[2] = 0x28;
                 param[3] = 0x58;
-                param[4] = (byte)2;
+                param[4] = 2;
                 param[5] = 28;
                 param[6] = 14;
                 param[7] = 3;
@@ -693,11 +693,11 @@ namespace GARRALIA270CalibrationVerification.Communication.GARRALIA270
 
             // PcbNr and DeviceNr are big-endian, unlike the battery and statistics fields. Bytes
             // 0x00, 0x01, 0x02, 0x03 give 0x00010203 = 66051.
-            devInfo.p_PcbNr = (int)par_sig.p_data[2];
+            devInfo.p_PcbNr = par_sig.p_data[2];
             devInfo.p_PcbNr = (devInfo.p_PcbNr << 8) + par_sig.p_data[3];
             devInfo.p_PcbNr = (devInfo.p_PcbNr << 8) + par_sig.p_data[4];
             devInfo.p_PcbNr = (devInfo.p_PcbNr << 8) + par_sig.p_data[5];
-            devInfo.p_DeviceNr = (int)par_sig.p_data[6];
+            devInfo.p_DeviceNr = par_sig.p_data[6];
             devInfo.p_DeviceNr = (devInfo.p_DeviceNr << 8) + par_sig.p_data[7];
             devInfo.p_DeviceNr = (devInfo.p_DeviceNr << 8) + par_sig.p_data[8];
             devInfo.p_DeviceNr = (devInfo.p_DeviceNr << 8) + par_sig.p_data[9];
@@ -705,10 +705,10 @@ namespace GARRALIA270CalibrationVerification.Communication.GARRALIA270
             // 0x0000_00AB_CDEF_0123_45 style values keep bits 8..39. Bytes 10..17 of the block are
             // not used on read.
             devInfo.p_PcbId = (idcode >> 8) & 0x00000000FFFFFFFF;
-            devInfo.p_PcbIssue = (int)par_sig.p_data[18];
-            devInfo.p_BatchNr = (int)par_sig.p_data[19];
-            devInfo.p_BatchMonth = (int)par_sig.p_data[20];
-            devInfo.p_BatchYear = (int)par_sig.p_data[21];
+            devInfo.p_PcbIssue = par_sig.p_data[18];
+            devInfo.p_BatchNr = par_sig.p_data[19];
+            devInfo.p_BatchMonth = par_sig.p_data[20];
+            devInfo.p_BatchYear = par_sig.p_data[21];
         }
 
         /// <summary>
@@ -1080,7 +1080,7 @@ namespace GARRALIA270CalibrationVerification.Communication.GARRALIA270
             // caller sees the change.
             if (comInfo.p_signature != 17)
             {
-                comInfo.p_signature = (byte)17;
+                comInfo.p_signature = 17;
             }
 
             par_compensation.p_data[i++] = comInfo.p_signature;
@@ -1120,7 +1120,7 @@ namespace GARRALIA270CalibrationVerification.Communication.GARRALIA270
 
             if (comInfo.p_signature != 17)
             {
-                comInfo.p_signature = (byte)17;
+                comInfo.p_signature = 17;
             }
 
             par_compensation.p_data[i++] = comInfo.p_signature;
@@ -1266,7 +1266,7 @@ namespace GARRALIA270CalibrationVerification.Communication.GARRALIA270
 
             if (comInfo.p_signature != 17)
             {
-                comInfo.p_signature = (byte)17;
+                comInfo.p_signature = 17;
             }
 
             par_compensation.p_data[i++] = comInfo.p_signature;
@@ -1422,19 +1422,19 @@ namespace GARRALIA270CalibrationVerification.Communication.GARRALIA270
             par_stat.p_data = new byte[ADDR_STATISTICS_SIZE];
             par_stat.p_data[i++] = 16;
 
-            par_stat.p_data[i++] = (byte)((long)statInfo.p_bootup & 0xFF);
+            par_stat.p_data[i++] = (byte)(statInfo.p_bootup & 0xFF);
             // Masking before the shift keeps exactly one byte. For example 197121 gives 0x01,
             // 0x02, 0x03.
-            par_stat.p_data[i++] = (byte)(((long)statInfo.p_bootup & 0xFF00) >> 8);
-            par_stat.p_data[i++] = (byte)(((long)statInfo.p_bootup & 0xFF0000) >> 16);
+            par_stat.p_data[i++] = (byte)((statInfo.p_bootup & 0xFF00) >> 8);
+            par_stat.p_data[i++] = (byte)((statInfo.p_bootup & 0xFF0000) >> 16);
 
-            par_stat.p_data[i++] = (byte)((long)statInfo.p_uptime & 0xFF);
-            par_stat.p_data[i++] = (byte)(((long)statInfo.p_uptime & 0xFF00) >> 8);
-            par_stat.p_data[i++] = (byte)(((long)statInfo.p_uptime & 0xFF0000) >> 16);
+            par_stat.p_data[i++] = (byte)(statInfo.p_uptime & 0xFF);
+            par_stat.p_data[i++] = (byte)((statInfo.p_uptime & 0xFF00) >> 8);
+            par_stat.p_data[i++] = (byte)((statInfo.p_uptime & 0xFF0000) >> 16);
 
-            par_stat.p_data[i++] = (byte)((long)statInfo.p_nrMeasurements & 0xFF);
-            par_stat.p_data[i++] = (byte)(((long)statInfo.p_nrMeasurements & 0xFF00) >> 8);
-            par_stat.p_data[i++] = (byte)(((long)statInfo.p_nrMeasurements & 0xFF0000) >> 16);
+            par_stat.p_data[i++] = (byte)(statInfo.p_nrMeasurements & 0xFF);
+            par_stat.p_data[i++] = (byte)((statInfo.p_nrMeasurements & 0xFF00) >> 8);
+            par_stat.p_data[i++] = (byte)((statInfo.p_nrMeasurements & 0xFF0000) >> 16);
 
             OpenConnection(m_ipAddress);
             try
