@@ -19,7 +19,7 @@ namespace GARRALIA270CalibrationVerification.Communication.GARRALIA270
         /// <summary>
         /// TCP port on the instrument that every connection opened by this class targets.
         /// </summary>
-        private const int m_REMOTEPORT = 3491;
+        private const int REMOTE_PORT = 3491;
         /// <summary>
         /// Start address of the standard-band calibration block: a signature byte, fourteen floats,
         /// two 16-bit pot values and two 32-bit timestamps (1 + 56 + 4 + 8 = 69 bytes used of 72).
@@ -166,7 +166,7 @@ namespace GARRALIA270CalibrationVerification.Communication.GARRALIA270
             ReportProcessInfo("Connecting..");
             try
             {
-                IPEndPoint ipep = new IPEndPoint(IPAddress.Parse(ipAddress), m_REMOTEPORT);
+                IPEndPoint ipep = new IPEndPoint(IPAddress.Parse(ipAddress), REMOTE_PORT);
                 client.Connect(ipep);
                 ReportProcessInfo("Connected to GARRALIA270.");
             }
