@@ -31,11 +31,11 @@ namespace TankTest.Document
         {
             Items = new List<TemplateConfigItem>();
 
-            ReportDocumentType hdcType = ReportDocumentType.TestResult;
+            ReportDocumentType testResultType = ReportDocumentType.TestResult;
             // Every item shares the folder TemplateFolder\TestResult.
-            var hdcPath = Path.Combine(Settings.TemplateFolder, hdcType.ToString());
+            var testResultPath = Path.Combine(Settings.TemplateFolder, testResultType.ToString());
 
-            TemplateConfigItem hdcItem = null;
+            TemplateConfigItem item = null;
             
             foreach (DictionaryEntry entry in TestResultTemplates.ResourceManager.GetResourceSet(CultureInfo.InvariantCulture, true, true))
             {
@@ -48,12 +48,12 @@ namespace TankTest.Document
                     // "Report - EN.docx".
                     var fileName = key.Replace("_", " - ");
 
-                    hdcItem = new TemplateConfigItem();
-                    hdcItem.Extension = ".docx";
-                    hdcItem.Path = hdcPath;
-                    hdcItem.RescuePath = Path.Combine(hdcItem.Path, Settings.TemplateRescueFolderName);
-                    hdcItem.DefaultFile = file;
-                    hdcItem.DefaultFileName = fileName + hdcItem.Extension;
+                    item = new TemplateConfigItem();
+                    item.Extension = ".docx";
+                    item.Path = testResultPath;
+                    item.RescuePath = Path.Combine(item.Path, Settings.TemplateRescueFolderName);
+                    item.DefaultFile = file;
+                    item.DefaultFileName = fileName + item.Extension;
                     // If the properties can't be read, a message is shown but the item is still
                     // added, with Version 0 and a null LanguageCode.
                     try
@@ -61,21 +61,21 @@ namespace TankTest.Document
                         var props = FileProperties.GetCustomProperties(file);
                         if (props.ContainsKey(Constants.FILEATTRKEY_VERSION))
                         {
-                            int i;
+                            int version;
                             // A version that doesn't parse becomes 0.
-                            int.TryParse(props[Constants.FILEATTRKEY_VERSION], out i);
-                            hdcItem.Version = i;
+                            int.TryParse(props[Constants.FILEATTRKEY_VERSION], out version);
+                            item.Version = version;
                         }
                         if (props.ContainsKey(Constants.FILEATTRKEY_LANG))
                         {
-                            hdcItem.LanguageCode = props[Constants.FILEATTRKEY_LANG];
+                            item.LanguageCode = props[Constants.FILEATTRKEY_LANG];
                         }
                     }
                     catch (Exception ex)
                     {
                         MessageBox.Show("Could not read properties from lib file " + fileName + Environment.NewLine + Environment.NewLine + ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     }
-                    Items.Add(hdcItem);
+                    Items.Add(item);
                 }
             }
         }
@@ -244,8 +244,7 @@ namespace TankTest.Document
             var testResultFiles = testResultDir.GetFiles("*.docx");
             foreach (var testResultFile in testResultFiles)
             {
-                var complianceReport = new ReportTemplate(testResultFile);
-                retVal.Add(complianceReport);
+                retVal.Add(new ReportTemplate(testResultFile));
             }
 
             return retVal;
