@@ -104,7 +104,7 @@ namespace TankTest.Document
                 // the reference and safety lines are still drawn if a reference exists.
                 for (i = 0; i < 61; i++)
                 {
-                    columnSeriesTimeX.Add((i).ToString());
+                    columnSeriesTimeX.Add(i.ToString());
                     columnSeriesMeasurementY.Add("");
                     if (reference != null)
                     {
@@ -124,7 +124,7 @@ namespace TankTest.Document
                 // throws InvalidCastException.
                 foreach (MeasurementBase measurement in measurements)
                 {
-                    columnSeriesTimeX.Add((i).ToString());
+                    columnSeriesTimeX.Add(i.ToString());
                     columnSeriesMeasurementY.Add(measurement.Rms.ToString());
                     if (reference != null)
                     {
@@ -142,7 +142,7 @@ namespace TankTest.Document
                 // been added.
                 for (; i < 61; i++)
                 {
-                    columnSeriesTimeX.Add((i).ToString());
+                    columnSeriesTimeX.Add(i.ToString());
                     columnSeriesMeasurementY.Add("");
                     if (reference != null)
                     {
@@ -173,7 +173,7 @@ namespace TankTest.Document
         /// </summary>
         protected override Dictionary<string, PlaceHolderType> GetPlaceHolderTagToTypeCollection()
         {
-            var placeHolderTagToTypeCollection = new Dictionary<string, PlaceHolderType>
+            return new Dictionary<string, PlaceHolderType>
             {
                 {TagVerificationDate, PlaceHolderType.NonRecursive},
                 {TagReportId, PlaceHolderType.NonRecursive},
@@ -196,8 +196,6 @@ namespace TankTest.Document
                 {TagChkConclusionAllReadingsOK, PlaceHolderType.Checkbox},
                 {TagChkConclusionNoLeakSignal, PlaceHolderType.Checkbox},
             };
-
-            return placeHolderTagToTypeCollection;
         }
 
         protected override void IgnorePlaceholderFound(string placeholderTag, OpenXmlElementDataContext openXmlElementDataContext)
@@ -257,54 +255,54 @@ namespace TankTest.Document
                 // Only the site name sets title, so this is the only control whose tag is
                 // rewritten to the full tag value.
                 case TagSiteName:
-                    title = (reportDocument.Report.SiteName);
-                    textValue = (reportDocument.Report.SiteName);
+                    title = reportDocument.Report.SiteName;
+                    textValue = reportDocument.Report.SiteName;
                     break;
                 case TagSiteAddress:
-                    textValue = (reportDocument.Report.SiteAddress);
+                    textValue = reportDocument.Report.SiteAddress;
                     break;
                 // Device and sensor IDs prefer the measurement summary, then fall back to the
                 // reference, then to "/".
                 case TagRedDeviceId:
                     if (reportDocument.SummaryRecordRed != null)
-                        textValue = (reportDocument.SummaryRecordRed.DeviceSerialNr).ToString();
+                        textValue = reportDocument.SummaryRecordRed.DeviceSerialNr.ToString();
                     else
                     {
                         if (reportDocument.ReferenceRed != null)
-                            textValue = (reportDocument.ReferenceRed.DeviceSerialNr).ToString();
+                            textValue = reportDocument.ReferenceRed.DeviceSerialNr.ToString();
                         else
                             textValue = "/";
                     }
                     break;
                 case TagBlackDeviceId:
                     if (reportDocument.SummaryRecordBlack != null)
-                        textValue = (reportDocument.SummaryRecordBlack.DeviceSerialNr).ToString();
+                        textValue = reportDocument.SummaryRecordBlack.DeviceSerialNr.ToString();
                     else
                     {
                         if (reportDocument.ReferenceBlack != null)
-                            textValue = (reportDocument.ReferenceBlack.DeviceSerialNr).ToString();
+                            textValue = reportDocument.ReferenceBlack.DeviceSerialNr.ToString();
                         else
                             textValue = "/";
                     }
                     break;
                 case TagRedSensorId:
                     if (reportDocument.SummaryRecordRed != null)
-                        textValue = (reportDocument.SummaryRecordRed.SensorSerialNr).ToString();
+                        textValue = reportDocument.SummaryRecordRed.SensorSerialNr.ToString();
                     else
                     {
                         if (reportDocument.ReferenceRed != null)
-                            textValue = (reportDocument.ReferenceRed.SensorSerialNr).ToString();
+                            textValue = reportDocument.ReferenceRed.SensorSerialNr.ToString();
                         else
                             textValue = "/";
                     }
                     break;
                 case TagBlackSensorId:
                     if (reportDocument.SummaryRecordBlack != null)
-                        textValue = (reportDocument.SummaryRecordBlack.SensorSerialNr).ToString();
+                        textValue = reportDocument.SummaryRecordBlack.SensorSerialNr.ToString();
                     else
                     {
                         if (reportDocument.ReferenceBlack != null)
-                            textValue = (reportDocument.ReferenceBlack.SensorSerialNr).ToString();
+                            textValue = reportDocument.ReferenceBlack.SensorSerialNr.ToString();
                         else
                             textValue = "/";
                     }
