@@ -13,8 +13,7 @@ namespace TankTest.BAL
         /// </summary>
         public static IUserConfig GetData()
         {
-            IUserConfig userConfig = new UserConfig();
-            userConfig = UserConfigProxy.GetData();
+            IUserConfig userConfig = UserConfigProxy.GetData();
             if(userConfig == null)
             {
                 userConfig = GetDefault();
@@ -28,9 +27,9 @@ namespace TankTest.BAL
             return userConfig;
         }
 
-        public static void Save(IUserConfig c)
+        public static void Save(IUserConfig userConfig)
         {
-            UserConfigProxy.Save(c);
+            UserConfigProxy.Save(userConfig);
         }
 
         public static IUserConfig GetDefault()

@@ -37,13 +37,13 @@ namespace TankTest.DAL
         /// <summary>
         /// Inserts the configuration, or updates the one stored for the same user.
         /// </summary>
-        public static void Save(IUserConfig c)
+        public static void Save(IUserConfig userConfig)
         {
             using (SqliteConnection connection = LocalDatabase.Open())
             using (SqliteCommand command = LocalDatabase.Command(connection,
                 "INSERT INTO UserConfig (WindowsDomain, WindowsUser, UICulture, NextReportNum) VALUES (@domain, @user, @culture, @next) " +
                 "ON CONFLICT(WindowsDomain, WindowsUser) DO UPDATE SET UICulture = excluded.UICulture, NextReportNum = excluded.NextReportNum",
-                "@domain", c.WindowsDomain, "@user", c.WindowsUser, "@culture", c.UICulture, "@next", c.NextReportNum))
+                "@domain", userConfig.WindowsDomain, "@user", userConfig.WindowsUser, "@culture", userConfig.UICulture, "@next", userConfig.NextReportNum))
             {
                 command.ExecuteNonQuery();
             }
