@@ -28,11 +28,11 @@ namespace TankTest.BAL
         /// <summary>
         /// Save errors are passed on to the caller.
         /// </summary>
-        public static void Add(string dbFile, IPCInformation PCInformation)
+        public static void Add(string dbFile, IPCInformation pcInformation)
         {
             try
             {
-                PCInformationProxy.Save(dbFile, PCInformation);
+                PCInformationProxy.Save(dbFile, pcInformation);
             }            
             catch (Exception ex)
             {                

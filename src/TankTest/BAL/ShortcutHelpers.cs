@@ -26,18 +26,18 @@ namespace TankTest.BAL
             if (!File.Exists(ShortcutFile))
             {
                 // Create
-                var WshShell = new IWshRuntimeLibrary.WshShellClass();
-                IWshRuntimeLibrary.IWshShortcut s = (IWshRuntimeLibrary.IWshShortcut)WshShell.CreateShortcut(ShortcutFile);
-                s.TargetPath = SourceFile;
+                var shell = new IWshRuntimeLibrary.WshShellClass();
+                IWshRuntimeLibrary.IWshShortcut shortcut = (IWshRuntimeLibrary.IWshShortcut)shell.CreateShortcut(ShortcutFile);
+                shortcut.TargetPath = SourceFile;
                 // Description is set even when null; the other optional values are only set when
                 // non-empty.
-                s.Description = Description;
+                shortcut.Description = Description;
 
-                if (!string.IsNullOrEmpty(Arguments)) s.Arguments = Arguments;
-                if (!string.IsNullOrEmpty(HotKey)) s.Hotkey = HotKey;
-                if (!string.IsNullOrEmpty(WorkingDirectory)) s.WorkingDirectory = WorkingDirectory;
+                if (!string.IsNullOrEmpty(Arguments)) shortcut.Arguments = Arguments;
+                if (!string.IsNullOrEmpty(HotKey)) shortcut.Hotkey = HotKey;
+                if (!string.IsNullOrEmpty(WorkingDirectory)) shortcut.WorkingDirectory = WorkingDirectory;
 
-                s.Save();
+                shortcut.Save();
             }
         }
     }
