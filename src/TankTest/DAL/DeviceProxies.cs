@@ -56,17 +56,17 @@ namespace TankTest.DAL
 
     public static class MeasurementProxy
     {
-        private const string Columns = "SELECT Id, TreeNodeId, RecordedOn, SensorChannel, DeviceSerialNr, SensorSerialNr, IsReference, Rms, RMSValues FROM Measurement";
+        private const string SelectMeasurements = "SELECT Id, TreeNodeId, RecordedOn, SensorChannel, DeviceSerialNr, SensorSerialNr, IsReference, Rms, RMSValues FROM Measurement";
 
         public static IEnumerable<IMeasurementBase> GetSummaries(string dbFile)
         {
-            return Read(dbFile, Columns + " ORDER BY RecordedOn");
+            return Read(dbFile, SelectMeasurements + " ORDER BY RecordedOn");
         }
 
         /// <summary>The latest recorded measurement, or null when there is none.</summary>
         public static IMeasurementBase GetLastMeasurement(string dbFile)
         {
-            return Read(dbFile, Columns + " ORDER BY RecordedOn DESC LIMIT 1").FirstOrDefault();
+            return Read(dbFile, SelectMeasurements + " ORDER BY RecordedOn DESC LIMIT 1").FirstOrDefault();
         }
 
         /// <summary>
@@ -74,7 +74,7 @@ namespace TankTest.DAL
         /// </summary>
         public static IList<IMeasurementBase> GetDetails(string dbFile, IMeasurementBase summaryRecord)
         {
-            DynamicMeasurement summary = Read(dbFile, Columns + " WHERE Id = @id", "@id", summaryRecord.Id).Single();
+            DynamicMeasurement summary = Read(dbFile, SelectMeasurements + " WHERE Id = @id", "@id", summaryRecord.Id).Single();
             List<IMeasurementBase> details = new List<IMeasurementBase>();
             string[] values = (summary.RMSValues ?? "").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
             for (int i = 0; i < values.Length; i++)
