@@ -28,7 +28,7 @@ namespace GARRALIA
         }
        
         /// <summary>
-        /// ctor5.
+        /// Keeps the given extranet user name and password.
         /// </summary>
         public ExtranetProxyClient(string _UserName, string _Password)
         {
@@ -91,7 +91,6 @@ namespace GARRALIA
 
             // call the proxy
             SharedClasses.ExtranetResponse extranetResponse;
-            SharedClasses.UpdateRequestResponse updateRequestResponse;
 
             SharedClasses.SoftwareUpdateRequest softwareUpdateRequest 
                 = new SharedClasses.SoftwareUpdateRequest();
@@ -113,10 +112,7 @@ namespace GARRALIA
 
             // The first returned object is cast directly, so a response of any other type throws
             // InvalidCastException.
-            updateRequestResponse =
-                (SharedClasses.UpdateRequestResponse) extranetResponse.objects[0];
-
-            return updateRequestResponse;
+            return (SharedClasses.UpdateRequestResponse) extranetResponse.objects[0];
         }
         #endregion
 
@@ -128,39 +124,33 @@ namespace GARRALIA
         {
             // call the proxy
             SharedClasses.ExtranetResponse extranetResponse;
-            SharedClasses.UpdateRequestResponse updateRequestResponse;
 
-            SharedClasses.HardwareUpdateRequest softwareUpdateRequest
+            SharedClasses.HardwareUpdateRequest hardwareUpdateRequest
                 = new SharedClasses.HardwareUpdateRequest();
-
-			int _softwareVersion = _applicationVersion;
 
 			OnLogMessage(new LogEventArgs("Current software version: " + _applicationVersion.ToString(), SingletonLogger.Logger.Log.Level.info));
 
-            softwareUpdateRequest.environment = _environment;
+            hardwareUpdateRequest.environment = _environment;
 
-            softwareUpdateRequest.requestingSoftwareInfo.softwareCode = _applicationCodeName;
-            softwareUpdateRequest.requestingSoftwareInfo.versionNo = _softwareVersion;
+            hardwareUpdateRequest.requestingSoftwareInfo.softwareCode = _applicationCodeName;
+            hardwareUpdateRequest.requestingSoftwareInfo.versionNo = _applicationVersion;
             // Device requests send zero for serial and licence instead of the licence data used
             // for software requests.
-            softwareUpdateRequest.requestingSoftwareInfo.serialNo = 0L;
-            softwareUpdateRequest.requestingSoftwareInfo.licenseNo = 0L;
+            hardwareUpdateRequest.requestingSoftwareInfo.serialNo = 0L;
+            hardwareUpdateRequest.requestingSoftwareInfo.licenseNo = 0L;
 
             // The updating software is reported as the same code and version as the requesting
             // one.
-            softwareUpdateRequest.updatingSoftwareInfo.softwareCode = _applicationCodeName;
-            softwareUpdateRequest.updatingSoftwareInfo.versionNo = _softwareVersion;
+            hardwareUpdateRequest.updatingSoftwareInfo.softwareCode = _applicationCodeName;
+            hardwareUpdateRequest.updatingSoftwareInfo.versionNo = _applicationVersion;
 
-            softwareUpdateRequest.deviceInfo = _deviceInfo;
+            hardwareUpdateRequest.deviceInfo = _deviceInfo;
 
-            extranetResponse = Extranet.CreateUpdateRequest(softwareUpdateRequest);
+            extranetResponse = Extranet.CreateUpdateRequest(hardwareUpdateRequest);
             if (extranetResponse.status != SharedClasses.ExtranetResponse.Status.OK)
                 throw new Exception(extranetResponse.message);
 
-            updateRequestResponse =
-                (SharedClasses.UpdateRequestResponse)extranetResponse.objects[0];
-
-            return updateRequestResponse;
+            return (SharedClasses.UpdateRequestResponse)extranetResponse.objects[0];
         }
 
 		private WebserviceInterface.ExtranetProxy Extranet
@@ -244,7 +234,7 @@ namespace GARRALIA
         }
 
         /// <summary>
-        /// Constructor1.
+        /// Creates an updater for the given update folder.
         /// </summary>
         /// <param name="UpdateFolder">The name of the update folder on the server.</param>
         public SoftwareUpdater(string UpdateFolder)
@@ -332,7 +322,7 @@ namespace GARRALIA
 
                 // Only the first image in the response is used; any others are ignored.
                 SharedClasses.UpdateImage _updateImage 
-                    = (SharedClasses.UpdateImage)_response.updateImages[0];
+                    = _response.updateImages[0];
 
                 _softwareUpdateAvailable = true;
                 _softwareUpdateRequired = _updateImage.updateRequired;
@@ -388,7 +378,7 @@ namespace GARRALIA
             // Padding to nine digits leaves at least one digit for Major after the fixed 2/4/2
             // tail, so 2034506 reads as 0.2.345.6.
             if (s.Length < 9)
-                s = s.PadLeft(9, char.Parse("0"));
+                s = s.PadLeft(9, '0');
 
             // The last eight digits are taken as Minor (2), Build (4) and Revision (2); every
             // leading digit belongs to Major, e.g. 102034506 gives 1.2.345.6.
@@ -414,9 +404,9 @@ namespace GARRALIA
             StringBuilder sb = new StringBuilder();
             System.Version v = Version;
             sb.Append(v.Major.ToString());
-            sb.Append(v.Minor.ToString().PadLeft(2, char.Parse("0")));
-            sb.Append(v.Build.ToString().PadLeft(4, char.Parse("0")));
-            sb.Append(v.Revision.ToString().PadLeft(2, char.Parse("0")));
+            sb.Append(v.Minor.ToString().PadLeft(2, '0'));
+            sb.Append(v.Build.ToString().PadLeft(4, '0'));
+            sb.Append(v.Revision.ToString().PadLeft(2, '0'));
 
             return Convert.ToInt32(sb.ToString());
         }
@@ -437,9 +427,9 @@ namespace GARRALIA
 
             // IsBackground is left false, so this thread keeps the process alive until the form's
             // thread ends.
-            Thread backgroundThread = new Thread(new ThreadStart(targetForm.StartUiThread));
-            backgroundThread.Name = "UI Thread";
-            backgroundThread.Start(); // thread's entry point is StartUiThread
+            Thread uiThread = new Thread(new ThreadStart(targetForm.StartUiThread));
+            uiThread.Name = "UI Thread";
+            uiThread.Start(); // thread's entry point is StartUiThread
         }
     }
 }
