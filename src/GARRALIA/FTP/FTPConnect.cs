@@ -16,7 +16,7 @@ namespace GARRALIA.FTP
 
         //a boolean indicating wether the client can resume 
         //a file downloads or not. (only supported under FTP 1.1 and above
-        private bool chkRestart;
+        private bool m_canResume;
 
         //the size of the buffer used to tranfer data
         //with default on of 32 Ko
@@ -41,11 +41,11 @@ namespace GARRALIA.FTP
         //only the number of bytes transferred by transferProgress event
         private long m_BytesTransferred;
 
-        public FtpConnection(DelegateUpdateProgressBar upb, DelegateSetupProgressBar spb)
+        public FtpConnection(DelegateUpdateProgressBar updateProgressBar, DelegateSetupProgressBar setupProgressBar)
         {
             ftp = new FtpClient();
-            m_DelegateUpdateProgressBar = upb;
-            m_DelegateSetupProgressBar = spb;
+            m_DelegateUpdateProgressBar = updateProgressBar;
+            m_DelegateSetupProgressBar = setupProgressBar;
         }
 
         public void SetupFTPParameters(string server, string username, string password)
@@ -100,7 +100,7 @@ namespace GARRALIA.FTP
                 }
                 Logger.Log.Instance.LogMsg("Got remote filesize.", Log.Level.info);
 
-                if (chkRestart == true)
+                if (m_canResume == true)
                 { //if restart is ok
                     //set the filestram to append to local file to recover from interuption.
                     fs = new FileStream(m_localFile, FileMode.Append, FileAccess.Write);
@@ -145,7 +145,7 @@ namespace GARRALIA.FTP
 
                 //call the async transfer from the configured client 
                 //we pass to the function the new ended localFileName and the fileStream
-                ftp.GetFile(m_remoteFile, (Stream)fs, false);
+                ftp.GetFile(m_remoteFile, fs, false);
                 do
                 {
                     //do nothing wait for complete async callback
@@ -201,14 +201,14 @@ namespace GARRALIA.FTP
         private void ftp_TransferProgress(object sender, TransferProgressEventArgs e)
         {
             m_BytesTransferred += e.BytesTransferred;
-            int perdownloaded = (int)(m_BytesTransferred / m_filesize * 100);
-            if (perdownloaded > 100)
+            int percentDownloaded = (int)(m_BytesTransferred / m_filesize * 100);
+            if (percentDownloaded > 100)
             {
-                perdownloaded = 100;
+                percentDownloaded = 100;
             }
-            Logger.Log.Instance.LogMsg(perdownloaded.ToString() + "% of " + m_remoteFile + " downloaded.",
+            Logger.Log.Instance.LogMsg(percentDownloaded.ToString() + "% of " + m_remoteFile + " downloaded.",
                 Log.Level.info);
-            m_DelegateUpdateProgressBar(perdownloaded);
+            m_DelegateUpdateProgressBar(percentDownloaded);
         }
 
         //transfer complte...
@@ -222,7 +222,7 @@ namespace GARRALIA.FTP
         private void setProperties()
         {
             //configure the client with userr entered information.
-            ftp.Port = Convert.ToInt32("21");
+            ftp.Port = 21;
             ftp.Host = m_server;
 
             ftp.FileTransferType = TransferType.Binary;
