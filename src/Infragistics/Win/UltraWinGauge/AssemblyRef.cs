@@ -12,14 +12,14 @@ namespace Infragistics.Win.UltraWinGauge {
 
         #region Build constants
 
-        internal const string AssemblyPrefix = "Fensarix";
+        internal const string AssemblyPrefix = "Infragistics";
         /// <summary>
         /// Shared tail of full assembly names, so the design assembly reference carries the same
         /// version and key token.
         /// </summary>
         private const string AssemblyVersionString = "Version=16.1.20161.2033, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb";
 
-        internal const string AssemblyProductString = "Fensarix.Win.UltraWinGauge.v16.1";
+        internal const string AssemblyProductString = "Infragistics.Win.UltraWinGauge.v16.1";
 
         #endregion //Build constants
 
@@ -30,7 +30,7 @@ namespace Infragistics.Win.UltraWinGauge {
         /// <summary>
         /// Full assembly name of the design-time library, built from the shared version string.
         /// </summary>
-        public const string GaugeDesignDll             = "Fensarix.Win.UltraGauge.v16.1.Design, " + AssemblyVersionString; 
+        public const string GaugeDesignDll             = "Infragistics.Win.UltraGauge.v16.1.Design, " + AssemblyVersionString; 
         #endregion //Assembly Names
 
         #region Resource Strings
