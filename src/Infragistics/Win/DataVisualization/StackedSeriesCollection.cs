@@ -7,7 +7,7 @@ using IEnumerable = System.Collections.IEnumerable;
 
 namespace Infragistics.Win.DataVisualization
 {
-    [System.ComponentModel.Editor("Infragistics.Win.DataVisualization.SeriesCollectionEditor, Fensarix.Win.v14.2.Design, Version=14.2.20142.2092, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+    [System.ComponentModel.Editor("Infragistics.Win.DataVisualization.SeriesCollectionEditor, Infragistics.Win.v14.2.Design, Version=14.2.20142.2092, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
     public class StackedSeriesCollection : ObservableCollection<StackedFragmentSeries>
     {
         /// <summary>

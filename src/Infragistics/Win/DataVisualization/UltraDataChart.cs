@@ -7,7 +7,7 @@ using controls = Infragistics.Controls.Charts;
 
 namespace Infragistics.Win.DataVisualization
 {
-    [System.ComponentModel.Designer("Infragistics.Win.DataVisualization.DataChart.Design.UltraDataChartDesigner, Fensarix.Win.v14.2.Design, Version=14.2.20142.2092, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.ComponentModel.Design.IDesigner))]
+    [System.ComponentModel.Designer("Infragistics.Win.DataVisualization.DataChart.Design.UltraDataChartDesigner, Infragistics.Win.v14.2.Design, Version=14.2.20142.2092, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.ComponentModel.Design.IDesigner))]
     [System.ComponentModel.DefaultProperty("Series")]
     [System.ComponentModel.LicenseProvider(typeof(UltraLicenseProvider))]
     [UltraLicense("UltraDataChart")]
@@ -372,7 +372,7 @@ namespace Infragistics.Win.DataVisualization
 		[LocalizedDescription("UltraDataChart_DefaultAxisStroke_Property")]
 		[LocalizedCategory("LC_Behavior")]
 		[TypeConverter(typeof(Infragistics.Win.DataVisualization.Design.BrushConverter))]
-		[Editor("Infragistics.Win.DataVisualization.Design.BrushEditor, Fensarix.Win.v14.2.Design, Version=14.2.20142.2092, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+		[Editor("Infragistics.Win.DataVisualization.Design.BrushEditor, Infragistics.Win.v14.2.Design, Version=14.2.20142.2092, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
 		public Brush DefaultAxisStroke
 		{
 			get
@@ -420,7 +420,7 @@ namespace Infragistics.Win.DataVisualization
 		[LocalizedDescription("UltraDataChart_DefaultAxisMajorStroke_Property")]
 		[LocalizedCategory("LC_Behavior")]
 		[TypeConverter(typeof(Infragistics.Win.DataVisualization.Design.BrushConverter))]
-		[Editor("Infragistics.Win.DataVisualization.Design.BrushEditor, Fensarix.Win.v14.2.Design, Version=14.2.20142.2092, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+		[Editor("Infragistics.Win.DataVisualization.Design.BrushEditor, Infragistics.Win.v14.2.Design, Version=14.2.20142.2092, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
 		public Brush DefaultAxisMajorStroke
 		{
 			get
@@ -467,7 +467,7 @@ namespace Infragistics.Win.DataVisualization
 		[LocalizedDescription("UltraDataChart_DefaultAxisMinorStroke_Property")]
 		[LocalizedCategory("LC_Behavior")]
 		[TypeConverter(typeof(Infragistics.Win.DataVisualization.Design.BrushConverter))]
-		[Editor("Infragistics.Win.DataVisualization.Design.BrushEditor, Fensarix.Win.v14.2.Design, Version=14.2.20142.2092, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+		[Editor("Infragistics.Win.DataVisualization.Design.BrushEditor, Infragistics.Win.v14.2.Design, Version=14.2.20142.2092, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
 		public Brush DefaultAxisMinorStroke
 		{
 			get
