@@ -1270,11 +1270,11 @@ namespace Infragistics.Win.DataVisualization {
 		{
 			if (this.CurrentContent != null)
 			{
-				var yado = (System.Windows.Forms.Control)this.CurrentContent;
+				var content = (System.Windows.Forms.Control)this.CurrentContent;
 				// The position is applied as a left and top margin inside the host, with the right
 				// and bottom margins at zero. Fractional coordinates are truncated toward zero, so
 				// 12.9 and -3.7 become 12 and -3.
-				yado.Margin = new System.Windows.Forms.Padding((int)x, (int)y, 0, 0);
+				content.Margin = new System.Windows.Forms.Padding((int)x, (int)y, 0, 0);
 			}
 		}
 
@@ -1334,13 +1334,12 @@ namespace Infragistics.Win.DataVisualization {
 		{
 			if (this.CurrentContent != null)
 			{
-				var yado = (System.Windows.Forms.Control)this.CurrentContent;
-				var desiredSize = yado.PreferredSize;
+				var content = (System.Windows.Forms.Control)this.CurrentContent;
+				var desiredSize = content.PreferredSize;
 
-				// The width converts implicitly to double while the height is cast, so both arrive
-				// as whole pixel counts. A preferred size of 120 by 40 becomes a Size of 120.0 by
-				// 40.0.
-				return new Portable.Size(desiredSize.Width, (double)yado.PreferredSize.Height);
+				// Both sizes arrive as whole pixel counts. A preferred size of 120 by 40 becomes a
+				// Size of 120.0 by 40.0.
+				return new Portable.Size(desiredSize.Width, content.PreferredSize.Height);
 			}
 
 			// With no content the tooltip asks for no space at all.
