@@ -5,7 +5,7 @@ using controls = Infragistics.Controls;
 
 namespace Infragistics.Win.DataVisualization
 {
-    [System.ComponentModel.Editor("Infragistics.Win.DataVisualization.SeriesCollectionEditor, Fensarix.Win.v14.2.Design, Version=14.2.20142.2092, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+    [System.ComponentModel.Editor("Infragistics.Win.DataVisualization.SeriesCollectionEditor, Infragistics.Win.v14.2.Design, Version=14.2.20142.2092, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
     public class SeriesCollection : ObservableCollection<Series>
     {
         /// <summary>
