@@ -85,7 +85,7 @@ namespace Infragistics.Win.DataVisualization
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="args"></param>
-        private void RaiseAxisCollectionResetting(object sender, EventArgs args)
+        private void RaiseSeriesCollectionResetting(object sender, EventArgs args)
         {
             if (this._seriesCollectionResetting != null)
                 this._seriesCollectionResetting(this, args);
@@ -106,8 +106,8 @@ namespace Infragistics.Win.DataVisualization
                 // whatever the number of subscribers; it is removed when the last subscriber leaves.
                 if (_seriesCollectionResetting != null)
                 {
-                    this.Target.Series.CollectionResetting -= this.RaiseAxisCollectionResetting;
-                    this.Target.Series.CollectionResetting += this.RaiseAxisCollectionResetting;
+                    this.Target.Series.CollectionResetting -= this.RaiseSeriesCollectionResetting;
+                    this.Target.Series.CollectionResetting += this.RaiseSeriesCollectionResetting;
                 }
             }
             remove
@@ -115,7 +115,7 @@ namespace Infragistics.Win.DataVisualization
                 _seriesCollectionResetting -= value;
                 // Only once no subscribers remain is the handler detached from the engine.
                 if (_seriesCollectionResetting == null)
-                    this.Target.Series.CollectionResetting -= this.RaiseAxisCollectionResetting;
+                    this.Target.Series.CollectionResetting -= this.RaiseSeriesCollectionResetting;
             }
         }
 	    #endregion
