@@ -3,7 +3,7 @@ namespace Infragistics.Win.DataVisualization
     using System;
     using System.Collections.ObjectModel;
 
-    [System.ComponentModel.Editor("Infragistics.Win.DataVisualization.AxesCollectionEditor, Fensarix.Win.v16.1.Design, Version=16.1.20161.2033, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+    [System.ComponentModel.Editor("Infragistics.Win.DataVisualization.AxesCollectionEditor, Infragistics.Win.v16.1.Design, Version=16.1.20161.2033, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
     public class AxesCollection : ObservableCollection<Axis>
     {
         #region Constructors
