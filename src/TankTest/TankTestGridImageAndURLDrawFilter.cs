@@ -71,12 +71,12 @@ namespace TankTest
             UltraGridCell cellA = (UltraGridCell)x;
             UltraGridCell cellB = (UltraGridCell)y;
 
-            string aA = (string)cellA.Value;
-            string aB = (string)cellB.Value;
+            string nameA = (string)cellA.Value;
+            string nameB = (string)cellB.Value;
             int numA = 0;
             int numB = 0;
-            int.TryParse(System.Text.RegularExpressions.Regex.Match(aA, @"\d+").Value, out numA);
-            int.TryParse(System.Text.RegularExpressions.Regex.Match(aB, @"\d+").Value, out numB);
+            int.TryParse(System.Text.RegularExpressions.Regex.Match(nameA, @"\d+").Value, out numA);
+            int.TryParse(System.Text.RegularExpressions.Regex.Match(nameB, @"\d+").Value, out numB);
             return numA.CompareTo(numB);
         }
 
