@@ -134,7 +134,7 @@ namespace TankTest.Forms
             InitTankTestReporter();
             AddDriverCheckPanel();
 
-            Infragistics.Win.Office2010ColorTable.ColorScheme = Office2010ColorScheme.Silver; ;
+            Infragistics.Win.Office2010ColorTable.ColorScheme = Office2010ColorScheme.Silver;
             this.m_DelegateThreadFinished = new DelegateThreadFinished(ThreadFinished);
             this.m_DelegateProcessInfo = new DelegateProcessInfo(ProcessInfo);
             this.m_EventStopThread = new ManualResetEvent(false);
@@ -274,8 +274,8 @@ namespace TankTest.Forms
                 m_fileTransfer.UpdateProgressBarEvent += new DelegateUpdateProgressBar(this.UpdateProgressBar);
 
                 ProcessInfo(Translation.Labels.Transfer_Searching_For_Waves);
-                string wavFolder = System.IO.Path.Combine(m_RecordFilePath, "*.wav");
-                List<string> wavFiles = m_fileTransfer.GetRemoteFileList(wavFolder); //here the wav files are the normal files
+                string wavPattern = System.IO.Path.Combine(m_RecordFilePath, "*.wav");
+                List<string> wavFiles = m_fileTransfer.GetRemoteFileList(wavPattern); //here the wav files are the normal files
                 // The database is added after the wav files, so it always downloads last.
                 // destFilePath above names the same file, which CheckDeviceCompatible and
                 // SynchronizeDatabase read.
@@ -458,10 +458,10 @@ namespace TankTest.Forms
                 else
                 {
                     // Delete all wav files
-                    string wavFolder = System.IO.Path.Combine(m_RecordFilePath, "*.wav");
+                    string wavPattern = System.IO.Path.Combine(m_RecordFilePath, "*.wav");
                     // Wav files are deleted only after the empty database is in place, so a failed
                     // upload never leaves a device without either.
-                    this.m_fileTransfer.DeleteFile(wavFolder);
+                    this.m_fileTransfer.DeleteFile(wavPattern);
                     if (m_CurrentDeviceType == DeviceType.GARRALIA340)
                     {
                         GARRALIA280Communication comm = new GARRALIA280Communication();
@@ -776,8 +776,8 @@ namespace TankTest.Forms
             else if (!isCompatible || !hasValidTreeNodeStructure)
             {
                 sMessage += Translation.Labels.Please_Clear_Device+ " " + Translation.Labels.Clear_Device_Will_Upload_Empty_Database;
-                MessageBoxIcon mdlg = (isCompatible ? MessageBoxIcon.Exclamation : MessageBoxIcon.Error);
-                MessageBox.Show(null, sMessage, Translation.Labels.Transfer_Error_IncompatibilityCaption, MessageBoxButtons.OK, mdlg);
+                MessageBoxIcon icon = (isCompatible ? MessageBoxIcon.Exclamation : MessageBoxIcon.Error);
+                MessageBox.Show(null, sMessage, Translation.Labels.Transfer_Error_IncompatibilityCaption, MessageBoxButtons.OK, icon);
             }
 
             return isCompatible;
@@ -814,7 +814,7 @@ namespace TankTest.Forms
         /// </summary>
         private bool HasValidFPGA(IDeviceInformation deviceInformationFromXML)
         {
-            bool hasInvalidFpga = false; ;
+            bool hasInvalidFpga = false;
             string fpgaVersionString = "";
 
             if (deviceInformationFromXML.Fpga < 380) // There are some FPGA's (<380) which can not run the newly created database
