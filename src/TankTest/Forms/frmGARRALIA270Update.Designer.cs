@@ -174,7 +174,7 @@ namespace TankTest.Forms
             this.MinimizeBox = false;
             this.Name = "frmGARRALIA270Update";
             this.ShowInTaskbar = false;
-            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.frmTransfer_FormClosed);
+            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.frmGARRALIA270Update_FormClosed);
             this.frmTransfer_Fill_Panel.ClientArea.ResumeLayout(false);
             this.frmTransfer_Fill_Panel.ClientArea.PerformLayout();
             this.frmTransfer_Fill_Panel.ResumeLayout(false);

@@ -107,7 +107,7 @@ namespace TankTest.Forms
             this.frmTransfer_Fill_Panel.ClientArea.Controls.SetChildIndex(this.garraLia2xxDriverCheckPanel1, 1);
         }
 
-        private void frmTransfer_FormClosed(Object sender, FormClosedEventArgs e)
+        private void frmGARRALIA270Update_FormClosed(Object sender, FormClosedEventArgs e)
         {
         }
 
@@ -384,8 +384,7 @@ namespace TankTest.Forms
 
         static string GetOfflineFirmwarePath()
         {
-            String OfflineFirmwarePath = System.IO.Path.Combine(Application.StartupPath, @"Resources\Firmware\MK1");
-            return OfflineFirmwarePath;
+            return System.IO.Path.Combine(Application.StartupPath, @"Resources\Firmware\MK1");
         }
 
         public static XmlDocument GetOfflineUpdateImagesXml()
