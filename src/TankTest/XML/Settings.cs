@@ -400,7 +400,6 @@ namespace TankTest.XML
                 newXMLHeader += "Note " + note.InnerText;
 
                 m_xmlDoc.AppendChild(rootNode);
-                XmlElement root = m_xmlDoc.DocumentElement;
 
                 m_xmlDoc.Save(this.p_FileName);
             }
@@ -416,13 +415,11 @@ namespace TankTest.XML
         {
             // Lists the element names, not the loaded values, e.g. "XMLAppConfig: Unit
             // UnitDateFormat DateFormat, TimeFormat TimeFormat, Language Language".
-            string ret = "XMLAppConfig: " +
+            return "XMLAppConfig: " +
                 "Unit " + m_configUnit +
                 "DateFormat " + m_configDateFormat +
                 ", TimeFormat " + m_configTimeFormat +
                 ", Language " + m_configLanguage  ;
-
-            return ret;
         }
         private static string m_AllUsersPublicFolder = Settings.GetAllUsersPublicFolder();
     }
