@@ -335,7 +335,7 @@ namespace WebserviceInterface
                     // 2) PCB does not already exist -> Create PCB
                     result.actions.Add("Create pcb (serial id " + _pcb.m_pcbSerialId + "; pcb_no: [autogenerate])");
                     postData.Add(new PostDataParam("data[Pcb][pcb_serial_id]", _pcb.m_pcbSerialId));
-                    postData.Add(new PostDataParam("data[Pcb][pcb_type_id]", (int)_pcb.m_pcbType));
+                    postData.Add(new PostDataParam("data[Pcb][pcb_type_id]", _pcb.m_pcbType));
                     postData.Add(new PostDataParam("data[Pcb][batch_no]", _pcb.m_batchNr));
                     postData.Add(new PostDataParam("data[Pcb][batch_year]", _pcb.m_batchYear));
                     postData.Add(new PostDataParam("data[Pcb][batch_month]", _pcb.m_batchMonth));
@@ -1387,7 +1387,7 @@ namespace WebserviceInterface
                     postData.Add(new PostDataParam("data[UpdateRequestDevice][uboot_version_no]", hdRequest.deviceInfo.ubootVersionNo));
                     postData.Add(new PostDataParam("data[UpdatingSoftware][code]", hdRequest.updatingSoftwareInfo.softwareCode));
                     postData.Add(new PostDataParam("data[UpdateRequest][update_software_version_no]", hdRequest.updatingSoftwareInfo.versionNo));
-                    postData.Add(new PostDataParam("data[Software][code]", ((HardwareUpdateRequest)_updateRequest).deviceInfo.softwareCode));
+                    postData.Add(new PostDataParam("data[Software][code]", hdRequest.deviceInfo.softwareCode));
                 }
                 else
                 {
