@@ -375,9 +375,9 @@ namespace WebserviceInterface
             List<PostDataParam> postData = new List<PostDataParam>();
             XmlDocument xmlDocLookup = new XmlDocument();
             XmlNode xmlDocStatus;
-            int oldNextLookupID = -1;
+            int deviceId = -1;
             int returnedEqNo = -1;
-            long tmpPCBID = -1;
+            long pcbId = -1;
             GARRALIA270DeviceInfo deviceInfo = new GARRALIA270DeviceInfo();
             try
             {
@@ -385,18 +385,18 @@ namespace WebserviceInterface
                 result.actions.Add("Lookup device with PCB Serial id " + _pcbSerialId + " on GARRALIA Extranet.");
                 // If the PCB lookup fails, -1 is posted as pcb_id without raising an error here.
                 // The outcome depends on the server's answer to that value.
-                tmpPCBID = getPCBIDFromExtranet(_pcbSerialId);
+                pcbId = getPCBIDFromExtranet(_pcbSerialId);
                 postData.Clear();
-                postData.Add(new PostDataParam("data[Device][pcb_id]", tmpPCBID));
+                postData.Add(new PostDataParam("data[Device][pcb_id]", pcbId));
 
                 xmlDocLookup = m_webConnection.GetWebResponseAsXml(URL_DEVICE_LOOKUP, postData);
                 result.xmlDocs.Add(xmlDocLookup);
-                // When no device node is found, this fails silently. oldNextLookupID stays -1,
+                // When no device node is found, this fails silently. deviceId stays -1,
                 // which selects create below, and returnedEqNo stays -1.
                 try
                 {
                     XmlNode deviceOnExtranet = xmlDocLookup.SelectSingleNode("/response/output/data/device");
-                    oldNextLookupID = Convert.ToInt32(deviceOnExtranet.Attributes.GetNamedItem("id").Value);
+                    deviceId = Convert.ToInt32(deviceOnExtranet.Attributes.GetNamedItem("id").Value);
                     returnedEqNo = Convert.ToInt32(deviceOnExtranet.Attributes.GetNamedItem("equipment_no").Value);
                 }
                 catch (Exception) 
@@ -406,16 +406,16 @@ namespace WebserviceInterface
                 postData.Clear();
                 // Posting the existing id makes the same save endpoint update the record instead
                 // of inserting a new one.
-                if (oldNextLookupID > 0)
+                if (deviceId > 0)
                 {
                     // Device exists -> Update
-                    result.actions.Add("Update device (# " + oldNextLookupID + ", equipment no " + _eqNo + ", PCB id " + tmpPCBID + ")");
-                    postData.Add(new PostDataParam("data[Device][id]", oldNextLookupID));
+                    result.actions.Add("Update device (# " + deviceId + ", equipment no " + _eqNo + ", PCB id " + pcbId + ")");
+                    postData.Add(new PostDataParam("data[Device][id]", deviceId));
                 }
                 else
                 {
                     // Device does not yet exist -> Create
-                    result.actions.Add("Create device (equipment no " + _eqNo + ", PCB id " + tmpPCBID + ")");
+                    result.actions.Add("Create device (equipment no " + _eqNo + ", PCB id " + pcbId + ")");
                 }
                 
                 // The equipment number is posted only for a new device or one still holding
@@ -425,7 +425,7 @@ namespace WebserviceInterface
                 {
                     postData.Add(new PostDataParam("data[Device][equipment_no]", _eqNo));
                 }
-                postData.Add(new PostDataParam("data[Device][pcb_id]", tmpPCBID));
+                postData.Add(new PostDataParam("data[Device][pcb_id]", pcbId));
 
                 // Company and Garralia PO ids are posted only when positive, and the customer PO
                 // only when non-empty. Leaving them out keeps the values already stored on an
@@ -456,7 +456,7 @@ namespace WebserviceInterface
 
                 // The new or updated id is read only to check that the response holds a device. A
                 // missing node throws and marks the result as ERROR.
-                oldNextLookupID = Convert.ToInt32(xmlDocLookup.SelectSingleNode("/response/output/data/device").Attributes.GetNamedItem("id").Value);
+                deviceId = Convert.ToInt32(xmlDocLookup.SelectSingleNode("/response/output/data/device").Attributes.GetNamedItem("id").Value);
             }
             catch (Exception e)
             {
@@ -476,7 +476,7 @@ namespace WebserviceInterface
             List<PostDataParam> postData = new List<PostDataParam>();
             XmlDocument xmlDocLookup = new XmlDocument();
             XmlNode xmlDocStatus;
-            int oldNextLookupID = -1;
+            int transmitterId = -1;
             int returnedEqNo = -1;
             TransmitterInfo transmitterInfo = new TransmitterInfo();
             try
@@ -493,18 +493,18 @@ namespace WebserviceInterface
                 // create, and the equipment number is posted.
                 try
                 {
-                    XmlNode deviceOnExtranet = xmlDocLookup.SelectSingleNode("/response/output/data/transmitter");
-                    oldNextLookupID = Convert.ToInt32(deviceOnExtranet.Attributes.GetNamedItem("id").Value);
-                    returnedEqNo = Convert.ToInt32(deviceOnExtranet.Attributes.GetNamedItem("equipment_no").Value);
+                    XmlNode transmitterOnExtranet = xmlDocLookup.SelectSingleNode("/response/output/data/transmitter");
+                    transmitterId = Convert.ToInt32(transmitterOnExtranet.Attributes.GetNamedItem("id").Value);
+                    returnedEqNo = Convert.ToInt32(transmitterOnExtranet.Attributes.GetNamedItem("equipment_no").Value);
                 }
                 catch (Exception) { }
 
                 postData.Clear();
-                if (oldNextLookupID > 0)
+                if (transmitterId > 0)
                 {
                     // Device exists -> Update
-                    result.actions.Add("Update transmitter (# " + oldNextLookupID + ", equipment no " + _eqNo + ", PCB id " + transmitterInfo.p_PcbId + ")");
-                    postData.Add(new PostDataParam("data[Transmitter][id]", oldNextLookupID));
+                    result.actions.Add("Update transmitter (# " + transmitterId + ", equipment no " + _eqNo + ", PCB id " + transmitterInfo.p_PcbId + ")");
+                    postData.Add(new PostDataParam("data[Transmitter][id]", transmitterId));
                 }
                 else
                 {
@@ -542,7 +542,7 @@ namespace WebserviceInterface
                     throw new Exception(xmlDocStatus.Attributes.GetNamedItem("message").Value);
                 }
 
-                oldNextLookupID = Convert.ToInt32(xmlDocLookup.SelectSingleNode("/response/output/data/transmitter").Attributes.GetNamedItem("id").Value);
+                transmitterId = Convert.ToInt32(xmlDocLookup.SelectSingleNode("/response/output/data/transmitter").Attributes.GetNamedItem("id").Value);
             }
             catch (Exception e)
             {
