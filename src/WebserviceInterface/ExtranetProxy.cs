@@ -559,14 +559,11 @@ namespace WebserviceInterface
         /// </summary>
         public long getPCBIDFromExtranet(string _pcbSerialID)
         {
-            ExtranetResponse result = new ExtranetResponse();
-            EquipmentInfo pcbInfo = new EquipmentInfo();
-
-            long PCBId = -1;
-            result = LookupPcb(_pcbSerialID);
+            long pcbId = -1;
+            ExtranetResponse result = LookupPcb(_pcbSerialID);
             if (result.status == ExtranetResponse.Status.OK)
-                PCBId = ((EquipmentInfo)result.objects[0]).PcbId;
-            return PCBId;
+                pcbId = ((EquipmentInfo)result.objects[0]).PcbId;
+            return pcbId;
         }
 
 
