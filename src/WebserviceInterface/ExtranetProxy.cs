@@ -725,7 +725,7 @@ namespace WebserviceInterface
             ExtranetResponse result = new ExtranetResponse();
             List<PostDataParam> postData = new List<PostDataParam>();
             XmlDocument xmlDocLookup = new XmlDocument();
-            XmlNode deviceNode;
+            XmlNode transmitterNode;
             int returnedEqNo = -1;
             TransmitterInfo transmitterInfo = new TransmitterInfo();
             try
@@ -739,13 +739,13 @@ namespace WebserviceInterface
                 xmlDocLookup = m_webConnection.GetWebResponseAsXml(URL_TRANSMITTER_LOOKUP, postData);
                 result.xmlDocs.Add(xmlDocLookup);
 
-                deviceNode = xmlDocLookup.SelectSingleNode("/response/output/data/transmitter");
-                if (deviceNode == null || deviceNode.Attributes.GetNamedItem("id") == null)
+                transmitterNode = xmlDocLookup.SelectSingleNode("/response/output/data/transmitter");
+                if (transmitterNode == null || transmitterNode.Attributes.GetNamedItem("id") == null)
                 {
                     throw new Exception("No transmitter was found with PCB Serial ID " + _pcbSerialId + " on GARRALIA Extranet.");
                 }
 
-                returnedEqNo = Convert.ToInt32(deviceNode.Attributes.GetNamedItem("equipment_no").Value);
+                returnedEqNo = Convert.ToInt32(transmitterNode.Attributes.GetNamedItem("equipment_no").Value);
                 if (_eqNo != returnedEqNo)
                 {
                     throw new Exception("A transmitter was found with PCB Serial ID " + _pcbSerialId + " on GARRALIA Extranet, but the equipment no (" + returnedEqNo + ") does not match.");
@@ -924,9 +924,9 @@ namespace WebserviceInterface
 
                 xmlDocLookup = m_webConnection.GetWebResponseAsXml(URL_MULTIMETER_LOOKUP, postData);
                 response.responses.Add(xmlDocLookup);
-                XmlNode multimetertNode = xmlDocLookup.SelectSingleNode("/response/output/data/multimeter");
+                XmlNode multimeterNode = xmlDocLookup.SelectSingleNode("/response/output/data/multimeter");
                 // This is an existence check only. newId is not set.
-                if (multimetertNode == null || multimetertNode.Attributes.GetNamedItem("id") == null)
+                if (multimeterNode == null || multimeterNode.Attributes.GetNamedItem("id") == null)
                 {
                     throw new Exception("No Multimeter device was found with ID " + _multimeterId + " on GARRALIA Extranet.");
                 }
@@ -960,10 +960,10 @@ namespace WebserviceInterface
                 xmlDocCreate = m_webConnection.GetWebResponseAsXml(URL_SINUTESTCALIBRATION_SAVE, postData);
                 response.responses.Add(xmlDocCreate);
 
-                XmlNode sinutestNode = xmlDocCreate.SelectSingleNode("/response/output/data/sinutest_calibration");
+                XmlNode calibrationNode = xmlDocCreate.SelectSingleNode("/response/output/data/sinutest_calibration");
                 // The id of the new sinutest calibration is returned in newId for linking the
                 // values and documents that follow.
-                response.newId = Convert.ToInt32(sinutestNode.Attributes.GetNamedItem("id").Value);
+                response.newId = Convert.ToInt32(calibrationNode.Attributes.GetNamedItem("id").Value);
             }
             catch (Exception e)
             {
@@ -1000,8 +1000,8 @@ namespace WebserviceInterface
                 xmlDocCreate = m_webConnection.GetWebResponseAsXml(URL_DEVICECALIBRATION_SAVE, postData);
                 response.responses.Add(xmlDocCreate);
 
-                XmlNode deviceNode = xmlDocCreate.SelectSingleNode("/response/output/data/device_calibration");
-                response.newId = Convert.ToInt32(deviceNode.Attributes.GetNamedItem("id").Value);
+                XmlNode calibrationNode = xmlDocCreate.SelectSingleNode("/response/output/data/device_calibration");
+                response.newId = Convert.ToInt32(calibrationNode.Attributes.GetNamedItem("id").Value);
             }
             catch (Exception e)
             {
@@ -1039,8 +1039,8 @@ namespace WebserviceInterface
                 xmlDocCreate = m_webConnection.GetWebResponseAsXml(URL_DEVICECALIBRATION_SAVE, postData);
                 response.responses.Add(xmlDocCreate);
 
-                XmlNode deviceNode = xmlDocCreate.SelectSingleNode("/response/output/data/device_calibration");
-                response.newId = Convert.ToInt32(deviceNode.Attributes.GetNamedItem("id").Value);
+                XmlNode calibrationNode = xmlDocCreate.SelectSingleNode("/response/output/data/device_calibration");
+                response.newId = Convert.ToInt32(calibrationNode.Attributes.GetNamedItem("id").Value);
             }
             catch (Exception e)
             {
@@ -1096,9 +1096,9 @@ namespace WebserviceInterface
                 xmlDocCreate = m_webConnection.GetWebResponseAsXml(URL_DEVICECALIBRATIONVALUE_SAVE, postData);
                 response.responses.Add(xmlDocCreate);
 
-                XmlNode deviceNode = xmlDocCreate.SelectSingleNode("/response/output/data/device_calibration_value");
+                XmlNode valueNode = xmlDocCreate.SelectSingleNode("/response/output/data/device_calibration_value");
                 // newId is the id of this single value row.
-                response.newId = Convert.ToInt32(deviceNode.Attributes.GetNamedItem("id").Value);
+                response.newId = Convert.ToInt32(valueNode.Attributes.GetNamedItem("id").Value);
             }
             catch (Exception e)
             {
@@ -1142,8 +1142,8 @@ namespace WebserviceInterface
                 xmlDocCreate = m_webConnection.GetWebResponseAsXml(URL_DEVICECALIBRATIONVERIFICATION_SAVE, postData);
                 response.responses.Add(xmlDocCreate);
 
-                XmlNode deviceNode = xmlDocCreate.SelectSingleNode("/response/output/data/device_calibration_verification");
-                response.newId = Convert.ToInt32(deviceNode.Attributes.GetNamedItem("id").Value);
+                XmlNode verificationNode = xmlDocCreate.SelectSingleNode("/response/output/data/device_calibration_verification");
+                response.newId = Convert.ToInt32(verificationNode.Attributes.GetNamedItem("id").Value);
             }
             catch (Exception e)
             {
@@ -1205,8 +1205,8 @@ namespace WebserviceInterface
                     xmlDocCreate = m_webConnection.GetWebResponseAsXml(URL_DEVICECALIBRATIONFUNCTIONALTEST_SAVE, postData);
                     response.responses.Add(xmlDocCreate);
 
-                    XmlNode deviceNode = xmlDocCreate.SelectSingleNode("/response/output/data/device_calibration_functionaltest");
-                    response.newId = Convert.ToInt32(deviceNode.Attributes.GetNamedItem("id").Value);
+                    XmlNode functionaltestNode = xmlDocCreate.SelectSingleNode("/response/output/data/device_calibration_functionaltest");
+                    response.newId = Convert.ToInt32(functionaltestNode.Attributes.GetNamedItem("id").Value);
                 }
             }
             catch (Exception e)
@@ -1248,8 +1248,8 @@ namespace WebserviceInterface
                 xmlDocCreate = m_webConnection.GetWebResponseAsXml(URL_DOCUMENT_SAVE, postData, TransmissionMethod.formData);
                 response.responses.Add(xmlDocCreate);
 
-                XmlNode deviceNode = xmlDocCreate.SelectSingleNode("/response/output/data/document");
-                response.newId = Convert.ToInt32(deviceNode.Attributes.GetNamedItem("id").Value);
+                XmlNode documentNode = xmlDocCreate.SelectSingleNode("/response/output/data/document");
+                response.newId = Convert.ToInt32(documentNode.Attributes.GetNamedItem("id").Value);
             }
             catch (Exception e)
             {
