@@ -378,7 +378,6 @@ namespace WebserviceInterface
             int deviceId = -1;
             int returnedEqNo = -1;
             long pcbId = -1;
-            GARRALIA270DeviceInfo deviceInfo = new GARRALIA270DeviceInfo();
             try
             {
                 // Convert our watched properties to WebService friendly parameters
