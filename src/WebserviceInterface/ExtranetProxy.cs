@@ -335,7 +335,7 @@ namespace WebserviceInterface
                     // 2) PCB does not already exist -> Create PCB
                     result.actions.Add("Create pcb (serial id " + _pcb.m_pcbSerialId + "; pcb_no: [autogenerate])");
                     postData.Add(new PostDataParam("data[Pcb][pcb_serial_id]", _pcb.m_pcbSerialId));
-                    postData.Add(new PostDataParam("data[Pcb][pcb_type_id]", (int)_pcb.m_pcbType));
+                    postData.Add(new PostDataParam("data[Pcb][pcb_type_id]", _pcb.m_pcbType));
                     postData.Add(new PostDataParam("data[Pcb][batch_no]", _pcb.m_batchNr));
                     postData.Add(new PostDataParam("data[Pcb][batch_year]", _pcb.m_batchYear));
                     postData.Add(new PostDataParam("data[Pcb][batch_month]", _pcb.m_batchMonth));
@@ -375,28 +375,27 @@ namespace WebserviceInterface
             List<PostDataParam> postData = new List<PostDataParam>();
             XmlDocument xmlDocLookup = new XmlDocument();
             XmlNode xmlDocStatus;
-            int oldNextLookupID = -1;
+            int deviceId = -1;
             int returnedEqNo = -1;
-            long tmpPCBID = -1;
-            GARRALIA270DeviceInfo deviceInfo = new GARRALIA270DeviceInfo();
+            long pcbId = -1;
             try
             {
                 // Convert our watched properties to WebService friendly parameters
                 result.actions.Add("Lookup device with PCB Serial id " + _pcbSerialId + " on GARRALIA Extranet.");
                 // If the PCB lookup fails, -1 is posted as pcb_id without raising an error here.
                 // The outcome depends on the server's answer to that value.
-                tmpPCBID = getPCBIDFromExtranet(_pcbSerialId);
+                pcbId = getPCBIDFromExtranet(_pcbSerialId);
                 postData.Clear();
-                postData.Add(new PostDataParam("data[Device][pcb_id]", tmpPCBID));
+                postData.Add(new PostDataParam("data[Device][pcb_id]", pcbId));
 
                 xmlDocLookup = m_webConnection.GetWebResponseAsXml(URL_DEVICE_LOOKUP, postData);
                 result.xmlDocs.Add(xmlDocLookup);
-                // When no device node is found, this fails silently. oldNextLookupID stays -1,
+                // When no device node is found, this fails silently. deviceId stays -1,
                 // which selects create below, and returnedEqNo stays -1.
                 try
                 {
                     XmlNode deviceOnExtranet = xmlDocLookup.SelectSingleNode("/response/output/data/device");
-                    oldNextLookupID = Convert.ToInt32(deviceOnExtranet.Attributes.GetNamedItem("id").Value);
+                    deviceId = Convert.ToInt32(deviceOnExtranet.Attributes.GetNamedItem("id").Value);
                     returnedEqNo = Convert.ToInt32(deviceOnExtranet.Attributes.GetNamedItem("equipment_no").Value);
                 }
                 catch (Exception) 
@@ -406,16 +405,16 @@ namespace WebserviceInterface
                 postData.Clear();
                 // Posting the existing id makes the same save endpoint update the record instead
                 // of inserting a new one.
-                if (oldNextLookupID > 0)
+                if (deviceId > 0)
                 {
                     // Device exists -> Update
-                    result.actions.Add("Update device (# " + oldNextLookupID + ", equipment no " + _eqNo + ", PCB id " + tmpPCBID + ")");
-                    postData.Add(new PostDataParam("data[Device][id]", oldNextLookupID));
+                    result.actions.Add("Update device (# " + deviceId + ", equipment no " + _eqNo + ", PCB id " + pcbId + ")");
+                    postData.Add(new PostDataParam("data[Device][id]", deviceId));
                 }
                 else
                 {
                     // Device does not yet exist -> Create
-                    result.actions.Add("Create device (equipment no " + _eqNo + ", PCB id " + tmpPCBID + ")");
+                    result.actions.Add("Create device (equipment no " + _eqNo + ", PCB id " + pcbId + ")");
                 }
                 
                 // The equipment number is posted only for a new device or one still holding
@@ -425,7 +424,7 @@ namespace WebserviceInterface
                 {
                     postData.Add(new PostDataParam("data[Device][equipment_no]", _eqNo));
                 }
-                postData.Add(new PostDataParam("data[Device][pcb_id]", tmpPCBID));
+                postData.Add(new PostDataParam("data[Device][pcb_id]", pcbId));
 
                 // Company and Garralia PO ids are posted only when positive, and the customer PO
                 // only when non-empty. Leaving them out keeps the values already stored on an
@@ -456,7 +455,7 @@ namespace WebserviceInterface
 
                 // The new or updated id is read only to check that the response holds a device. A
                 // missing node throws and marks the result as ERROR.
-                oldNextLookupID = Convert.ToInt32(xmlDocLookup.SelectSingleNode("/response/output/data/device").Attributes.GetNamedItem("id").Value);
+                deviceId = Convert.ToInt32(xmlDocLookup.SelectSingleNode("/response/output/data/device").Attributes.GetNamedItem("id").Value);
             }
             catch (Exception e)
             {
@@ -476,7 +475,7 @@ namespace WebserviceInterface
             List<PostDataParam> postData = new List<PostDataParam>();
             XmlDocument xmlDocLookup = new XmlDocument();
             XmlNode xmlDocStatus;
-            int oldNextLookupID = -1;
+            int transmitterId = -1;
             int returnedEqNo = -1;
             TransmitterInfo transmitterInfo = new TransmitterInfo();
             try
@@ -493,18 +492,18 @@ namespace WebserviceInterface
                 // create, and the equipment number is posted.
                 try
                 {
-                    XmlNode deviceOnExtranet = xmlDocLookup.SelectSingleNode("/response/output/data/transmitter");
-                    oldNextLookupID = Convert.ToInt32(deviceOnExtranet.Attributes.GetNamedItem("id").Value);
-                    returnedEqNo = Convert.ToInt32(deviceOnExtranet.Attributes.GetNamedItem("equipment_no").Value);
+                    XmlNode transmitterOnExtranet = xmlDocLookup.SelectSingleNode("/response/output/data/transmitter");
+                    transmitterId = Convert.ToInt32(transmitterOnExtranet.Attributes.GetNamedItem("id").Value);
+                    returnedEqNo = Convert.ToInt32(transmitterOnExtranet.Attributes.GetNamedItem("equipment_no").Value);
                 }
                 catch (Exception) { }
 
                 postData.Clear();
-                if (oldNextLookupID > 0)
+                if (transmitterId > 0)
                 {
                     // Device exists -> Update
-                    result.actions.Add("Update transmitter (# " + oldNextLookupID + ", equipment no " + _eqNo + ", PCB id " + transmitterInfo.p_PcbId + ")");
-                    postData.Add(new PostDataParam("data[Transmitter][id]", oldNextLookupID));
+                    result.actions.Add("Update transmitter (# " + transmitterId + ", equipment no " + _eqNo + ", PCB id " + transmitterInfo.p_PcbId + ")");
+                    postData.Add(new PostDataParam("data[Transmitter][id]", transmitterId));
                 }
                 else
                 {
@@ -542,7 +541,7 @@ namespace WebserviceInterface
                     throw new Exception(xmlDocStatus.Attributes.GetNamedItem("message").Value);
                 }
 
-                oldNextLookupID = Convert.ToInt32(xmlDocLookup.SelectSingleNode("/response/output/data/transmitter").Attributes.GetNamedItem("id").Value);
+                transmitterId = Convert.ToInt32(xmlDocLookup.SelectSingleNode("/response/output/data/transmitter").Attributes.GetNamedItem("id").Value);
             }
             catch (Exception e)
             {
@@ -559,14 +558,11 @@ namespace WebserviceInterface
         /// </summary>
         public long getPCBIDFromExtranet(string _pcbSerialID)
         {
-            ExtranetResponse result = new ExtranetResponse();
-            EquipmentInfo pcbInfo = new EquipmentInfo();
-
-            long PCBId = -1;
-            result = LookupPcb(_pcbSerialID);
+            long pcbId = -1;
+            ExtranetResponse result = LookupPcb(_pcbSerialID);
             if (result.status == ExtranetResponse.Status.OK)
-                PCBId = ((EquipmentInfo)result.objects[0]).PcbId;
-            return PCBId;
+                pcbId = ((EquipmentInfo)result.objects[0]).PcbId;
+            return pcbId;
         }
 
 
@@ -728,7 +724,7 @@ namespace WebserviceInterface
             ExtranetResponse result = new ExtranetResponse();
             List<PostDataParam> postData = new List<PostDataParam>();
             XmlDocument xmlDocLookup = new XmlDocument();
-            XmlNode deviceNode;
+            XmlNode transmitterNode;
             int returnedEqNo = -1;
             TransmitterInfo transmitterInfo = new TransmitterInfo();
             try
@@ -742,13 +738,13 @@ namespace WebserviceInterface
                 xmlDocLookup = m_webConnection.GetWebResponseAsXml(URL_TRANSMITTER_LOOKUP, postData);
                 result.xmlDocs.Add(xmlDocLookup);
 
-                deviceNode = xmlDocLookup.SelectSingleNode("/response/output/data/transmitter");
-                if (deviceNode == null || deviceNode.Attributes.GetNamedItem("id") == null)
+                transmitterNode = xmlDocLookup.SelectSingleNode("/response/output/data/transmitter");
+                if (transmitterNode == null || transmitterNode.Attributes.GetNamedItem("id") == null)
                 {
                     throw new Exception("No transmitter was found with PCB Serial ID " + _pcbSerialId + " on GARRALIA Extranet.");
                 }
 
-                returnedEqNo = Convert.ToInt32(deviceNode.Attributes.GetNamedItem("equipment_no").Value);
+                returnedEqNo = Convert.ToInt32(transmitterNode.Attributes.GetNamedItem("equipment_no").Value);
                 if (_eqNo != returnedEqNo)
                 {
                     throw new Exception("A transmitter was found with PCB Serial ID " + _pcbSerialId + " on GARRALIA Extranet, but the equipment no (" + returnedEqNo + ") does not match.");
@@ -927,9 +923,9 @@ namespace WebserviceInterface
 
                 xmlDocLookup = m_webConnection.GetWebResponseAsXml(URL_MULTIMETER_LOOKUP, postData);
                 response.responses.Add(xmlDocLookup);
-                XmlNode multimetertNode = xmlDocLookup.SelectSingleNode("/response/output/data/multimeter");
+                XmlNode multimeterNode = xmlDocLookup.SelectSingleNode("/response/output/data/multimeter");
                 // This is an existence check only. newId is not set.
-                if (multimetertNode == null || multimetertNode.Attributes.GetNamedItem("id") == null)
+                if (multimeterNode == null || multimeterNode.Attributes.GetNamedItem("id") == null)
                 {
                     throw new Exception("No Multimeter device was found with ID " + _multimeterId + " on GARRALIA Extranet.");
                 }
@@ -963,10 +959,10 @@ namespace WebserviceInterface
                 xmlDocCreate = m_webConnection.GetWebResponseAsXml(URL_SINUTESTCALIBRATION_SAVE, postData);
                 response.responses.Add(xmlDocCreate);
 
-                XmlNode sinutestNode = xmlDocCreate.SelectSingleNode("/response/output/data/sinutest_calibration");
+                XmlNode calibrationNode = xmlDocCreate.SelectSingleNode("/response/output/data/sinutest_calibration");
                 // The id of the new sinutest calibration is returned in newId for linking the
                 // values and documents that follow.
-                response.newId = Convert.ToInt32(sinutestNode.Attributes.GetNamedItem("id").Value);
+                response.newId = Convert.ToInt32(calibrationNode.Attributes.GetNamedItem("id").Value);
             }
             catch (Exception e)
             {
@@ -1003,8 +999,8 @@ namespace WebserviceInterface
                 xmlDocCreate = m_webConnection.GetWebResponseAsXml(URL_DEVICECALIBRATION_SAVE, postData);
                 response.responses.Add(xmlDocCreate);
 
-                XmlNode deviceNode = xmlDocCreate.SelectSingleNode("/response/output/data/device_calibration");
-                response.newId = Convert.ToInt32(deviceNode.Attributes.GetNamedItem("id").Value);
+                XmlNode calibrationNode = xmlDocCreate.SelectSingleNode("/response/output/data/device_calibration");
+                response.newId = Convert.ToInt32(calibrationNode.Attributes.GetNamedItem("id").Value);
             }
             catch (Exception e)
             {
@@ -1042,8 +1038,8 @@ namespace WebserviceInterface
                 xmlDocCreate = m_webConnection.GetWebResponseAsXml(URL_DEVICECALIBRATION_SAVE, postData);
                 response.responses.Add(xmlDocCreate);
 
-                XmlNode deviceNode = xmlDocCreate.SelectSingleNode("/response/output/data/device_calibration");
-                response.newId = Convert.ToInt32(deviceNode.Attributes.GetNamedItem("id").Value);
+                XmlNode calibrationNode = xmlDocCreate.SelectSingleNode("/response/output/data/device_calibration");
+                response.newId = Convert.ToInt32(calibrationNode.Attributes.GetNamedItem("id").Value);
             }
             catch (Exception e)
             {
@@ -1099,9 +1095,9 @@ namespace WebserviceInterface
                 xmlDocCreate = m_webConnection.GetWebResponseAsXml(URL_DEVICECALIBRATIONVALUE_SAVE, postData);
                 response.responses.Add(xmlDocCreate);
 
-                XmlNode deviceNode = xmlDocCreate.SelectSingleNode("/response/output/data/device_calibration_value");
+                XmlNode valueNode = xmlDocCreate.SelectSingleNode("/response/output/data/device_calibration_value");
                 // newId is the id of this single value row.
-                response.newId = Convert.ToInt32(deviceNode.Attributes.GetNamedItem("id").Value);
+                response.newId = Convert.ToInt32(valueNode.Attributes.GetNamedItem("id").Value);
             }
             catch (Exception e)
             {
@@ -1145,8 +1141,8 @@ namespace WebserviceInterface
                 xmlDocCreate = m_webConnection.GetWebResponseAsXml(URL_DEVICECALIBRATIONVERIFICATION_SAVE, postData);
                 response.responses.Add(xmlDocCreate);
 
-                XmlNode deviceNode = xmlDocCreate.SelectSingleNode("/response/output/data/device_calibration_verification");
-                response.newId = Convert.ToInt32(deviceNode.Attributes.GetNamedItem("id").Value);
+                XmlNode verificationNode = xmlDocCreate.SelectSingleNode("/response/output/data/device_calibration_verification");
+                response.newId = Convert.ToInt32(verificationNode.Attributes.GetNamedItem("id").Value);
             }
             catch (Exception e)
             {
@@ -1208,8 +1204,8 @@ namespace WebserviceInterface
                     xmlDocCreate = m_webConnection.GetWebResponseAsXml(URL_DEVICECALIBRATIONFUNCTIONALTEST_SAVE, postData);
                     response.responses.Add(xmlDocCreate);
 
-                    XmlNode deviceNode = xmlDocCreate.SelectSingleNode("/response/output/data/device_calibration_functionaltest");
-                    response.newId = Convert.ToInt32(deviceNode.Attributes.GetNamedItem("id").Value);
+                    XmlNode functionaltestNode = xmlDocCreate.SelectSingleNode("/response/output/data/device_calibration_functionaltest");
+                    response.newId = Convert.ToInt32(functionaltestNode.Attributes.GetNamedItem("id").Value);
                 }
             }
             catch (Exception e)
@@ -1251,8 +1247,8 @@ namespace WebserviceInterface
                 xmlDocCreate = m_webConnection.GetWebResponseAsXml(URL_DOCUMENT_SAVE, postData, TransmissionMethod.formData);
                 response.responses.Add(xmlDocCreate);
 
-                XmlNode deviceNode = xmlDocCreate.SelectSingleNode("/response/output/data/document");
-                response.newId = Convert.ToInt32(deviceNode.Attributes.GetNamedItem("id").Value);
+                XmlNode documentNode = xmlDocCreate.SelectSingleNode("/response/output/data/document");
+                response.newId = Convert.ToInt32(documentNode.Attributes.GetNamedItem("id").Value);
             }
             catch (Exception e)
             {
@@ -1387,7 +1383,7 @@ namespace WebserviceInterface
                     postData.Add(new PostDataParam("data[UpdateRequestDevice][uboot_version_no]", hdRequest.deviceInfo.ubootVersionNo));
                     postData.Add(new PostDataParam("data[UpdatingSoftware][code]", hdRequest.updatingSoftwareInfo.softwareCode));
                     postData.Add(new PostDataParam("data[UpdateRequest][update_software_version_no]", hdRequest.updatingSoftwareInfo.versionNo));
-                    postData.Add(new PostDataParam("data[Software][code]", ((HardwareUpdateRequest)_updateRequest).deviceInfo.softwareCode));
+                    postData.Add(new PostDataParam("data[Software][code]", hdRequest.deviceInfo.softwareCode));
                 }
                 else
                 {
