@@ -406,11 +406,11 @@ namespace TankTest.Forms
                 {
                     ProcessInfo(Translation.Labels.Transfer_CompatibilityCheck_Started + ".");
                     GARRALIA280Communication comm = new GARRALIA280Communication();
-                    string garraLia340VersionsDBVersion = comm.GetGARRALIA340AppVersion().p_Garralia280_db_version;
+                    string garraLia340DbVersion = comm.GetGARRALIA340AppVersion().p_Garralia280_db_version;
                     int versionNo;
                     // A version that does not parse as an integer aborts before the empty database
                     // reaches the device.
-                    if (!int.TryParse(garraLia340VersionsDBVersion, out versionNo))
+                    if (!int.TryParse(garraLia340DbVersion, out versionNo))
                     {
                         throw new Exception(Translation.Labels.ErrorMsg_DB_Parse);
                     }
@@ -425,7 +425,7 @@ namespace TankTest.Forms
                             // Show message
                             ProcessInfo(string.Format(Translation.Labels.Transfer_Error_DataUpload, RemoteIP));
                             msg = Translation.Labels.Error_Incompatible_software_database + "\n\n";
-                            msg += Translation.Labels.Current_Database_Version + ": " + garraLia340VersionsDBVersion + " < " + Settings.MaximumDatabaseVersion.ToString() + "\n\n";
+                            msg += Translation.Labels.Current_Database_Version + ": " + garraLia340DbVersion + " < " + Settings.MaximumDatabaseVersion.ToString() + "\n\n";
                             msg += Translation.Labels.Please_Update_Device;
 
                             throw new Exception(msg);
@@ -435,7 +435,7 @@ namespace TankTest.Forms
                             // Show message
                             ProcessInfo(string.Format(Translation.Labels.Transfer_Error_DataUpload, RemoteIP));
                             msg = Translation.Labels.Error_Incompatible_device_database + "\n\n";
-                            msg += Translation.Labels.Current_Database_Version + ": " + garraLia340VersionsDBVersion + " > " + Settings.MaximumDatabaseVersion.ToString() + "\n\n";
+                            msg += Translation.Labels.Current_Database_Version + ": " + garraLia340DbVersion + " > " + Settings.MaximumDatabaseVersion.ToString() + "\n\n";
                             msg += Translation.Labels.Please_Update_Software;
 
                             throw new Exception(msg);
